@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace GarsaVik.MT_CMD_A032
+{
+    using MTStdDataExchange.Entity;
+
+    /// <summary>
+    /// B-pro4000
+    /// </summary>
+    internal class MT_CMD_A032_bPro : AbstractConvertScaleData<MT_CMD_A032>
+    {
+        public MT_CMD_A032_bPro(MTStdScaleInfo scaleInfo, MTStdCommand command)
+            : base(scaleInfo, command)
+        {
+        }
+
+        /// <summary>
+        /// Writes five 8-character passwords at offsets 0, 8, 16, 24 and 32. Each password must
+        /// have at least 8 characters, or Substring throws.
+        /// </summary>
+        public override byte[] ConvertData(MT_CMD_A032 scaledata, ref TransferDataParams<MT_CMD_A032> transferParam)
+        {
+            byte[] recvData = new byte[40];
+
+            if (scaledata == null)
+                return recvData;
+
+            Encoding.Default.GetBytes(scaledata.ManagerPassword.Substring(0, 8)).CopyTo(recvData, 0);
+            Encoding.Default.GetBytes(scaledata.ScalePassword.Substring(0, 8)).CopyTo(recvData, 8);
+            Encoding.Default.GetBytes(scaledata.CodePassword.Substring(0, 8)).CopyTo(recvData, 16);
+            Encoding.Default.GetBytes(scaledata.PricePassword.Substring(0, 8)).CopyTo(recvData, 24);
+            Encoding.Default.GetBytes(scaledata.DiscountPassword.Substring(0, 8)).CopyTo(recvData, 32);
+
+            return recvData;
+        }
+
+        /// <summary>
+        /// Returns four zero bytes. A new byte array is already zeroed, so Initialize changes
+        /// nothing.
+        /// </summary>
+        public override byte[] DeleteAll()
+        {
+            byte[] value = new byte[4];
+            value.Initialize();
+            return value;
+        }
+    }
+}
