@@ -81,7 +81,7 @@ namespace Tests
         }
 
         [Fact]
-        public void JetStatementsBindParametersByPositionAndTakeDeleteStar()
+        public void JetStatementsBindParametersByPositionAndTakeJetSyntax()
         {
             using (var connection = new OleDbConnection(NewDatabase()))
             {
@@ -91,7 +91,7 @@ namespace Tests
                 insert.Parameters.AddWithValue("ScaleID", "Third");
                 insert.ExecuteNonQuery();
                 Assert.Equal(new[] { "3|Third" }, Rows(connection.ConnectionString, "select ScaleID,ScaleName from ScaleInfo"));
-                Assert.Equal(1, new OleDbCommand("Delete * from ScaleInfo", connection).ExecuteNonQuery());
+                Assert.Equal(1, new OleDbCommand("Delete * from ScaleInfo where ScaleID=3and ScaleName='Third'", connection).ExecuteNonQuery());
             }
         }
     }

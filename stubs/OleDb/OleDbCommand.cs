@@ -2,7 +2,7 @@
 // written; only what SQLite does not take from Jet SQL is bridged:
 //  - parameters bind by position: each '?' and each new @name or :name in the text takes the next
 //    parameter in the collection, whatever the parameters are called;
-//  - Jet's "Delete * from" is SQLite's "Delete from".
+//  - Jet's "Delete * from" is SQLite's "Delete from", and Jet's "where a=1and b=2" has AND after 1.
 // On a text or Excel connection the one statement is "select * from [<file or sheet>]".
 using System.Collections;
 using System.Collections.Generic;
@@ -139,6 +139,17 @@ namespace System.Data.OleDb
                     end = end < 0 ? sql.Length - 1 : end;
                     text.Append(sql, i, end - i + 1);
                     i = end;
+                }
+                else if (char.IsDigit(c) && (i == 0 || !(char.IsLetterOrDigit(sql[i - 1]) || sql[i - 1] == '_')))
+                {
+                    // Jet reads "123and" as 123 followed by AND; SQLite needs the space between.
+                    int end = i;
+                    while (end < sql.Length && (char.IsDigit(sql[end]) || sql[end] == '.'))
+                        end++;
+                    text.Append(sql, i, end - i);
+                    if (Regex.IsMatch(sql.Substring(end), @"^(and|or)\b", RegexOptions.IgnoreCase))
+                        text.Append(' ');
+                    i = end - 1;
                 }
                 else if (c == '?')
                     text.Append("@p").Append(count++);
