@@ -210,7 +210,7 @@ namespace System.Data.OleDb
                         command.ExecuteNonQuery();
                 }
             }
-            SqliteConnection connection = new SqliteConnection("Data Source=" + path);
+            SqliteConnection connection = new SqliteConnection("Data Source=" + path + ";FailIfMissing=True");
             connection.Open();
             return connection;
         }
