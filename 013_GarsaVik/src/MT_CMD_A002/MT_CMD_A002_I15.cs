@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A002
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Extra-text block of 204 bytes: a 4-byte ETNo, then up to 200 bytes for four fields, each
     /// starting with bytETSep and a font byte.

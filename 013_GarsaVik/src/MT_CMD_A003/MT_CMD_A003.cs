@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A003
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Receipt block of 564 bytes: a 4-byte type ID, then two 280-byte UTF-16 fields at offsets 4
     /// and 284 (4 + 280 + 280 = 564).

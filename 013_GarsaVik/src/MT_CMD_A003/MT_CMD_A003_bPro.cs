@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A003
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Converts the two receipt texts, TypeID 0 and TypeID 1, to and from the scale's
     /// 406-byte-per-type layout.

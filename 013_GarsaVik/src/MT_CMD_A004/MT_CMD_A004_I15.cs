@@ -1,10 +1,11 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A004
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Password block of 8 bytes: six bytes holding one decimal digit each, then two flag bytes.
     /// Only the scale password type produces data.

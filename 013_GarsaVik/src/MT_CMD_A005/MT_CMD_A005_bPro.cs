@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A005
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Running-text block: 200 bytes of UTF-16 text, exchanged as a single record.
     /// </summary>

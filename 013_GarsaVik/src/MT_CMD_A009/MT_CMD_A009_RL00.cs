@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A009
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Converts special-price records between MT_CMD_A009 objects and the scale's fixed-size binary
     /// layout, and builds the delete command for a range of them.

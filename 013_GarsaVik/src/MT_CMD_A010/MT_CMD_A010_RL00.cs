@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A010
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Converts tare records between the standard object and the 6-byte scale record: tare number
     /// at byte 0, weight from byte 2.

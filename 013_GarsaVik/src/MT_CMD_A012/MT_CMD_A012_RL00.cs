@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A012
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Vendor block of 22 bytes: a 2-byte vendor number at offset 0, then up to 20 bytes of name in
     /// the system default code page.

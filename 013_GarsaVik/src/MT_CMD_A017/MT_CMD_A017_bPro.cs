@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A017
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Reads item sales reports in parts. After each part ends, the next part is requested until
     /// CurrentPart reaches m_PartCount.

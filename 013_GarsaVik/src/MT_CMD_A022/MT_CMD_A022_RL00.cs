@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A022
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Converts help-text records: a 4-byte number followed by a 40-byte ANSI memo.
     /// </summary>

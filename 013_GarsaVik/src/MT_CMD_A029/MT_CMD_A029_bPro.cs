@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A029
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Format text records of 84 bytes: a 4-byte number followed by up to 40 UTF-16 characters.
     /// </summary>

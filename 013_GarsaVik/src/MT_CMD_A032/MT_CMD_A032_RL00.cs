@@ -1,8 +1,9 @@
 using System;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A032
 {
+    using MTStdDataExchange.Entity;
+
     class MT_CMD_A032_RL00 : AbstractConvertScaleData<MT_CMD_A032>
     {
         public MT_CMD_A032_RL00(MTStdScaleInfo scaleInfo, MTStdCommand command)

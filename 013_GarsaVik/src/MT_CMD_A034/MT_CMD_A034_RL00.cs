@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A034
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Converts print settings. Most flags are packed one per bit into bytes 7 to 10.
     /// </summary>

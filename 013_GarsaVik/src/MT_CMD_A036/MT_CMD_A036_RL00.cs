@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A036
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Discount records: a 44-byte layout with the ID at bytes 0 to 1 and the discount value at
     /// bytes 42 to 43.

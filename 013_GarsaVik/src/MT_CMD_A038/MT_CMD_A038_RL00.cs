@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A038
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Key-password block of 22 bytes: byte 0 password type, byte 1 sub code, bytes 2-21 password
     /// text in the default code page.

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_A040
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Builds traceability records: an 8-byte upper-cased code followed by up to 80 UTF-16
     /// characters.

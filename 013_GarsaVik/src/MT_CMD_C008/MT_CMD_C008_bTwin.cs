@@ -1,10 +1,11 @@
 using System;
 using System.Text;
 using System.Collections.Generic;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_C008
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Converts a shop record into the fixed 50-byte layout described below.
     /// </summary>

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_C009
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Sends store information as a 92-byte record; this type only sends and has no read path.
     /// </summary>

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_C010
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Builds slaughterhouse records: a 6-byte number and a 40-byte UTF-16 name. It only sends and
     /// has no read conversion.

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_C013
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Reads the scale's device information as a single 58-byte record.
     /// </summary>

@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_VALVAVIK
 {
+    using MTStdDataExchange.Entity;
+
     /// <summary>
     /// Converts item (PLU) records to and from the 68-byte record layout of this scale type.
     /// </summary>

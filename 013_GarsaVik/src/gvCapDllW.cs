@@ -1,0 +1,4 @@
+// Three converters import this namespace and use nothing of it.
+namespace gvCapDllW
+{
+}
