@@ -28,7 +28,8 @@ namespace GarsaVik
         private ScaleAgentSettings()
         {
             ScaleTypeList = new Dictionary<ScaleTypeEnum, string>();
-            string file = Path.Combine(Path.GetDirectoryName(typeof(ScaleAgentSettings).Assembly.Location), SettingsFileName);
+            // CodeBase, not Location: a shadow-copied assembly is still beside its settings file.
+            string file = Path.Combine(Path.GetDirectoryName(new Uri(typeof(ScaleAgentSettings).Assembly.CodeBase).LocalPath), SettingsFileName);
             try
             {
                 string section = "";
