@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.IO;
+using System.Xml;
 using MTAutoImportConfiguration.Exceptions;
 using BrasaLor;
 
@@ -42,6 +44,17 @@ namespace MTAutoImportConfiguration
                 // Any error while removing a section is ignored, so a missing section or an
                 // unwritable file goes unreported.
                 config.Save( ConfigurationSaveMode.Full );
+                // Under Mono, Remove drops the section's content but keeps its declaration, and a
+                // declared section still reads as present; the declaration goes as well.
+                XmlDocument doc = new XmlDocument();
+                doc.PreserveWhitespace = true;
+                doc.LoadXml( File.ReadAllText( fileName ) );
+                XmlNode declaration = doc.SelectSingleNode( "/configuration/configSections/section[@name='" + section + "']" );
+                if ( declaration != null )
+                {
+                    declaration.ParentNode.RemoveChild( declaration );
+                    File.WriteAllText( fileName, doc.OuterXml );
+                }
             }
             catch ( Exception )
             {

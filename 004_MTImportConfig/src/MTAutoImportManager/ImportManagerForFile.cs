@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Data;
 using System.Threading;
-using MTAutoImportSetting;
+using MTAutoImportSetting = MTAutoImportManager.MTAutoImportSetting;
 using System.Windows.Forms;
 using BrasaLor;
 

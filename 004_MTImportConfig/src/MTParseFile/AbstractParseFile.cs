@@ -213,7 +213,7 @@ namespace MTParseFile
                 fieldEntity.FieldType = fieldRow["FieldType"].ToString();
                 // The class name is resolved in the MTAutoImportManager assembly; an empty or
                 // unknown name gives null, so the value is stored unformatted.
-                fieldEntity.FieldRegular = (IRegular)Assembly.Load("MTAutoImportManager").CreateInstance(fieldRow["FieldRegular"].ToString());
+                fieldEntity.FieldRegular = fieldRow["FieldRegular"].ToString() == "" ? null : (IRegular)Assembly.Load("MTAutoImportManager").CreateInstance(fieldRow["FieldRegular"].ToString());
                 fieldEntity.FieldRegularDesc = fieldRow["FieldRegularDesc"].ToString();
                 _paramsFieldList[i] = fieldEntity;
             }
