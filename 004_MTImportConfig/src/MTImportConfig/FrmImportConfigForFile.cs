@@ -105,11 +105,12 @@ namespace MTImportConfig
                 dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldBelongs"].Value = belongs.Remove(belongs.Length - 1);
                 dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldLength"].Value = field.FieldLength.ToString();
                 dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldName"].Value = field.FieldName.ToString();
-                // Only the type name of the rule object is stored in the grid, not the object.
-                dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldRegular"].Value = field.FieldRegular.GetType().ToString();
+                // Only the type name of the rule object is stored in the grid, not the object; a
+                // field without a rule or relation stores an empty name.
+                dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldRegular"].Value = field.FieldRegular == null ? "" : field.FieldRegular.GetType().ToString();
                 dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldRegularDesc"].Value = field.FieldRegularDesc.ToString();
                 dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldType"].Value = field.FieldType.ToString();
-                dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldRelation"].Value = field.FieldRelation.GetType().ToString();
+                dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldRelation"].Value = field.FieldRelation == null ? "" : field.FieldRelation.GetType().ToString();
                 dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldDefault"].Value = field.FieldDefault.ToString();
 
 
