@@ -229,10 +229,12 @@ namespace MTImportConfig
         private void DataGridViewNewRow()
         {
             DataRow newRow;
-            // Every table except FileSetting gets one blank row. Each call adds another one.
+            // FileFormat, the table the grid shows, gets one blank row. Each call adds another one.
+            // (A blank row in the field-list tables PLU and ET would be saved as an empty element,
+            // which makes the next read take the file's root for a table.)
             foreach (DataTable dataTable in MTAutoImportSetting.Setting.Config.ParamFieldListDS.Tables)
             {
-                if (!dataTable.TableName.Equals("FileSetting"))
+                if (dataTable.TableName.Equals("FileFormat"))
                 {
                     newRow = dataTable.NewRow();
                     dataTable.Rows.Add(newRow);

@@ -92,7 +92,7 @@ namespace MTAutoImportManager.MTImportConfig
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "FrmSetFieldDefaultValue";
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Default values";
             this.Load += new System.EventHandler(this.FrmSetFieldDefaultValue_Load);
             this.ResumeLayout(false);
