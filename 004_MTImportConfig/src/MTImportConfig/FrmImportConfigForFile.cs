@@ -748,10 +748,11 @@ namespace MTImportConfig
             {
                 if (grdFileFormat.Columns[grdFileFormat.CurrentCell.ColumnIndex].Name == "FieldLength")
                 {
-                    // Only values above 9999999 are rejected. CancelEdit puts back the cell's
-                    // previous value.
+                    // Only values above 9999999 are rejected: the commit is cancelled and CancelEdit
+                    // leaves the cell's previous value.
                     if (Convert.ToInt32(e.FormattedValue.ToString()) > 9999999)
                     {
+                        e.Cancel = true;
                         grdFileFormat.CancelEdit();
                         return;
                     }
