@@ -794,6 +794,10 @@ namespace MTImportConfig
             txtSeperateText.SelectionStart = 0;
             txtSeperateText.SelectionLength = txtSeperateText.Text.Length;
             txtSeperateText.SelectionBackColor = txtUserText.BackColor;
+            txtSeperateText.SelectionColor = txtUserText.ForeColor;
+            // Mono's RichTextBox does not paint SelectionBackColor, so there the fields are told
+            // apart by the colour of their text.
+            bool colourText = Type.GetType("Mono.Runtime") != null;
 
             Color[] lcolor = new Color[] { Color.Red, Color.Orange, Color.Yellow, Color.Green, Color.Cyan };
 
@@ -833,6 +837,10 @@ namespace MTImportConfig
                 // Skipped rows still advance the cycle: row 0 and row 5 are red, and row 6 is
                 // orange.
                 txtSeperateText.SelectionBackColor = lcolor[i % 5];
+                if (colourText)
+                {
+                    txtSeperateText.SelectionColor = lcolor[i % 5];
+                }
 
                 position += length;
             }
