@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using BrasaLor;
+using MTAutoImportManager;
+using Xunit;
+
+namespace Tests
+{
+    // The "Std" import on a copy of the run files (BaseDir and working folder), fetching Sample\PLU.csv by FTP or
+    // HTTP from servers of Debian's python3 on 127.0.0.1, or parsing it as a workbook through the Excel stand-in.
+    public class FetchAndExcelTests
+    {
+        // Export_PLU.csv and Export_ET.csv of a run, or null when the run failed; edit changes the copied files.
+        private static string Import(Action<string> edit, List<string> errors = null)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "fx" + Guid.NewGuid().ToString("N"));
+            foreach (string file in new[] { "MTAutoImport.config", "ParseParam.xml", "Config/Config.ini", "FieldList/FieldList.xml", "Sample/PLU.csv" })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, file)));
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(dir, file));
+            }
+            string cwd = Environment.CurrentDirectory;
+            Utility.BaseDir = dir;
+            Environment.CurrentDirectory = dir;
+            try
+            {
+                edit(dir);
+                ImportManagerForFile manager = new ImportManagerForFile("Std");
+                manager.OnNotify += (s, e) => errors?.Add(e.ErrorInfo);
+                // On a thread of its own: the run takes the named mutex "Single Object" and closes it unreleased,
+                // which frees it only when the thread ends.
+                bool ok = false;
+                System.Threading.Thread run = new System.Threading.Thread(() => ok = manager.Execute(null));
+                run.Start();
+                run.Join();
+                return ok ? File.ReadAllText("Export_PLU.csv") + File.ReadAllText("Export_ET.csv") : null;
+            }
+            finally { Environment.CurrentDirectory = cwd; Utility.BaseDir = null; Directory.Delete(dir, true); }
+        }
+
+        private static string Local()
+        {
+            string export = Import(dir => { });
+            Assert.StartsWith("1001,Apples,2.49,", export);
+            return export;
+        }
+
+        private static void Replace(string dir, string file, string from, string to)
+        {
+            string path = Path.Combine(dir, file);
+            Assert.Contains(from, File.ReadAllText(path));
+            File.WriteAllText(path, File.ReadAllText(path).Replace(from, to));
+        }
+
+        // Serves the run folder on a free port ({0} in the arguments) until the returned process is killed.
+        private static Process Serve(string dir, string args, out int port)
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            Process server = Process.Start(new ProcessStartInfo("/usr/bin/python3", string.Format(args, port)) { UseShellExecute = false, WorkingDirectory = dir });
+            for (int i = 0; ; i++)
+            {
+                try { new TcpClient("127.0.0.1", port).Close(); return server; }
+                catch (SocketException) when (i < 100) { System.Threading.Thread.Sleep(100); }
+            }
+        }
+
+        private static string FetchBy(string method, string args, string password, List<string> errors = null)
+        {
+            Process server = null;
+            try
+            {
+                return Import(dir =>
+                {
+                    server = Serve(dir, args, out int port);
+                    Replace(dir, "Config/Config.ini", "FetchMethod=Local", "FetchMethod=" + method);
+                    Replace(dir, "Config/Config.ini", "URL=Sample", "URL=" + method.ToLower() + "://127.0.0.1:" + port + "/Sample");
+                    Replace(dir, "Config/Config.ini", "UserName=\r\nPassword=", "UserName=scale\r\nPassword=" + password);
+                }, errors);
+            }
+            finally { server?.Kill(); }
+        }
+
+        private const string Ftp = "-m pyftpdlib -i 127.0.0.1 -p {0} -d . -u scale -P secret";
+
+        [Theory]
+        [InlineData("Ftp", Ftp)]
+        [InlineData("Http", "-m http.server {0} --bind 127.0.0.1")]
+        public void FetchedFileExportsAsTheLocalOne(string method, string args)
+        {
+            Assert.Equal(Local(), FetchBy(method, args, "secret"));
+        }
+
+        [Fact]
+        public void WrongFtpPasswordFailsTheFetch()
+        {
+            List<string> errors = new List<string>();
+            Assert.Null(FetchBy("Ftp", Ftp, "wrong", errors));
+            Assert.Equal(MulUtilty.GetPrompt("Str_GetFileErr"), errors.Last());
+        }
+
+        // Sample\PLU.xlsx: an empty first sheet, then the sample CSV's rows (whole numbers as numbers).
+        private static void Workbook(string dir)
+        {
+            Func<string, string> cell = v => v == "" ? "" : v.All(char.IsDigit) ? "<c><v>" + v + "</v></c>" : "<c t=\"inlineStr\"><is><t>" + v + "</t></is></c>";
+            string rows = string.Concat(File.ReadAllLines(Path.Combine(dir, "Sample", "PLU.csv")).Select(l => "<row>" + string.Concat(l.Split(',').Select(cell)) + "</row>"));
+            string rels = "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\">{0}</Relationships>";
+            string rel = "<Relationship Id=\"r{0}\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/{1}\" Target=\"{2}\"/>";
+            string sheet = "<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>{0}</sheetData></worksheet>";
+            using (ZipArchive zip = new ZipArchive(File.Create(Path.Combine(dir, "Sample", "PLU.xlsx")), ZipArchiveMode.Create))
+            {
+                foreach (string[] part in new[] {
+                    new[] { "[Content_Types].xml", "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/></Types>" },
+                    new[] { "_rels/.rels", string.Format(rels, string.Format(rel, 1, "officeDocument", "xl/workbook.xml")) },
+                    new[] { "xl/workbook.xml", "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"><sheets><sheet name=\"Notes\" sheetId=\"1\" r:id=\"r1\"/><sheet name=\"PLU\" sheetId=\"2\" r:id=\"r2\"/></sheets></workbook>" },
+                    new[] { "xl/_rels/workbook.xml.rels", string.Format(rels, string.Format(rel, 1, "worksheet", "worksheets/sheet1.xml") + string.Format(rel, 2, "worksheet", "worksheets/sheet2.xml")) },
+                    new[] { "xl/worksheets/sheet1.xml", string.Format(sheet, "") },
+                    new[] { "xl/worksheets/sheet2.xml", string.Format(sheet, rows) } })
+                {
+                    using (StreamWriter writer = new StreamWriter(zip.CreateEntry(part[0]).Open()))
+                        writer.Write(part[1]);
+                }
+            }
+            Replace(dir, "Config/Config.ini", "SourceFileName=PLU.csv", "SourceFileName=PLU.xlsx");
+            Replace(dir, "MTAutoImport.config", "MTParseFile.ParseCSVFile", "MTParseFile.ParseExcelFile");
+        }
+
+        [Fact]
+        public void SheetExportsAsTheCsv()
+        {
+            Assert.Equal(Local(), Import(dir =>
+            {
+                Workbook(dir);
+                Replace(dir, "MTAutoImport.config", "key=\"SheetIndex\" value=\"0\"", "key=\"SheetIndex\" value=\"2\"");
+            }));
+        }
+
+        [Fact]
+        public void EmptySheetExportsNothing()
+        {
+            Assert.Equal("", Import(dir =>
+            {
+                Workbook(dir);
+                Replace(dir, "MTAutoImport.config", "key=\"SheetIndex\" value=\"0\"", "key=\"SheetIndex\" value=\"1\"");
+            }));
+        }
+    }
+}
