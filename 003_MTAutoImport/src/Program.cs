@@ -8,7 +8,7 @@ using MTImportConfig;
 
 namespace MTAutoImport
 {
-    static class Program
+    public static class Program
     {
         /// <summary>
         /// No argument: the version dialog. An import code (a section of MTAutoImport.config, e.g.
@@ -39,9 +39,7 @@ namespace MTAutoImport
                 return 0;
             }
 
-            ConfigCollection<GeneralConfigElement> section = ConfigManager<GeneralConfigElement>.ReadSection(Utility.ConfigFilePath, code);
-            IImportManager manager = (IImportManager)Assembly.Load(section["ImportManagerAssembly"].Value).CreateInstance(
-                section["ImportManagerClassName"].Value, false, BindingFlags.CreateInstance, null, new object[] { code }, null, null);
+            IImportManager manager = CreateImportManager(code);
             manager.OnNotify += delegate(object sender, ImportManagerEventArgs e)
             {
                 if (!string.IsNullOrEmpty(e.ProcessInfo))
@@ -50,6 +48,17 @@ namespace MTAutoImport
                     Console.Error.WriteLine("{0,3}% {1}", e.Percent, e.ErrorInfo);
             };
             return manager.Execute(null) ? 0 : 1;
+        }
+
+        /// <summary>
+        /// The import manager that the code's section names (ImportManagerAssembly,
+        /// ImportManagerClassName), made with the code.
+        /// </summary>
+        public static IImportManager CreateImportManager(string code)
+        {
+            ConfigCollection<GeneralConfigElement> section = ConfigManager<GeneralConfigElement>.ReadSection(Utility.ConfigFilePath, code);
+            return (IImportManager)Assembly.Load(section["ImportManagerAssembly"].Value).CreateInstance(
+                section["ImportManagerClassName"].Value, false, BindingFlags.CreateInstance, null, new object[] { code }, null, null);
         }
     }
 }

@@ -371,8 +371,10 @@ namespace MTAutoImportManager
                     Thread.Sleep( 20 );
                 }
 
-                // The handle is closed without ReleaseMutex. An early return through the refusal
-                // path also skips Close.
+                // Released before the handle is closed: under Mono an owned named mutex outlives
+                // its handle and would refuse every later run of this process. An early return
+                // through the refusal path skips Close.
+                mu.ReleaseMutex();
                 mu.Close();
             }
             catch ( Exception )
