@@ -2,6 +2,9 @@ using System;
 using log4net;
 using System.Diagnostics;
 
+// MTAutoImportManager's parsers log through this logger as PRIRONOR.Framework.LogManager.MTLogger.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("MTAutoImportManager")]
+
 namespace GarsaVik
 {
     /// <summary>
