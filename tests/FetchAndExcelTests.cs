@@ -33,13 +33,7 @@ namespace Tests
                 edit(dir);
                 ImportManagerForFile manager = new ImportManagerForFile("Std");
                 manager.OnNotify += (s, e) => errors?.Add(e.ErrorInfo);
-                // On a thread of its own: the run takes the named mutex "Single Object" and closes it unreleased,
-                // which frees it only when the thread ends.
-                bool ok = false;
-                System.Threading.Thread run = new System.Threading.Thread(() => ok = manager.Execute(null));
-                run.Start();
-                run.Join();
-                return ok ? File.ReadAllText("Export_PLU.csv") + File.ReadAllText("Export_ET.csv") : null;
+                return manager.Execute(null) ? File.ReadAllText("Export_PLU.csv") + File.ReadAllText("Export_ET.csv") : null;
             }
             finally { Environment.CurrentDirectory = cwd; Utility.BaseDir = null; Directory.Delete(dir, true); }
         }
