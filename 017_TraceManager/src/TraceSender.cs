@@ -79,6 +79,7 @@ namespace TraceManager
             if (TraceInfoList.Count == 0)
                 return true;
 
+            Directory.CreateDirectory(m_strInputPath);
             foreach (MTStdScaleInfo ScaleInfo in m_ScaleInfoList)
             {
                 MTStdCommand[] Commands = new MTStdCommand[2];
