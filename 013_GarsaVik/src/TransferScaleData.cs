@@ -312,13 +312,10 @@ namespace GarsaVik
                 }
                 catch (ThreadAbortException)
                 {
-                    //Thread Abort不往上層拋出，在此處理
                     MTLogger.WriteLog(_logScale + "Transfer Stoped", LogLevel.Info);
-                    // A thread abort is reported as a plain failure with empty output. The runtime
-                    // still re-raises the abort when this catch block ends.
-                    recvdata = null;
-                    recvsize = 0;
-                    return false;
+                    // The abort goes on up so that the stopped worker ends; Mono does not re-raise
+                    // it by itself after a return from here.
+                    throw;
                 }
                 catch (Exception err)
                 {
