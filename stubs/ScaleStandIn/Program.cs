@@ -189,10 +189,13 @@ namespace ScaleStandIn
             Array.Copy(frame, HeaderSize, payload, 0, length);
             byte table = (byte)(command >> 8);
             int op = control & 0x0F;
-            Console.WriteLine("Command 0x" + command.ToString("X4") + " control 0x" + control.ToString("X4") + " records " + pageNum + " payload " + length);
-
             if (command == ProbeCommand)
+            {
+                Console.WriteLine("Type probe");
                 return Reply(frame, 0, control, null);
+            }
+            Console.WriteLine("Command 0x" + command.ToString("X4") + " control 0x" + control.ToString("X4") + " records " + pageNum
+                + " payload " + length + " key " + ToHex(KeyOf(table, payload)));
 
             lock (_lock)
             {
