@@ -32,7 +32,7 @@ namespace MTOutputFennoVel_PelnoZo
                 return false;
             }
             System.Data.OleDb.OleDbConnection dbConnection = new System.Data.OleDb.OleDbConnection();
-            string baseDir = BrasaLor.Utility.BaseDir;
+            string baseDir = BrasaLor.Utility.BaseDir.Replace('/', '\\');
             string configPath = BrasaLor.Utility.ConfigIniPath;
             string pluFileName = BrasaLor.Utility.ReadIniData("Import", "PLUFileName", String.Empty, configPath);
             string etFileName = BrasaLor.Utility.ReadIniData("Import", "ETFileName", String.Empty, configPath);
@@ -628,7 +628,7 @@ namespace MTOutputFennoVel_PelnoZo
 
         private int GetDigits()
         {
-            string baseDir = BrasaLor.Utility.BaseDir;
+            string baseDir = BrasaLor.Utility.BaseDir.Replace('/', '\\');
             // The current culture's currency digits are only the default. A non-empty Digits entry
             // in Config.ini overrides it, and a non-numeric entry throws.
             int digits = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits;

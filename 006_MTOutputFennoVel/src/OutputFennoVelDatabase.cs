@@ -138,18 +138,17 @@ namespace MTOutputFennoVel
                                 #region 行内容处理
                                 string etTxtWithNoPartTag = "";
                                 string etTxtWithPartTag = "";
-                                bool isExportRow = true;
+                                bool isExportRow = false;
 
-                                // A row is exported only when every column whose name contains
-                                // "part_" is empty. The first non-empty part column skips the
-                                // whole row.
+                                // A row is exported only when a column whose name contains
+                                // "part_" holds text; a row whose parts are all empty is skipped.
                                 foreach (DataColumn dataCol in dataTable.Columns)
                                 {
                                     if (dataCol.ColumnName.Contains("part_"))
                                     {
                                         if (dataRow[dataCol].ToString() != "")
                                         {
-                                            isExportRow = false;
+                                            isExportRow = true;
                                             break;
                                         }
                                     }

@@ -14,7 +14,7 @@ namespace MTOutputFennoVel_BrimeNex
         /// <summary>
         /// The line counts are not used; only the dataset is written.
         /// </summary>
-        public bool Output(System.Data.DataSet dataSet, long succeedLines, long failedLines)
+        public bool Output(System.Data.DataSet dataSet, long succeedLines, long failedLines, object Parameters)
         {
             return Output(dataSet);
         }
@@ -35,8 +35,8 @@ namespace MTOutputFennoVel_BrimeNex
            
             OleDbConnection dbConnection = new OleDbConnection();
             // The entry assembly's folder is the base for the database path built below.
-            string strExePath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
-            string strConfigFilePath = Utility.sConfigPath;
+            string strExePath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location).Replace('/', '\\');
+            string strConfigFilePath = Utility.ConfigIniPath;
 
             string pluFileName = Utility.ReadIniData("Import", "PLUFileName", string.Empty, strConfigFilePath);
             string etFileName  = Utility.ReadIniData("Import", "ETFileName", string.Empty, strConfigFilePath);
@@ -943,7 +943,7 @@ namespace MTOutputFennoVel_BrimeNex
         {
             // Config.ini is looked for in the parent of the folder holding the entry executable,
             // not in that folder itself.
-            string strExePath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
+            string strExePath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location).Replace('/', '\\');
             int digits = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits;
             int retDigits = 0;
 

@@ -1,0 +1,9 @@
+namespace MTOutputFennoVel_VALVAVIK
+{
+    /// <summary>
+    /// Typed DataSet of the scale database's ET and PLU tables (see MTOutput.ScaleDataSet).
+    /// </summary>
+    internal class FennoVelDataSet : MTOutput.ScaleDataSet
+    {
+    }
+}
