@@ -233,9 +233,9 @@ namespace GarsaVik
             {
                 foreach (ListViewItem item in lvProgress.SelectedItems)
                 {
-                    // The device ID column is parsed as the int passed as scaleID. A non-numeric
-                    // value throws, and the catch ends the loop for the remaining selected rows.
-                    if (StopScaleTransfer != null) StopScaleTransfer(Convert.ToInt32(item.SubItems[7].Text));
+                    // The scale ID column is passed as scaleID; the handler compares it with
+                    // each worker's ScaleID.
+                    if (StopScaleTransfer != null) StopScaleTransfer(Convert.ToInt32(item.SubItems[0].Text));
                 }
             }
             catch (Exception)

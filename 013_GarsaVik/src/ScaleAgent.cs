@@ -57,8 +57,10 @@ namespace GarsaVik
 
         /// <summary>
         /// 等待句柄
+        /// Auto-reset, so that WaitOne lets one thread in at a time; two workers finishing
+        /// together both passed a manual one and both wrote the output scale list.
         /// </summary>
-        private ManualResetEvent _waitHandle = new ManualResetEvent(true);
+        private AutoResetEvent _waitHandle = new AutoResetEvent(true);
 
         /// <summary>
         /// 完成线程数
@@ -599,6 +601,16 @@ namespace GarsaVik
                 // The input list is copied to the output first and only overwritten with the
                 // successful scales once all workers are done.
                 File.Copy(ScaleAgentSettings.Instance.Input, ScaleAgentSettings.Instance.Output, true);
+
+                // The window and its controls get their handles here, on the thread that shows it,
+                // so the workers' updates wait in Invoke for the dialog. Under Mono the list would
+                // otherwise get its handle on the first worker that fills it, and the update
+                // methods of the next one would call themselves until the stack overflows.
+                if (_frmProgress != null)
+                {
+                    IntPtr handle = _frmProgress.Handle;
+                    foreach (System.Windows.Forms.Control control in _frmProgress.Controls) handle = control.Handle;
+                }
 
                 foreach (MTStdScaleInfo scaleInfo in scaleList)
                 {

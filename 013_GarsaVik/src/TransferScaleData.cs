@@ -268,6 +268,9 @@ namespace GarsaVik
             // Five attempts therefore cost about 15 s before the method returns false.
             while (TryTimes < RepeatTime)
             {
+                // A stop aborts this thread; Mono can lose that abort in a catch on the way (the
+                // thread stays AbortRequested and goes on), so it is raised again here.
+                if ((Thread.CurrentThread.ThreadState & ThreadState.AbortRequested) != 0) { Thread.ResetAbort(); Thread.CurrentThread.Abort(); }
                 MTLogger.WriteLog(_logScale + "Transfer Times = " + TryTimes.ToString(), LogLevel.Debug);
 
                 //無法連線時
