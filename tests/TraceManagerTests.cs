@@ -19,7 +19,7 @@ namespace Tests
     {
         private static readonly Type importer = typeof(TraceManager.FormTraceManager).Assembly.GetType("TraceManager.ImportTraceToDB");
 
-        private static string Folder(params string[] files)
+        internal static string Folder(params string[] files)
         {
             string dir = Path.Combine(Path.GetTempPath(), "tm-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "Config"));
@@ -34,7 +34,7 @@ namespace Tests
         }
 
         /// <summary>Runs Call(args) with dir\Host.exe as the entry program; 1 when the call returned true.</summary>
-        private static int Run(string dir, params string[] args)
+        internal static int Run(string dir, params string[] args)
         {
             string exe = Path.Combine(dir, "Host.exe");
             if (!File.Exists(exe))
@@ -65,6 +65,8 @@ namespace Tests
         public static int Call(string[] args)
         {
             string dir = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
+            if (args[0] == "send")
+                return TraceSendTests.Send(args);
             if (args[0] == "columns")
             {
                 int visible = 0;
@@ -77,12 +79,12 @@ namespace Tests
             return (bool)importer.GetMethod(args[0]).Invoke(null, new object[] { Db(dir), file }) ? 1 : 0;
         }
 
-        private static bool Save(string method, bool clear, string dir)
+        internal static bool Save(string method, bool clear, string dir)
         {
             return (bool)importer.GetMethod(method).Invoke(null, new object[] { clear, Db(dir) });
         }
 
-        private static List<string> Rows(string dir, string sql)
+        internal static List<string> Rows(string dir, string sql)
         {
             var rows = new List<string>();
             using (var connection = new SqliteConnection("Data Source=" + Path.Combine(dir, "TraceManager.mdb")))

@@ -91,6 +91,7 @@ namespace TraceManager
             if (TraceInfoTableList.Count == 0)
                 return true;
 
+            Directory.CreateDirectory(m_strInputPath);
             foreach (MTStdScaleInfo ScaleInfo in m_ScaleInfoList)
             {
                 // The close command comes first and the data command second, so the scale is

@@ -35,7 +35,8 @@ namespace MTStdDataExchange.Entity
         Read,
         Clear,
         ScaleClose,
-        Data
+        // TraceManager's name for sending records: the same as UpdateData.
+        Data = UpdateData
     }
 
     /// <summary>

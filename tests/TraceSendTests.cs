@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The scale dialog's Send as TraceManager runs it: scales imported from a scale list file, all ticked,
+    /// trace codes sent through the agent to the scale stand-in (bin/ScaleStandIn.exe). The dialog runs in
+    /// TraceManagerTests' Host domain, whose entry program stands where TraceManager.exe would.
+    /// </summary>
+    public class TraceSendTests
+    {
+        /// <summary>In the Host domain: args "send", trace type, the scale list file's text; 1 when the dialog closed.</summary>
+        public static int Send(string[] args)
+        {
+            string dir = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
+            File.WriteAllText(Path.Combine(dir, "scales.txt"), args[2], Encoding.Default);
+            var form = new TraceManager.ScaleInfoManagerForm(int.Parse(args[1]));
+            Type type = form.GetType();
+            form.Show();
+            type.GetField("m_strImportFilePath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, Path.Combine(dir, "scales.txt"));
+            type.GetMethod("ImportScaleInfo", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+            object adapter = type.GetField("scaleInfoTableAdapter", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            object table = ((TraceManager.ScaleInfoDataSet)type.GetField("scaleInfoDataSet", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).ScaleInfo;
+            adapter.GetType().GetMethod("Fill").Invoke(adapter, new[] { table });
+            type.GetMethod("buttonSelectAll_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+            type.GetMethod("buttonSend_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+            return form.IsDisposed ? 1 : 0;
+        }
+
+        private static string Scales(params int[] ports)
+        {
+            var text = new StringBuilder("[Scale]\nCount=" + ports.Length + "\n");
+            for (int i = 0; i < ports.Length; i++)
+                text.AppendFormat("[{0}]\nScaleID={0}\nScaleIP=127.0.0.1\nScaleType=bPro(bc)_U2_A\nScaleName=S{0}\nPort={1}\n", i + 1, ports[i]);
+            return text.ToString();
+        }
+
+        /// <summary>The stand-in as a bPro scale, its records dumped to dir/scale.txt.</summary>
+        private static Process StandIn(string dir, out int port)
+        {
+            var info = new ProcessStartInfo("mono", "ScaleStandIn.exe 0 bPro_bc_U2_A --key 39=0:4 --key 40=0:8 --dump " + Path.Combine(dir, "scale.txt"))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory
+            };
+            Process scale = Process.Start(info);
+            string line = scale.StandardOutput.ReadLine();
+            port = int.Parse(line.Substring(line.LastIndexOf(':') + 1));
+            new System.Threading.Thread(() => scale.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            return scale;
+        }
+
+        private static string Log(string dir, string type)
+        {
+            return string.Join("\n", Array.ConvertAll(Directory.GetFiles(Path.Combine(dir, "Log", type)), File.ReadAllText));
+        }
+
+        private static string Hex(int number, string text, int length)
+        {
+            var bytes = new byte[length];
+            BitConverter.GetBytes(number).CopyTo(bytes, 0);
+            Encoding.Unicode.GetBytes(text).CopyTo(bytes, 4);
+            return BitConverter.ToString(bytes).Replace("-", "");
+        }
+
+        [Fact]
+        public void PluTraceCodesReachTheScaleAndTheLogNamesItsResult()
+        {
+            string dir = TraceManagerTests.Folder();
+            TraceManagerTests.Run(dir, "ImportPLUTrace", "3\t5\tBeef A\n4\t1\tPork B\n");
+            Assert.True(TraceManagerTests.Save("ImportPLUTraceTempToTrace", true, dir));
+            int port;
+            Process scale = StandIn(dir, out port);
+            try
+            {
+                Assert.Equal(1, TraceManagerTests.Run(dir, "send", "1", Scales(port)));
+            }
+            finally
+            {
+                scale.Kill();
+            }
+            Assert.Equal(new[] { "39 " + Hex(3 << 10 | 5, "Beef A", 84).Substring(0, 8) + " " + Hex(3 << 10 | 5, "Beef A", 84),
+                "39 " + Hex(4 << 10 | 1, "Pork B", 84).Substring(0, 8) + " " + Hex(4 << 10 | 1, "Pork B", 84) },
+                File.ReadAllLines(Path.Combine(dir, "scale.txt")));
+            Assert.Contains("电子秤1(127.0.0.1)下发成功", Log(dir, "PLUTrace"));
+        }
+    }
+}
