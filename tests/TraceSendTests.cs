@@ -92,5 +92,34 @@ namespace Tests
                 File.ReadAllLines(Path.Combine(dir, "scale.txt")));
             Assert.Contains("电子秤1(127.0.0.1)下发成功", Log(dir, "PLUTrace"));
         }
+
+        [Fact]
+        public void ProductTraceReachesTheScaleThroughA040AndAScaleNobodyListensOnIsLoggedAsFailed()
+        {
+            string dir = TraceManagerTests.Folder();
+            TraceManagerTests.Run(dir, "ImportTrace", "ab12\tChicken farm 7\n");
+            Assert.True(TraceManagerTests.Save("ImportTraceTempToTrace", true, dir));
+            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            int port, dead = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            Process scale = StandIn(dir, out port);
+            try
+            {
+                Assert.Equal(1, TraceManagerTests.Run(dir, "send", "0", Scales(port, dead)));
+            }
+            finally
+            {
+                scale.Kill();
+            }
+            var record = new byte[172];
+            Encoding.ASCII.GetBytes("AB12").CopyTo(record, 0);
+            Encoding.Unicode.GetBytes("Chicken farm 7").CopyTo(record, 8);
+            Assert.Equal(new[] { "40 4142313200000000 " + BitConverter.ToString(record).Replace("-", "") }, File.ReadAllLines(Path.Combine(dir, "scale.txt")));
+            string log = Log(dir, "Trace");
+            Assert.Contains("电子秤1(127.0.0.1)下发成功", log);
+            Assert.Contains("电子秤2 ALL：下发错误ConnectError", log);
+            Assert.Contains("电子秤2(127.0.0.1)下发失败", log);
+        }
     }
 }
