@@ -1,10 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Text;
-using System.Windows.Forms;
 using Xunit;
 
 namespace Tests
@@ -22,15 +20,16 @@ namespace Tests
             string dir = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
             File.WriteAllText(Path.Combine(dir, "scales.txt"), args[2], Encoding.Default);
             var form = new TraceManager.ScaleInfoManagerForm(int.Parse(args[1]));
-            Type type = form.GetType();
+            const BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
+            Func<string, object[], object> call = (name, values) => form.GetType().GetMethod(name, own).Invoke(form, values);
             form.Show();
-            type.GetField("m_strImportFilePath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, Path.Combine(dir, "scales.txt"));
-            type.GetMethod("ImportScaleInfo", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
-            object adapter = type.GetField("scaleInfoTableAdapter", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-            object table = ((TraceManager.ScaleInfoDataSet)type.GetField("scaleInfoDataSet", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).ScaleInfo;
-            adapter.GetType().GetMethod("Fill").Invoke(adapter, new[] { table });
-            type.GetMethod("buttonSelectAll_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
-            type.GetMethod("buttonSend_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+            // 导入 with the file chosen, the grid refilled, 全选, 确定.
+            form.GetType().GetField("m_strImportFilePath", own).SetValue(form, Path.Combine(dir, "scales.txt"));
+            call("ImportScaleInfo", null);
+            object adapter = form.GetType().GetField("scaleInfoTableAdapter", own).GetValue(form);
+            adapter.GetType().GetMethod("Fill").Invoke(adapter, new object[] { ((TraceManager.ScaleInfoDataSet)form.GetType().GetField("scaleInfoDataSet", own).GetValue(form)).ScaleInfo });
+            call("buttonSelectAll_Click", new object[] { null, EventArgs.Empty });
+            call("buttonSend_Click", new object[] { null, EventArgs.Empty });
             return form.IsDisposed ? 1 : 0;
         }
 
