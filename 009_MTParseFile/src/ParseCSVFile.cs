@@ -82,8 +82,12 @@ namespace MTParseFile
                             {
                                 // Fixed field positions: 0 command type, 1 barcode, 3 price, 4
                                 // description, 6 weighed flag, 7 shelf-life offset. A line with
-                                // fewer than eight fields throws here and ends the whole batch
-                                // through the catch block.
+                                // fewer than eight fields is counted as an error and skipped.
+                                if (words.Length < 8)
+                                {
+                                    errorLines++;
+                                    continue;
+                                }
                                 string type = words[0].ToString().Trim();    //Commandtype          
                                 string eAN_Nr = words[1].ToString().Trim();
                                 string vK_Preis = words[3].ToString().Trim();            //Price 
