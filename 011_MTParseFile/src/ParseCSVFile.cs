@@ -8,6 +8,9 @@ using BrasaLor;
 namespace MTParseFile{
     public class ParseCSVFile : AbstractParseFile{
         string _code = "";
+        // Lines taken and lines refused by the last ParseFile(object), for the parsed info.
+        long repeatTimes = 0;
+        long parsePosition = 0;
         public ParseCSVFile(string code)
             :base(code)
         {
@@ -16,13 +19,16 @@ namespace MTParseFile{
         public override DataSet ParseFile(MTAutoImportManager.MTAutoImportParsedInfo parsedInfo)
         {
             parsedInfo.RepeatTimes = 0;
-            return ParseFile("");
+            DataSet ds = ParseFile("");
+            parsedInfo.SucceedLines = repeatTimes;
+            parsedInfo.FailedLines = parsePosition;
+            return ds;
         }
 
         public override DataSet ParseFile(object args)
         {
-            long repeatTimes = 0;
-            long parsePosition = 0;
+            repeatTimes = 0;
+            parsePosition = 0;
             string fileName = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location) + "\\Import.csv";
             DataSet ds = GetDataFromTxt(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location), "Import.csv");
             try
@@ -70,9 +76,15 @@ namespace MTParseFile{
                             tmpdt.Rows.Add(newRow);
                             tmpdt.AcceptChanges();
                         }
+                        repeatTimes++;
+                    }
+                    else
+                    {
+                        parsePosition++;
                     }
                 }
                 this.ParsedFile(repeatTimes, parsePosition);
+                Utility.WriteLog("Parse file OK : success " + repeatTimes.ToString() + " error " + parsePosition.ToString());
                 return tmpds;
             }
             catch (Exception error)
