@@ -16,6 +16,9 @@ namespace MTParseFile
     public class ParseExcelFile: AbstractParseFile
     {
          private string _code;
+         // Rows taken and rows refused by the last ParseFile(object), for the parsed info.
+         private long line = 0;
+         private int count = 0;
         public ParseExcelFile(string code)
             : base(code)
         {
@@ -27,13 +30,16 @@ namespace MTParseFile
         {
             // Parsing never repeats, so the import runs once per call.
             parsedInfo.RepeatTimes = 0;
-            return ParseFile("");
+            DataSet ds = ParseFile("");
+            parsedInfo.SucceedLines = line;
+            parsedInfo.FailedLines = count;
+            return ds;
         }
 
         public override DataSet ParseFile(object args)
         {
-            long line = 0;
-            int count = 0;
+            line = 0;
+            count = 0;
             // Despite the .csv name, the file is opened through the Jet Excel 8.0 provider, so it
             // must be in a format that provider accepts.
             string path = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\Import.csv";
@@ -93,7 +99,7 @@ namespace MTParseFile
                     offset = dr[12].ToString().Trim();
 
                     // Rows with any flag other than 0, 1 or 8, including the header row if
-                    // present, are skipped.
+                    // present, are skipped and counted as refused.
                     if (DelFlag == "0" || DelFlag == "1")
                     {
                         // A product is added only once per number and department pair; later rows
@@ -137,14 +143,20 @@ namespace MTParseFile
                         }
                         _dtET.AcceptChanges();
                     }
+                    else
+                    {
+                        count++;
+                        continue;
+                    }
+                    line++;
                 }
 
                 ParsedFile(line, count);
+                Utility.WriteLog("Parse file OK : success " + line.ToString() + " error " + count.ToString());
                 return _ds;
             }
             catch (Exception e)
             {
-                // line and count are never advanced, so the logged position is always 0.
                 Utility.WriteLog("Parse file error : line "
                     + Convert.ToString(line + count) + " error info :" + e.Message);
                 ParseError(-1);
