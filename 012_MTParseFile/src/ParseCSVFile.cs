@@ -188,8 +188,13 @@ namespace MTParseFile
                             // not just this line. Leading zeros are dropped, so "00123" gives
                             // plu_nr "123", while EAN_Nr keeps "00123".
                             string strPluNo = int.Parse(strArray[0].ToString().Trim()).ToString();
-                            // Columns 1 to 5 are read without a length check. A line with fewer
-                            // than six fields throws and aborts the whole file.
+                            // Columns 1 to 5 are read below. A line with fewer than six fields
+                            // is counted as an error and skipped.
+                            if (strArray.Length < 6)
+                            {
+                                ++nError;
+                                continue;
+                            }
                             if (string.IsNullOrEmpty(strArray[1].ToString().Trim()))
                             {
                                 ++nError;
