@@ -1,32 +1,39 @@
 using System;
+using System.Collections.Generic;
+using System.Data.OleDb;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using BrasaLor;
 using MTAutoImportConfiguration;
 using Xunit;
 
 namespace Tests
 {
-    // Each parse plug-in (009-012) through an import of its section, started as the program in bin/: the
-    // plug-ins read Import.csv beside it, where the fetch puts it. bin/'s config and Config.ini are restored.
+    // Each parse plug-in (009-012) through an import of the section that selects it and its database output,
+    // started as the program in a copy of the run folder (<scale folder>\bin beside Data\Data.sql and Config.ini):
+    // the plug-ins read Import.csv beside the program, where the fetch puts it.
     public class ParsePluginTests
     {
-        // lines: the source file's lines, "|" between them (a workbook's rows for ParseExcelFile). The
-        // section is Std's with the plug-in as ParseAssembly. Returns the parse counts and Export_PLU.csv.
-        private static string Import(string section, string method, string lines)
+        // lines: the source file's lines, "|" between them (a workbook's rows for ParseExcelFile). Returns the
+        // parse counts of the log, then the PLU and ET rows of Data.mdb.
+        private static string Import(string section, string method, string output, string lines)
         {
-            string bin = AppDomain.CurrentDomain.BaseDirectory, src = Path.Combine(Path.GetTempPath(), "pp" + Guid.NewGuid().ToString("N"));
-            string[] shipped = { "MTAutoImport.config", Path.Combine("Config", "Config.ini") };
-            Directory.CreateDirectory(Path.Combine(src, "Data"));
-            foreach (string file in shipped)
-                File.Copy(Path.Combine(bin, file), Path.Combine(src, Path.GetFileName(file)));
+            string scale = Path.Combine(Path.GetTempPath(), "pp" + Guid.NewGuid().ToString("N")), dir = Path.Combine(scale, "bin");
+            string bin = AppDomain.CurrentDomain.BaseDirectory, config = Path.Combine(dir, "MTAutoImport.config");
             try
             {
+                foreach (string file in Directory.GetFiles(bin, "*.*").Where(f => f.EndsWith(".dll") || f.EndsWith(".exe") || f.EndsWith(".so")).Select(Path.GetFileName)
+                    .Concat(new[] { "MTAutoImport.config", "ParseParam.xml", "Config/Config.ini", "FieldList/FieldList.xml", "../Data/Data.sql", "../Config.ini" }))
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, file)));
+                    File.Copy(Path.Combine(bin, file), Path.Combine(dir, file));
+                }
+                string source = Path.Combine(dir, "Sample", "PLU.csv");
+                Directory.CreateDirectory(Path.GetDirectoryName(source));
                 if (method == "ParseExcelFile")
                 {
-                    using (ZipArchive zip = new ZipArchive(File.Create(Path.Combine(src, "In")), ZipArchiveMode.Create))
+                    using (ZipArchive zip = new ZipArchive(File.Create(source), ZipArchiveMode.Create))
                         foreach (string[] part in new[] {
                             new[] { "xl/workbook.xml", "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"><sheets><sheet name=\"In\" sheetId=\"1\" r:id=\"s\"/></sheets></workbook>" },
                             new[] { "xl/_rels/workbook.xml.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"s\" Target=\"worksheets/in.xml\"/></Relationships>" },
@@ -36,42 +43,44 @@ namespace Tests
                                 writer.Write(part[1]);
                 }
                 else
-                    File.WriteAllText(Path.Combine(src, "In"), lines.Replace("|", "\r\n") + "\r\n");
-                File.Copy(Path.Combine(bin, "..", "stubs", "OleDb", "Data.sql"), Path.Combine(src, "Data", "Data.sql"));
-                foreach (string[] key in new[] { new[] { "URL", src }, new[] { "SourceFileName", "In" }, new[] { "DbFilePath", src } })
-                    Utility.WriteIniData("Import", key[0], key[1], Utility.ConfigIniPath);
-                ConfigCollection<GeneralConfigElement> std = ConfigManager<GeneralConfigElement>.ReadSection(Utility.ConfigFilePath, "Std");
-                for (int i = 0; i < std.Count; i++)
-                    ConfigManager<GeneralConfigElement>.WriteConfig(Utility.ConfigFilePath, section, new GeneralConfigElement(std[i].Key,
-                        std[i].Key == "ParseAssembly" ? "MTParseFileFor" + section : std[i].Key == "ParseMethod" ? "MTParseFile." + method : std[i].Value));
+                    File.WriteAllText(source, lines.Replace("|", "\r\n") + "\r\n");
+                // The section as the version dialog writes it: Std's, with the plug-in and the output named.
+                Dictionary<string, string> named = new Dictionary<string, string> { { "ParseAssembly", "MTParseFileFor" + section }, { "ParseMethod", "MTParseFile." + method },
+                    { "OutputAssembly", output.Substring(0, output.LastIndexOf('.')) }, { "OutputMethod", output } };
+                foreach (GeneralConfigElement e in ConfigManager<GeneralConfigElement>.ReadSection(config, "Std").Cast<GeneralConfigElement>().ToList())
+                    ConfigManager<GeneralConfigElement>.WriteConfig(config, section, new GeneralConfigElement(e.Key, named.ContainsKey(e.Key) ? named[e.Key] : e.Value));
 
-                // The program's own start: the entry assembly's folder is bin/, where 010 and 011 read.
-                Process run = Process.Start(new ProcessStartInfo("mono", "MTAutoImport.exe " + section) { UseShellExecute = false, WorkingDirectory = bin });
+                // The start command: cd bin && mono MTAutoImport.exe <section>
+                Process run = Process.Start(new ProcessStartInfo("mono", "MTAutoImport.exe " + section) { WorkingDirectory = dir, UseShellExecute = false });
                 run.WaitForExit();
                 Assert.Equal(0, run.ExitCode);
-                return File.ReadAllText(Path.Combine(bin, "MTAutoImport.log")).Split(':').Last().Trim() + "\n" + File.ReadAllText(Path.Combine(bin, "Export_PLU.csv"));
+                List<string> rows = new List<string> { File.ReadAllText(Path.Combine(dir, "MTAutoImport.log")).Split(':').Last().Trim() };
+                using (OleDbConnection connection = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Path.Combine(scale, "Data", "Data.mdb")))
+                {
+                    connection.Open();
+                    foreach (string sql in new[] { "select plu_nr, DepartmentNO, EAN_Nr, Art_Bez, Art_Bez2, VK_Preis, stueck, Extra_Text_Nr, DelFlag from bpro_plu_data_rec1a order by plu_nr",
+                        "select nr, DepartmentNO, extra_txt from bpro_extra_txt_rec order by nr" })
+                        using (OleDbDataReader reader = new OleDbCommand(sql, connection).ExecuteReader())
+                            while (reader.Read())
+                                rows.Add(string.Join("|", Enumerable.Range(0, reader.FieldCount).Select(i => reader[i])));
+                }
+                return string.Join("\n", rows);
             }
             finally
             {
-                foreach (string file in shipped)
-                    File.Copy(Path.Combine(src, Path.GetFileName(file)), Path.Combine(bin, file), true);
-                Directory.Delete(src, true);
+                Directory.Delete(scale, true);
             }
         }
 
         // One line of each is refused (a short line, a wrong command letter) and counted as failed.
         [Theory]
-        [InlineData("VALVAVIK", "ParseCSVFile", "A,2100420000007,,2.49,Apples,,Y,7|A,2100460000008,x|D,2100440000001,,12.50,Cheese,,N,3",
-            "success 2 error 1\n0,42,2100420000007,2.49,Apples,0,7,0\n1,44,2100440000001,12.5,Cheese,1,3,0\n")]
-        [InlineData("PelnoZo", "ParseExcelFile", "0,2000001000017,1,1001,Apples,,1,,,,,249,7|8,,1,1001,Fresh apples|X,2000003000011,2,1003,Wrong|1,2000002000014,1,1002,Pears,,0,,,,,1999,0",
-            "success 3 error 1\n0,1,1001,2000001,Apples,1,249,7,1001\n1,1,1002,2000002,Pears,0,1999,0,1002\n")]
-        [InlineData("ShenZhenBridaRa", "ParseCSVFile", "A,,1,,1001,Apples,2000001000017,0,7,2.49,,Fresh apples|X,,2,,1004,Wrong|D,,2,,1003,Cheese,2000001000031,1,3,12.50,,Aged cheese",
-            "success 2 error 1\n0,1,1001,Apples,2000001000017,1,7,2.49,Fresh apples,0\n1,2,1003,Cheese,2000001000031,0,3,12.5,Aged cheese,0\n")]
-        [InlineData("PridaRix", "ParseCSVFile", "100123,Apples,2.49,,0,1,Fresh,apples|100126,Bread|10024,Pears,19.99,,1,1",
-            "success 2 error 1\n100123,100123,Apples,2.49,0,1,1,1,0\n10024,10024,Pears,19.99,1,1,0,4,0\n")]
-        public void PluginParsesTheImportOfItsSection(string section, string method, string lines, string result)
+        [InlineData("VALVAVIK", "ParseCSVFile", "MTOutputFennoVel_VALVAVIK.OutputFennoVelDatabase", "A,2100420000007,,2.49,Apples,,Y,7|A,2100460000008,x|D,2100440000001,,12.50,Cheese,,N,3", "success 2 error 1\n42|0|2100420000007|Apples||2.49|0|0|0\n44|0|2100440000001|Cheese||12.5|1|0|1")]
+        [InlineData("PelnoZo", "ParseExcelFile", "MTOutputFennoVel_PelnoZo.OutputFennoVelDatabase", "0,2000001000017,1,1001,Apples,,G,,,,,249,7|8,,1,1001,Fresh apples|8,,1,1001,from the valley|X,2000003000011,2,1003,Wrong|1,2000002000014,1,1002,Pears,,ST,,,,,1999,0", "success 4 error 1\n1001|1|2000001||Apples|2.49|0|1001|0\n1002|1|2000002||Pears|19.99|1|1002|1\n1001|1|<p font=0>Fresh apples\r\nfrom the valley<p font=0><p font=0><p font=0>")]
+        [InlineData("ShenZhenBridaRa", "ParseCSVFile", "MTOutputAutoDown_PridaRix.OutputAutoDownDatabase", "A,,1,,1001,Apples,2000001000017,0,7,2.49,,Fresh apples|X,,2,,1004,Wrong|D,,2,,1003,Cheese,2000001000031,1,3,12.50,,Aged cheese", "success 2 error 1\n1001|1|2000001000017|Apples|Fresh apples|2.49|1|0|0\n1003|2|2000001000031|Cheese|Aged cheese|12.5|0|0|1")]
+        [InlineData("PridaRix", "ParseCSVFile", "MTOutputAutoDown_PridaRix.OutputAutoDownDatabase", "100123,Apples,2.49,,0,1,Fresh,apples|100126,Bread|10024,Pears,19.99,,1,1|100125,Plums,3.10,,0,1,Fresh,apples", "success 3 error 1\n10024|1|10024|Pears||19.99|1|0|0\n100123|1|100123|Apples||2.49|0|1|0\n100125|1|100125|Plums||3.1|0|1|0\n1|1|<p font=21>Fresh<p font=28>apples<p font=21><p font=21>")]
+        public void PluginParsesTheImportOfItsSection(string section, string method, string output, string lines, string result)
         {
-            Assert.Equal(result, Import(section, method, lines));
+            Assert.Equal(result, Import(section, method, output, lines));
         }
     }
 }
