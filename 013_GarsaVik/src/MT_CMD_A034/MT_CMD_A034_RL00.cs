@@ -56,8 +56,8 @@ namespace GarsaVik.MT_CMD_A034
         public override MT_CMD_A034 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A034> transferParam)
         {
             transferParam.FinishChar = -16384;
-            // Reads a 14-byte reply. Mode and TicketNumber are not decoded back.
-            transferParam.DataLength = 14;
+            // The reply carries at least the 11-byte record written. Mode and TicketNumber are not decoded back.
+            transferParam.DataLength = 11;
 
             byte[] db;
             VerifyResult result = this.VerifyData(scaledata, size, out db, ref transferParam);
