@@ -1,14 +1,8 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Xml.Serialization;
-using GarsaVik;
-using MTStdDataExchange.DataExport;
 using MTStdDataExchange.DataImport;
 using MTStdDataExchange.Entity;
 using Xunit;
@@ -20,31 +14,22 @@ namespace Tests
     // what the scale holds after updates and deletes, what a read brings back, a clear.
     public class GarsaVikCommandsBTests : IDisposable
     {
-        private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "gvb-" + Guid.NewGuid())).FullName;
-        private Process standIn;
+        private GarsaVikTests scale;
         private ScaleTypeEnum type;
         private int port, runs;
 
         public void Dispose()
         {
-            if (standIn != null && !standIn.HasExited) standIn.Kill();
-            Directory.Delete(dir, true);
+            scale?.Dispose();
         }
 
+        // A stand-in of the type (a new one each call), keeping its records in a dump file.
         private void StartScale(ScaleTypeEnum scaleType, string options = "")
         {
             Dispose();
-            Directory.CreateDirectory(dir);
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
+            scale = new GarsaVikTests();
             type = scaleType;
-            standIn = Process.Start(new ProcessStartInfo("mono", "ScaleStandIn.exe " + port + " " + type + " --dump " + Path.Combine(dir, "dump") + " " + options)
-                { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false });
-            for (int i = 0; i < 100; i++, Thread.Sleep(100))
-                try { new TcpClient("127.0.0.1", port).Close(); return; } catch (SocketException) { }
-            throw new Exception("stand-in not listening");
+            port = scale.StartStandIn(type, "--dump " + Path.Combine(scale.dir, "dump") + " " + options);
         }
 
         private static (string, ControlTypeEnum, object) Cmd<T>(ControlTypeEnum control, params T[] items)
@@ -53,24 +38,17 @@ namespace Tests
         }
 
         // Runs the commands on the scale through ScaleAgent; each must complete with no record failed.
-        // Returns the output folder.
+        // Returns the output file of the first.
         private string Run(params (string text, ControlTypeEnum control, object data)[] cmds)
         {
-            string input = Path.Combine(dir, "in" + runs), output = Path.Combine(dir, "out" + runs++);
-            Directory.CreateDirectory(input);
-            MTCommonDataExport.ScaleInfoExport(Path.Combine(input, "ScaleList.xml"), new[] {
-                new MTStdScaleInfo { ScaleID = 1, DeviceID = "1", NetworkIPAddress = "127.0.0.1", NetworkPort = port, ScaleType = type } });
-            MTCommonDataExport.CommandDataExport(Path.Combine(input, "1.xml"), cmds.Select((c, i) =>
-                new MTStdCommand { CommandID = "c" + i, CommandText = c.text, Control = c.control, MTDataGuid = "g" + i }).ToArray());
-            for (int i = 0; i < cmds.Length; i++)
-                MTStdDataExport.Export(cmds[i].text, Path.Combine(input, "g" + i + ".xml"), cmds[i].data);
-            var done = new StringBuilder();
-            var agent = new ScaleAgent();
-            agent.ScaleTransferComplete += (d, c, t, s, f) => done.Append(c + " " + f + ",");
-            agent.Run(Path.Combine(input, "ScaleList.xml"), Path.Combine(output, "ScaleList.xml"), false, true);
-            Assert.Equal(string.Concat(cmds.Select((c, i) => "c" + i + " 0,")), done.ToString());
-            Assert.True(agent.GetResult());
-            return output;
+            scale.events.Clear();
+            runs++;
+            Assert.True(scale.Run(port, type, cmds.Select((c, i) => (new MTStdCommand { CommandID = "c" + i, CommandText = c.text, Control = c.control,
+                MTDataGuid = "r" + runs + "g" + i }, c.data)).ToArray()));
+            var done = scale.events.Where(e => e.StartsWith("ScaleTransferComplete c")).ToList();
+            Assert.Equal(cmds.Length, done.Count);
+            Assert.All(done, e => Assert.EndsWith(" 0", e));
+            return Path.Combine(scale.dir, "out", "r" + runs + "g0.xml");
         }
 
         // Updates the records, deletes those given, then checks the records the scale holds.
@@ -88,8 +66,7 @@ namespace Tests
 
         private void AssertRead<T>(T start, params T[] expected)
         {
-            string output = Run(Cmd(ReadData, start));
-            var read = (MT_CMD_Data<T>)MTStdDataImport.DataImport(typeof(T).Name, Path.Combine(output, "g0.xml"), typeof(MT_CMD_Data<T>));
+            var read = (MT_CMD_Data<T>)MTStdDataImport.DataImport(typeof(T).Name, Run(Cmd(ReadData, start)), typeof(MT_CMD_Data<T>));
             Assert.Equal(Xml(expected), Xml(read.Items));
             Assert.Empty(Dump()); // a read takes the records off the scale
         }
@@ -103,7 +80,7 @@ namespace Tests
 
         private string[] Dump()
         {
-            return File.ReadAllLines(Path.Combine(dir, "dump")).Select(l => l.Split(' ')).Select(p => p[0] + " " + p[2]).ToArray();
+            return File.ReadAllLines(Path.Combine(scale.dir, "dump")).Select(l => l.Split(' ')).Select(p => p[0] + " " + p[2]).ToArray();
         }
 
         // A stored record as the dump shows it: table, then length bytes, zero but for the fields (offset, hex).

@@ -16,8 +16,8 @@ namespace Tests
     // The scale agent run through ScaleAgent as its host runs it, against the scale stand-in.
     public class GarsaVikTests : IDisposable
     {
-        private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "garsavik-" + Guid.NewGuid())).FullName;
-        private readonly List<string> events = new List<string>();
+        internal readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "garsavik-" + Guid.NewGuid())).FullName;
+        internal readonly List<string> events = new List<string>();
         private Process standIn;
 
         public void Dispose()
@@ -36,9 +36,9 @@ namespace Tests
         }
 
         // The stand-in picks a free port and says which once it listens.
-        private int StartStandIn(ScaleTypeEnum type)
+        internal int StartStandIn(ScaleTypeEnum type, string options = "")
         {
-            standIn = Process.Start(new ProcessStartInfo("mono", "ScaleStandIn.exe 0 " + type)
+            standIn = Process.Start(new ProcessStartInfo("mono", "ScaleStandIn.exe 0 " + type + " " + options)
                 { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false, RedirectStandardOutput = true });
             string line = standIn.StandardOutput.ReadLine();
             return int.Parse(line.Substring(line.LastIndexOf(':') + 1));
@@ -55,7 +55,7 @@ namespace Tests
         }
 
         // Writes the input files of one scale and runs the agent blocking on them.
-        private bool Run(int port, ScaleTypeEnum listed, params (MTStdCommand command, object data)[] commands)
+        internal bool Run(int port, ScaleTypeEnum listed, params (MTStdCommand command, object data)[] commands)
         {
             string input = Path.Combine(dir, "in"), output = Path.Combine(dir, "out");
             Directory.CreateDirectory(input);
