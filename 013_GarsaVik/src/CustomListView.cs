@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace GarsaVik
 {
     /// <summary>
-    /// The progress window's list (a plain ListView for now).
+    /// The progress window's list: a ListView that the form's component container disposes.
     /// </summary>
     internal class CustomListView : ListView
     {
