@@ -912,7 +912,7 @@ namespace GarsaVik
         /// </summary>
         protected bool UpdateData()
         {
-            if (ScaleInfo == null)
+            if (_convertData == null)
             {
                 RaiseTransferError(ErrorCodeEnum.ProgramError);
                 return false;

@@ -74,12 +74,9 @@ namespace GarsaVik.MT_CMD_C013
                 LF_Data.Describe = Encoding.Default.GetString(tempbuf, 24, 20).Trim('\0');
                 LF_Data.PluUsed = BitConverter.ToInt32(tempbuf, 44);
                 LF_Data.PluLeft = BitConverter.ToInt32(tempbuf, 48);
-                LF_Data.RamSpace = BitConverter.ToInt32(tempbuf, 52);
-                // The two label-length reads cover bytes 54 to 61, which overlaps RAM space at 52
-                // to 55 and runs past a 58-byte record. An out-of-range read lands in the catch
-                // block.
-                LF_Data.LabelPrintLengthL = BitConverter.ToInt32(tempbuf, 54);
-                LF_Data.LabelPrintLengthH = BitConverter.ToInt32(tempbuf, 58);
+                LF_Data.RamSpace = BitConverter.ToUInt16(tempbuf, 52);
+                LF_Data.LabelPrintLengthL = BitConverter.ToUInt16(tempbuf, 54);
+                LF_Data.LabelPrintLengthH = BitConverter.ToUInt16(tempbuf, 56);
             }
             catch (Exception)
             {

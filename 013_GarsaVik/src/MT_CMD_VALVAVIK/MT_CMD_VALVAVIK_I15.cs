@@ -165,8 +165,7 @@ namespace GarsaVik.MT_CMD_VALVAVIK
                 }
 
                 LF_Data.ChangePrice = ((tempbuf[60] >> 1) & 0x01) == 1 ? true : false;
-                // The discount flag is read from bit 6 here, while the send path sets it in bit 5.
-                LF_Data.Discount = ((tempbuf[60] >> 6) & 0x01) == 1 ? true : false;
+                LF_Data.Discount = ((tempbuf[60] >> 5) & 0x01) == 1 ? true : false;
 
                 // Bytes 62 to 63 are decoded into BestDate, while the send path writes ByCount
                 // there.
