@@ -18,6 +18,7 @@ namespace Tests
     {
         internal readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "garsavik-" + Guid.NewGuid())).FullName;
         internal readonly List<string> events = new List<string>();
+        internal string codName = "";
         private Process standIn;
 
         public void Dispose()
@@ -60,7 +61,7 @@ namespace Tests
             string input = Path.Combine(dir, "in"), output = Path.Combine(dir, "out");
             Directory.CreateDirectory(input);
             MTCommonDataExport.ScaleInfoExport(Path.Combine(input, "ScaleList.xml"), new[] {
-                new MTStdScaleInfo { ScaleID = 1, DeviceID = "1", NetworkIPAddress = "127.0.0.1", NetworkPort = port, ScaleType = listed } });
+                new MTStdScaleInfo { ScaleID = 1, DeviceID = "1", NetworkIPAddress = "127.0.0.1", NetworkPort = port, ScaleType = listed, CODName = codName } });
             MTCommonDataExport.CommandDataExport(Path.Combine(input, "1.xml"), commands.Select(c => c.command).ToArray());
             foreach (var c in commands)
                 MTStdDataExport.Export(c.command.CommandText, Path.Combine(input, c.command.MTDataGuid + ".xml"), c.data);
