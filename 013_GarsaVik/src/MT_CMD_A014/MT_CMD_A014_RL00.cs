@@ -58,8 +58,8 @@ namespace GarsaVik.MT_CMD_A014
 
             MT_CMD_A014 value = new MT_CMD_A014();
 
-            value.Barcodeno = scaledata[0];
-            value.Barcodetype = scaledata[1];
+            value.Barcodeno = trimdata[0];
+            value.Barcodetype = trimdata[1];
             value.Barcodeformat = Encoding.Default.GetString(trimdata, 2, 18).Trim('\0');
 
             transferParam.NextData = new MT_CMD_A014();
