@@ -65,9 +65,9 @@ namespace GarsaVik.MT_CMD_A004
                     {
                         MT_CMD_A004 dataRet = new MT_CMD_A004();
                         dataRet.TypeID = PasswordTypeEnum.PasswordSeted;
-                        // Only the first seven bytes are read as default code page text. The
-                        // result is tagged PasswordSeted whatever the bytes contain.
-                        dataRet.TypeValue = Encoding.Default.GetString(buffer, 0, 7).Trim(new char[] { '\0' });
+                        // The six digit bytes, as written. The result is tagged PasswordSeted
+                        // whatever the bytes contain.
+                        dataRet.TypeValue = string.Join("", Array.ConvertAll(buffer, b => b.ToString()), 0, 6);
                         transferParam.NextData = null;
                         transferParam.Finished = true;
 

@@ -90,10 +90,9 @@ namespace GarsaVik.MT_CMD_A004
 
             MT_CMD_A004 entity = new MT_CMD_A004();
 
-            // Replies are always treated as the animal password, read as text from the first seven
-            // bytes.
+            // Replies are always treated as the animal password, read from the six digit bytes.
             entity.TypeID = PasswordTypeEnum.动物密码;
-            entity.TypeValue = Encoding.Default.GetString(temp, 0, 7).Trim(new char[] { '\0' });
+            entity.TypeValue = string.Join("", Array.ConvertAll(temp, b => b.ToString()), 0, 6);
 
             transferParam.NextData = null;
             transferParam.Finished = true;
