@@ -26,9 +26,8 @@ namespace GarsaVik.MT_CMD_A005
                 return sSendBuf;
             }
 
-            // UTF-16 needs two bytes per character, so only 100 characters fit; longer text
-            // encodes to more than 200 bytes and CopyTo throws.
-            int maxCopy = (scaledata.RunningText.Length < 200 ? scaledata.RunningText.Length : 200);
+            // UTF-16 needs two bytes per character, so only 100 characters fit; longer text is cut.
+            int maxCopy = (scaledata.RunningText.Length < 100 ? scaledata.RunningText.Length : 100);
             Encoding.Unicode.GetBytes(scaledata.RunningText.Substring(0, maxCopy)).CopyTo(sSendBuf, 0);
 
             return sSendBuf;
