@@ -22,7 +22,7 @@ namespace GarsaVik.MT_CMD_A009
         /// <summary>
         /// Layout of the 95 bytes: special number at offset 0, up to 20 text characters at 4, start
         /// day, month, two-digit year, hour and minute at 44 to 48, end at 49 to 53, and the first
-        /// byte of Status at 54. Status must not be empty.
+        /// byte of Status at 54 (0 when Status is empty).
         /// </summary>
         public override byte[] ConvertData(MT_CMD_A009 scaledata, ref TransferDataParams<MT_CMD_A009> transferParam)
         {
@@ -48,7 +48,7 @@ namespace GarsaVik.MT_CMD_A009
             recvData[52] = Convert.ToByte(scaledata.EndDateTime.Hour);
             recvData[53] = Convert.ToByte(scaledata.EndDateTime.Minute);
 
-            recvData[54] = Encoding.Default.GetBytes(scaledata.Status)[0];
+            recvData[54] = Encoding.Default.GetBytes(scaledata.Status + "\0")[0];
 
             return recvData;
         }
@@ -74,7 +74,7 @@ namespace GarsaVik.MT_CMD_A009
             MT_CMD_A009 value = new MT_CMD_A009();
 
             value.SpecialNo = BitConverter.ToInt32(trimdata, 0);
-            value.SpecialText = Encoding.Unicode.GetString(trimdata, 4, 40).Trim('\0');
+            value.SpecialText = Encoding.Default.GetString(trimdata, 4, 40).Trim('\0');
 
             IFormatProvider format = new CultureInfo("zh-CN", false);
             // Builds "yy-M-d H:m:00" from the bytes, so bytes 24, 3, 5, 14, 30 give "24-3-5
@@ -101,7 +101,7 @@ namespace GarsaVik.MT_CMD_A009
                 value.EndDateTime = DateTime.MinValue;
             }
 
-            value.Status = Encoding.Default.GetString(trimdata, 94, 1);
+            value.Status = Encoding.Default.GetString(trimdata, 54, 1);
 
             transferParam.NextData = new MT_CMD_A009();
             // The next number is cast to short, so it wraps after 32767.

@@ -80,13 +80,13 @@ namespace GarsaVik.MT_CMD_A009
             command[50] = BitConverter.GetBytes((Int16)t2.Hour)[0];
             command[51] = BitConverter.GetBytes((Int16)t2.Minute)[0];
             //特价状态            
-            command[52] = Encoding.Default.GetBytes(scaledata.Status)[0];
+            command[52] = Encoding.Default.GetBytes(scaledata.Status + "\0")[0];
 
             return command;
         }
 
         /// <summary>
-        /// 转换秤返回的特价数据，每个报文95bytes
+        /// 转换秤返回的特价数据，每个报文54bytes
         /// </summary>
         /// <param name="scaledata"></param>
         /// <param name="size"></param>
@@ -94,10 +94,10 @@ namespace GarsaVik.MT_CMD_A009
         /// <returns></returns>
         public override MT_CMD_A009 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A009> transferParam)
         {
-            // DataLength tells VerifyData how many payload bytes one scale reply holds. This
-            // 95-byte reply does not match the 54-byte outgoing layout, so its offsets differ.
+            // DataLength tells VerifyData how many payload bytes one scale reply holds: the
+            // 54-byte record as it was written.
             transferParam.FinishChar = -16384;
-            transferParam.DataLength = 95;
+            transferParam.DataLength = 54;
 
             byte[] db;
             VerifyResult result = this.VerifyData(scaledata, size, out db, ref transferParam);
@@ -120,9 +120,9 @@ namespace GarsaVik.MT_CMD_A009
             MT_CMD_A009 ret = new MT_CMD_A009();
 
             //特价类别
-            ret.SpecialNo = BitConverter.ToInt32(db, 0);
+            ret.SpecialNo = BitConverter.ToInt16(db, 0);
             //特价类型                  
-            ret.SpecialText = Encoding.Unicode.GetString(db, 2, 40).Trim('\0');
+            ret.SpecialText = Encoding.Default.GetString(db, 2, 40).Trim('\0');
             //开始时间
             IFormatProvider ifp = new System.Globalization.CultureInfo("zh-CN", false);
             DateTime start = DateTime.MinValue;
@@ -130,8 +130,8 @@ namespace GarsaVik.MT_CMD_A009
             // The date is rebuilt as text such as "24-3-15 8:30:00" and parsed under zh-CN rules.
             // A value that cannot be parsed, such as an empty all-zero date, becomes
             // DateTime.MinValue.
-            string strStart = db[44] + "-" + db[45] + "-" + db[46];
-            string temp = strStart + " " + db[47] + ":" + db[48] + ":00";
+            string strStart = db[42] + "-" + db[43] + "-" + db[44];
+            string temp = strStart + " " + db[45] + ":" + db[46] + ":00";
             if (!DateTime.TryParse(temp, ifp, System.Globalization.DateTimeStyles.None, out start))
             {
                 start = DateTime.MinValue;
@@ -139,8 +139,8 @@ namespace GarsaVik.MT_CMD_A009
             ret.StartDateTime = start;
 
             //结束时间
-            string strEnd = db[49] + "-" + db[50] + "-" + db[51];
-            temp = strEnd + " " + db[52] + ":" + db[53] + ":00";
+            string strEnd = db[47] + "-" + db[48] + "-" + db[49];
+            temp = strEnd + " " + db[50] + ":" + db[51] + ":00";
             // The variable start is reused here to hold the end date.
             if (!DateTime.TryParse(temp, ifp, System.Globalization.DateTimeStyles.None, out start))
             {
@@ -149,7 +149,7 @@ namespace GarsaVik.MT_CMD_A009
             ret.EndDateTime = start;
 
             //特价状态
-            ret.Status = Encoding.Default.GetString(db, 94, 1);
+            ret.Status = Encoding.Default.GetString(db, 52, 1);
 
             // Reading continues by asking for the next number after the one just received, until
             // VerifyData reports Finished.

@@ -32,7 +32,7 @@ namespace GarsaVik.MT_CMD_A009
         public override byte[] ConvertData(MT_CMD_A009 scaledata, ref TransferDataParams<MT_CMD_A009> transferParam)
         {
             // Layout: SpecialNo at 0, text at 4 to 43, start time at 84 to 88, end time at 89 to
-            // 93 and status at 94. Bytes 44 to 83 and byte 94 are left zero when sending.
+            // 93 and status at 94. Bytes 44 to 83 are left zero when sending.
             byte[] bytes = new byte[95];
 
             if (scaledata == null)
@@ -61,6 +61,7 @@ namespace GarsaVik.MT_CMD_A009
             tempdt = scaledata.EndDateTime;
             bytes[92] = BitConverter.GetBytes(tempdt.Hour)[0];
             bytes[93] = BitConverter.GetBytes(tempdt.Minute)[0];
+            bytes[94] = Encoding.Default.GetBytes(scaledata.Status + "\0")[0];
 
             return bytes;
         }
