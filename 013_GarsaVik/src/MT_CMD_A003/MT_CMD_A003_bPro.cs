@@ -93,9 +93,9 @@ namespace GarsaVik.MT_CMD_A003
             ret.ReceiptContent[0].Text = Encoding.Unicode.GetString(command, 2, 400).Trim('\0');
             // Unknown font-size and layout bytes are ignored, which leaves the enum defaults in
             // place.
-            if (Enum.IsDefined(typeof(FontSizeEnum), command[402]))
+            if (Enum.IsDefined(typeof(FontSizeEnum), (int)command[402]))
                 ret.ReceiptContent[0].FontSize = (FontSizeEnum)command[402];
-            if (Enum.IsDefined(typeof(LayoutEnum), command[403]))
+            if (Enum.IsDefined(typeof(LayoutEnum), (int)command[403]))
                 ret.ReceiptContent[0].Layout = (LayoutEnum)command[403];
 
             transferParam.NextData = null;
