@@ -732,6 +732,7 @@ namespace GarsaVik
                     int recvsize;
 
                     MTLogger.WriteLog(_logScale + "Transfer Data", LogLevel.Debug);
+                    T requested = transferParam.NextData;
 
                     //傳輸
                     while (DataErrorTimes < RepeatTime)
@@ -784,6 +785,12 @@ namespace GarsaVik
                                 }
 
                                 RaiseTransferData(0, success, failed);
+                                break;
+                            }
+                            else if (!ReferenceEquals(transferParam.NextData, requested))
+                            {
+                                // The converter has set up the next request (e.g. the next part of
+                                // a report): the outer loop builds its frame from NextData.
                                 break;
                             }
                             else

@@ -116,9 +116,8 @@ namespace GarsaVik.MT_CMD_A017
                 LF_Data.PluReportData.PluData[i].PluData = new SalesData();
                 if (LF_Data.PluReportData.PluData[i].PriceMethod == PriceMethodEnum.Unitnprice)
                 {
-                    // For unit-priced items the raw count is divided by 10 in integer arithmetic,
-                    // so 25 becomes 2.
-                    LF_Data.PluReportData.PluData[i].PluData.Counts = (decimal)(BitConverter.ToInt32(tempbuf, 56 + i * 52) / 10);
+                    // For unit-priced items the raw count is in tenths, so 25 becomes 2.5.
+                    LF_Data.PluReportData.PluData[i].PluData.Counts = (decimal)BitConverter.ToInt32(tempbuf, 56 + i * 52) / 10;
                 }
                 else
                 {
