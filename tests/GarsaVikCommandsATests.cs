@@ -66,7 +66,7 @@ namespace Tests
             var list = new List<MTStdCommand>();
             for (int i = 0; i < commands.Length; i += 3)
             {
-                var c = new MTStdCommand { CommandID = "c" + i / 3, CommandText = (string)commands[i], Control = (ControlTypeEnum)commands[i + 1], MTDataGuid = "c" + i / 3, DecimalDigits = 2 };
+                var c = new MTStdCommand { CommandID = "c" + i / 3, CommandText = (string)commands[i], Control = (ControlTypeEnum)commands[i + 1], MTDataGuid = "c" + i / 3, DecimalDigits = 2, IsClearData = true };
                 list.Add(c);
                 if (commands[i + 2] != null)
                     MTStdDataExport.Export(c.CommandText, Path.Combine(input, c.MTDataGuid + ".xml"), commands[i + 2]);
@@ -191,12 +191,13 @@ namespace Tests
             Assert.Equal(new[] { second }, Dump());
         }
 
+        // Replace (clearing the vendor the scale held), delete two, delete all.
         [Fact]
-        public void A012VendorsDeleteAndDeleteAll()
+        public void A012VendorsReplaceDeleteAndDeleteAll()
         {
-            StartStandIn(ScaleTypeEnum.RL00_X600);
+            StartStandIn(ScaleTypeEnum.RL00_X600, "--record 12:0900:0900" + new string('0', 40));
             var vendors = new[] { new MT_CMD_A012 { VendorNo = 1, VendorName = "Alpha" }, new MT_CMD_A012 { VendorNo = 2, VendorName = "Beta" }, new MT_CMD_A012 { VendorNo = 5, VendorName = "Gamma" } };
-            Assert.True(Run("MT_CMD_A012", ControlTypeEnum.UpdateData, Data(vendors), "MT_CMD_A012", ControlTypeEnum.DeleteData, Data(vendors[0], vendors[2])));
+            Assert.True(Run("MT_CMD_A012", ControlTypeEnum.ReplaceData, Data(vendors), "MT_CMD_A012", ControlTypeEnum.DeleteData, Data(vendors[0], vendors[2])));
             Assert.Equal(new[] { "c0 3 0", "c1 2 0" }, events);
             Assert.Equal(new[] { "12 0200 0200" + Hex(Encoding.Default, "Beta").PadRight(40, '0') }, Dump());
             Assert.True(Run("MT_CMD_A012", ControlTypeEnum.DeleteAll, null));
