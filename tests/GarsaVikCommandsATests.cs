@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
-using GarsaVik;
-using MTStdDataExchange.DataExport;
 using MTStdDataExchange.DataImport;
 using MTStdDataExchange.Entity;
 using Xunit;
@@ -16,37 +13,25 @@ namespace Tests
     // scale (the stand-in's dump) and what a read brings back.
     public class GarsaVikCommandsATests : IDisposable
     {
-        private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "gvcmda-" + Guid.NewGuid())).FullName;
+        private readonly GarsaVikTests scale = new GarsaVikTests();
         private readonly List<string> events = new List<string>();
-        private Process standIn;
         private int port;
         private ScaleTypeEnum type;
 
         public void Dispose()
         {
-            StopStandIn();
-            Directory.Delete(dir, true);
-        }
-
-        private void StopStandIn()
-        {
-            if (standIn != null && !standIn.HasExited) { standIn.Kill(); standIn.WaitForExit(); }
+            scale.Dispose();
         }
 
         private void StartStandIn(ScaleTypeEnum scaleType, string options = "")
         {
-            StopStandIn();
-            File.Delete(Path.Combine(dir, "dump.txt"));
             type = scaleType;
-            standIn = Process.Start(new ProcessStartInfo("mono", "ScaleStandIn.exe 0 " + scaleType + " " + options + " --dump " + Path.Combine(dir, "dump.txt"))
-                { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false, RedirectStandardOutput = true });
-            port = int.Parse(standIn.StandardOutput.ReadLine().Split(':')[1]);
-            System.Threading.Tasks.Task.Run(() => standIn.StandardOutput.ReadToEnd());
+            port = scale.StartStandIn(scaleType, options + " --dump " + Path.Combine(scale.dir, "dump.txt"));
         }
 
         private string[] Dump()
         {
-            return File.ReadAllLines(Path.Combine(dir, "dump.txt"));
+            return File.ReadAllLines(Path.Combine(scale.dir, "dump.txt"));
         }
 
         private static MT_CMD_Data<T> Data<T>(params T[] items)
@@ -54,34 +39,24 @@ namespace Tests
             return new MT_CMD_Data<T> { Items = items };
         }
 
-        // One agent run of the given commands (text, control, data file or null) on the stand-in's scale;
+        // One agent run of the given commands (text, control, data or null) on the stand-in's scale;
         // events gets "c<i> <succeeded> <failed>" per command.
         private bool Run(params object[] commands)
         {
-            string input = Path.Combine(dir, "in"), output = Path.Combine(dir, "out");
-            Directory.CreateDirectory(input);
-            events.Clear();
-            MTCommonDataExport.ScaleInfoExport(Path.Combine(input, "ScaleList.xml"), new[] {
-                new MTStdScaleInfo { ScaleID = 1, DeviceID = "1", NetworkIPAddress = "127.0.0.1", NetworkPort = port, ScaleType = type } });
-            var list = new List<MTStdCommand>();
+            var list = new List<(MTStdCommand, object)>();
             for (int i = 0; i < commands.Length; i += 3)
-            {
-                var c = new MTStdCommand { CommandID = "c" + i / 3, CommandText = (string)commands[i], Control = (ControlTypeEnum)commands[i + 1], MTDataGuid = "c" + i / 3, DecimalDigits = 2, IsClearData = true };
-                list.Add(c);
-                if (commands[i + 2] != null)
-                    MTStdDataExport.Export(c.CommandText, Path.Combine(input, c.MTDataGuid + ".xml"), commands[i + 2]);
-            }
-            MTCommonDataExport.CommandDataExport(Path.Combine(input, "1.xml"), list.ToArray());
-            var agent = new ScaleAgent();
-            agent.ScaleTransferComplete += (d, c, t, s, f) => events.Add(c + " " + s + " " + f);
-            agent.ScaleTransferError += (d, c, e) => events.Add(c + " " + e);
-            agent.Run(Path.Combine(input, "ScaleList.xml"), Path.Combine(output, "ScaleList.xml"), false, true);
-            return agent.GetResult();
+                list.Add((new MTStdCommand { CommandID = "c" + i / 3, CommandText = (string)commands[i], Control = (ControlTypeEnum)commands[i + 1], MTDataGuid = "c" + i / 3,
+                    DecimalDigits = 2, IsClearData = true }, commands[i + 2]));
+            scale.events.Clear();
+            bool result = scale.Run(port, type, list.ToArray());
+            events.Clear();
+            events.AddRange(scale.events.Where(e => e.StartsWith("ScaleTransferComplete ")).Select(e => e.Substring(22)));
+            return result;
         }
 
         private T[] Output<T>(int command)
         {
-            return ((MT_CMD_Data<T>)MTStdDataImport.DataImport("", Path.Combine(dir, "out", "c" + command + ".xml"), typeof(MT_CMD_Data<T>))).Items;
+            return ((MT_CMD_Data<T>)MTStdDataImport.DataImport("", Path.Combine(scale.dir, "out", "c" + command + ".xml"), typeof(MT_CMD_Data<T>))).Items;
         }
 
         private static string Hex(Encoding encoding, string text)
