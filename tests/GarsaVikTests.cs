@@ -42,6 +42,7 @@ namespace Tests
             standIn = Process.Start(new ProcessStartInfo("mono", "ScaleStandIn.exe 0 " + type + " " + options)
                 { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false, RedirectStandardOutput = true });
             string line = standIn.StandardOutput.ReadLine();
+            standIn.StandardOutput.BaseStream.CopyToAsync(System.IO.Stream.Null); // its frame log must not fill the pipe
             return int.Parse(line.Substring(line.LastIndexOf(':') + 1));
         }
 
