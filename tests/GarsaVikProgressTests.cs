@@ -36,6 +36,7 @@ namespace Tests
                 { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false, RedirectStandardOutput = true });
             standIns.Add(p);
             string line = p.StandardOutput.ReadLine();
+            p.StandardOutput.BaseStream.CopyToAsync(Stream.Null); // its frame log must not fill the pipe
             return int.Parse(line.Substring(line.LastIndexOf(':') + 1));
         }
 
