@@ -268,6 +268,9 @@ namespace GarsaVik
             // Five attempts therefore cost about 15 s before the method returns false.
             while (TryTimes < RepeatTime)
             {
+                // A stop aborts this thread; Mono can lose that abort in a catch on the way (the
+                // thread stays AbortRequested and goes on), so it is raised again here.
+                if ((Thread.CurrentThread.ThreadState & ThreadState.AbortRequested) != 0) { Thread.ResetAbort(); Thread.CurrentThread.Abort(); }
                 MTLogger.WriteLog(_logScale + "Transfer Times = " + TryTimes.ToString(), LogLevel.Debug);
 
                 //無法連線時
@@ -312,13 +315,10 @@ namespace GarsaVik
                 }
                 catch (ThreadAbortException)
                 {
-                    //Thread Abort不往上層拋出，在此處理
                     MTLogger.WriteLog(_logScale + "Transfer Stoped", LogLevel.Info);
-                    // A thread abort is reported as a plain failure with empty output. The runtime
-                    // still re-raises the abort when this catch block ends.
-                    recvdata = null;
-                    recvsize = 0;
-                    return false;
+                    // The abort goes on up so that the stopped worker ends; Mono does not re-raise
+                    // it by itself after a return from here.
+                    throw;
                 }
                 catch (Exception err)
                 {
@@ -732,6 +732,7 @@ namespace GarsaVik
                     int recvsize;
 
                     MTLogger.WriteLog(_logScale + "Transfer Data", LogLevel.Debug);
+                    T requested = transferParam.NextData;
 
                     //傳輸
                     while (DataErrorTimes < RepeatTime)
@@ -784,6 +785,12 @@ namespace GarsaVik
                                 }
 
                                 RaiseTransferData(0, success, failed);
+                                break;
+                            }
+                            else if (!ReferenceEquals(transferParam.NextData, requested))
+                            {
+                                // The converter has set up the next request (e.g. the next part of
+                                // a report): the outer loop builds its frame from NextData.
                                 break;
                             }
                             else
@@ -912,7 +919,7 @@ namespace GarsaVik
         /// </summary>
         protected bool UpdateData()
         {
-            if (ScaleInfo == null)
+            if (_convertData == null)
             {
                 RaiseTransferError(ErrorCodeEnum.ProgramError);
                 return false;
