@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Text.RegularExpressions;
 using MTAutoImportConfiguration;
 using Xunit;
 
@@ -15,9 +16,10 @@ namespace Tests
     // the plug-ins read Import.csv beside the program, where the fetch puts it.
     public class ParsePluginTests
     {
-        // lines: the source file's lines, "|" between them (a workbook's rows for ParseExcelFile). Returns the
-        // parse counts of the log, then the PLU and ET rows of Data.mdb.
-        private static string Import(string section, string method, string output, string lines)
+        // lines: the source file's lines, "|" between them (a workbook's rows for ParseExcelFile), "#" between
+        // imports; more: PLU fields added to FieldList.xml. Returns the parse counts and the field errors of the
+        // last import's log, then the PLU and ET rows of Data.mdb.
+        internal static string Import(string section, string parser, string method, string output, string lines, string more = "")
         {
             string scale = Path.Combine(Path.GetTempPath(), "pp" + Guid.NewGuid().ToString("N")), dir = Path.Combine(scale, "bin");
             string bin = AppDomain.CurrentDomain.BaseDirectory, config = Path.Combine(dir, "MTAutoImport.config");
@@ -29,32 +31,38 @@ namespace Tests
                     Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, file)));
                     File.Copy(Path.Combine(bin, file), Path.Combine(dir, file));
                 }
-                string source = Path.Combine(dir, "Sample", "PLU.csv");
-                Directory.CreateDirectory(Path.GetDirectoryName(source));
-                if (method == "ParseExcelFile")
-                {
-                    using (ZipArchive zip = new ZipArchive(File.Create(source), ZipArchiveMode.Create))
-                        foreach (string[] part in new[] {
-                            new[] { "xl/workbook.xml", "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"><sheets><sheet name=\"In\" sheetId=\"1\" r:id=\"s\"/></sheets></workbook>" },
-                            new[] { "xl/_rels/workbook.xml.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"s\" Target=\"worksheets/in.xml\"/></Relationships>" },
-                            new[] { "xl/worksheets/in.xml", "<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>"
-                                + string.Concat(lines.Split('|').Select(l => "<row>" + string.Concat(l.Split(',').Select(v => "<c t=\"inlineStr\"><is><t>" + v + "</t></is></c>")) + "</row>")) + "</sheetData></worksheet>" } })
-                            using (StreamWriter writer = new StreamWriter(zip.CreateEntry(part[0]).Open()))
-                                writer.Write(part[1]);
-                }
-                else
-                    File.WriteAllText(source, lines.Replace("|", "\r\n") + "\r\n");
                 // The section as the version dialog writes it: Std's, with the plug-in and the output named.
-                Dictionary<string, string> named = new Dictionary<string, string> { { "ParseAssembly", "MTParseFileFor" + section }, { "ParseMethod", "MTParseFile." + method },
+                Dictionary<string, string> named = new Dictionary<string, string> { { "ParseAssembly", parser }, { "ParseMethod", "MTParseFile." + method },
                     { "OutputAssembly", output.Substring(0, output.LastIndexOf('.')) }, { "OutputMethod", output } };
                 foreach (GeneralConfigElement e in ConfigManager<GeneralConfigElement>.ReadSection(config, "Std").Cast<GeneralConfigElement>().ToList())
                     ConfigManager<GeneralConfigElement>.WriteConfig(config, section, new GeneralConfigElement(e.Key, named.ContainsKey(e.Key) ? named[e.Key] : e.Value));
-
-                // The start command: cd bin && mono MTAutoImport.exe <section>
-                Process run = Process.Start(new ProcessStartInfo("mono", "MTAutoImport.exe " + section) { WorkingDirectory = dir, UseShellExecute = false });
-                run.WaitForExit();
-                Assert.Equal(0, run.ExitCode);
-                List<string> rows = new List<string> { File.ReadAllText(Path.Combine(dir, "MTAutoImport.log")).Split(':').Last().Trim() };
+                string list = Path.Combine(dir, "FieldList", "FieldList.xml"), log = Path.Combine(dir, "MTAutoImport.log");
+                File.WriteAllText(list, File.ReadAllText(list).Replace("</FieldList>", string.Concat(more.Split(' ').Where(f => f != "").Select(f =>
+                    "<PLU><FieldName>" + f + "</FieldName><FieldBelongs>PLU</FieldBelongs></PLU>")) + "</FieldList>"));
+                string source = Path.Combine(dir, "Sample", "PLU.csv");
+                Directory.CreateDirectory(Path.GetDirectoryName(source));
+                foreach (string text in lines.Split('#'))
+                {
+                    if (method == "ParseExcelFile")
+                    {
+                        using (ZipArchive zip = new ZipArchive(File.Create(source), ZipArchiveMode.Create))
+                            foreach (string[] part in new[] {
+                                new[] { "xl/workbook.xml", "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"><sheets><sheet name=\"In\" sheetId=\"1\" r:id=\"s\"/></sheets></workbook>" },
+                                new[] { "xl/_rels/workbook.xml.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"s\" Target=\"worksheets/in.xml\"/></Relationships>" },
+                                new[] { "xl/worksheets/in.xml", "<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>"
+                                    + string.Concat(text.Split('|').Select(l => "<row>" + string.Concat(l.Split(',').Select(v => "<c t=\"inlineStr\"><is><t>" + v + "</t></is></c>")) + "</row>")) + "</sheetData></worksheet>" } })
+                                using (StreamWriter writer = new StreamWriter(zip.CreateEntry(part[0]).Open()))
+                                    writer.Write(part[1]);
+                    }
+                    else
+                        File.WriteAllText(source, text.Replace("|", "\r\n") + "\r\n");
+                    File.Delete(log);
+                    // The start command: cd bin && mono MTAutoImport.exe <section>
+                    Process run = Process.Start(new ProcessStartInfo("mono", "MTAutoImport.exe " + section) { WorkingDirectory = dir, UseShellExecute = false });
+                    run.WaitForExit();
+                    Assert.Equal(0, run.ExitCode);
+                }
+                List<string> rows = new List<string> { string.Join(" ", Regex.Matches(File.ReadAllText(log), @"success \d+ error \d+|field:\w+").Cast<Match>()) };
                 using (OleDbConnection connection = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Path.Combine(scale, "Data", "Data.mdb")))
                 {
                     connection.Open();
@@ -80,7 +88,7 @@ namespace Tests
         [InlineData("PridaRix", "ParseCSVFile", "MTOutputAutoDown_PridaRix.OutputAutoDownDatabase", "100123,Apples,2.49,,0,1,Fresh,apples|100126,Bread|10024,Pears,19.99,,1,1|100125,Plums,3.10,,0,1,Fresh,apples", "success 3 error 1\n10024|1|10024|Pears||19.99|1|0|0\n100123|1|100123|Apples||2.49|0|1|0\n100125|1|100125|Plums||3.1|0|1|0\n1|1|<p font=21>Fresh<p font=28>apples<p font=21><p font=21>")]
         public void PluginParsesTheImportOfItsSection(string section, string method, string output, string lines, string result)
         {
-            Assert.Equal(result, Import(section, method, output, lines));
+            Assert.Equal(result, Import(section, "MTParseFileFor" + section, method, output, lines));
         }
     }
 }
