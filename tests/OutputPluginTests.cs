@@ -4,13 +4,15 @@ namespace Tests
 {
     // Each database output through the section that selects it and that section's parser, imported twice: the second
     // time a changed price (a 2 put before it) updates its row. A row breaking a field rule (a PLU number out of range)
-    // is skipped and logged, once for the FennoVel outputs and once for AutoDown. 008 is left out: no section's parser
-    // gives it both the PLU fields it reads and an ET extra_txt.
+    // is skipped and logged, once for the FennoVel outputs and once for AutoDown. 008, fed by 004's parser, gets PLU
+    // rows only: an ET extra_txt can't be mapped from the file, MulPrompt having no caption for it.
     public class OutputPluginTests
     {
         [Theory]
         [InlineData("FennoVel", "MTAutoImportManager", "ParseCSVFile", "MTOutputFennoVel.OutputFennoVelDatabase", "plu_nr,Art_Bez,VK_Preis,Halt_Dat_Offset,part_a|1,Apple,199,7,Fresh apples|2,Pear,250,7,Ripe pears|3,Plum,300,7,|9999999999,Fig,100,7,", "250",
             "success 4 error 0 field:plu_nr\n1|1||Apple||1.99|0|1|0\n2|1||Pear||22.5|0|2|0\n3|1||Plum||3|0|0|0\n1|1|<p font=0>Fresh apples\n2|1|<p font=0>Ripe pears")]
+        [InlineData("FennoVelBrimeNex", "MTAutoImportManager", "ParseCSVFile", "MTOutputFennoVel_BrimeNex.OutputFennoVelDatabase", "plu_nr,Art_Bez,VK_Preis,Halt_Dat_Offset,part_a|1,Apple,199,7,|2,Pear,250,7,|3,Plum,300,7,|9999999999,Fig,100,7,", "250",
+            "success 4 error 0 field:plu_nr\n1|1||Apple||1.99|1||0\n2|1||Pear||22.5|1||0\n3|1||Plum||3|1||0")]
         [InlineData("PridaRix", "MTParseFileForPridaRix", "ParseCSVFile", "MTOutputAutoDown_PridaRix.OutputAutoDownDatabase", "100123,Apples,2.49,,0,1,Fresh,apples|100124,Pears,1.99,,0,1,Ripe,pears|100125,Plums,3.10,,0,1|123456789,Figs,1.00,,0,1", "1.99",
             "success 4 error 0 field:plu_nr\n100123|1|100123|Apples||2.49|0|1|0\n100124|1|100124|Pears||21.99|0|2|0\n100125|1|100125|Plums||3.1|0|0|0\n1|1|<p font=21>Fresh<p font=28>apples<p font=21><p font=21>\n2|1|<p font=21>Ripe<p font=28>pears<p font=21><p font=21>")]
         [InlineData("VALVAVIK", "MTParseFileForVALVAVIK", "ParseCSVFile", "MTOutputFennoVel_VALVAVIK.OutputFennoVelDatabase", "A,2100420000007,,2.49,Apples,,Y,7|A,2100430000004,,3.10,Pears,,Y,7|A,2100440000001,,12.50,Cheese,,N,3", "3.10",
@@ -19,7 +21,9 @@ namespace Tests
             "success 5 error 0\n1001|1|2000001||Apples|2.49|0|1001|0\n1002|1|2000002||Pears|219.99|1|1002|0\n1003|1|2000003||Plums|3.1|0|1003|0\n1001|1|<p font=0>Fresh apples<p font=0><p font=0><p font=0>\n1002|1|<p font=0>Ripe pears<p font=0><p font=0><p font=0>")]
         public void OutputUpdatesTheRowOfAChangedPrice(string section, string parser, string method, string output, string lines, string price, string result)
         {
-            Assert.Equal(result, ParsePluginTests.Import(section, parser, method, output, lines + "#" + lines.Replace(price, "2" + price), section == "FennoVel" ? "EAN_Nr Art_Bez2 Wgr "
+            Assert.Equal(result, ParsePluginTests.Import(section, parser, method, output, lines + "#" + lines.Replace(price, "2" + price), section == "FennoVelBrimeNex" ? "EAN_Nr Art_Bez2 Wgr VK_Preis2 PriceRuleNr stueck=1 Tara_Nr ByCounts Fest_Gew Label_Nr Label_Nr2 Verk_Dat_Offset "
+                + "PackOnPrintFlag BestBeforeFlag PriceOpenFlag DiscountFlag NF_Nr SafeHandlingID GraphicID StoreLogoID Barcode_No DelFlag ET:nr ET:extra_txt ET:part_b ET:part_c ET:part_d"
+                : section == "FennoVel" ? "EAN_Nr Art_Bez2 Wgr "
                 + "VK_Preis2 PriceRuleNr stueck Tara_Nr ByCounts Fest_Gew Label_Nr Label_Nr2 Verk_Dat_Offset PackOnPrintFlag BestBeforeFlag PriceOpenFlag DiscountFlag NF_Nr SafeHandlingID GraphicID Barcode_No DelFlag" : ""));
         }
     }

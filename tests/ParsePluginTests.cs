@@ -17,7 +17,7 @@ namespace Tests
     public class ParsePluginTests
     {
         // lines: the source file's lines, "|" between them (a workbook's rows for ParseExcelFile), "#" between
-        // imports; more: PLU fields added to FieldList.xml. Returns the parse counts and the field errors of the
+        // imports; more: fields added to FieldList.xml ([ET:]name[=default], PLU by default). Returns the parse counts and the field errors of the
         // last import's log, then the PLU and ET rows of Data.mdb.
         internal static string Import(string section, string parser, string method, string output, string lines, string more = "")
         {
@@ -37,8 +37,8 @@ namespace Tests
                 foreach (GeneralConfigElement e in ConfigManager<GeneralConfigElement>.ReadSection(config, "Std").Cast<GeneralConfigElement>().ToList())
                     ConfigManager<GeneralConfigElement>.WriteConfig(config, section, new GeneralConfigElement(e.Key, named.ContainsKey(e.Key) ? named[e.Key] : e.Value));
                 string list = Path.Combine(dir, "FieldList", "FieldList.xml"), log = Path.Combine(dir, "MTAutoImport.log");
-                File.WriteAllText(list, File.ReadAllText(list).Replace("</FieldList>", string.Concat(more.Split(' ').Where(f => f != "").Select(f =>
-                    "<PLU><FieldName>" + f + "</FieldName><FieldBelongs>PLU</FieldBelongs></PLU>")) + "</FieldList>"));
+                File.WriteAllText(list, File.ReadAllText(list).Replace("</FieldList>", string.Concat(more.Split(' ').Where(f => f != "").Select(f => (f.Contains(':') ? f : "PLU:" + f).Split(':', '='))
+                    .Select(f => string.Format("<{0}><FieldName>{1}</FieldName><FieldBelongs>{0}</FieldBelongs><FieldDefault>{2}</FieldDefault></{0}>", f[0], f[1], f.Length > 2 ? f[2] : ""))) + "</FieldList>"));
                 string source = Path.Combine(dir, "Sample", "PLU.csv");
                 Directory.CreateDirectory(Path.GetDirectoryName(source));
                 foreach (string text in lines.Split('#'))
