@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.OleDb;
 using System.IO;
 using System.Runtime.Serialization;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Tests
@@ -40,24 +39,10 @@ namespace Tests
             return path;
         }
 
+        // The rows of the database the connection string names (TraceManagerTests reads them).
         private static List<string> Rows(string connectionString, string sql)
         {
-            var rows = new List<string>();
-            string file = connectionString.Substring(connectionString.IndexOf("Data Source=") + 12).Replace('\\', '/');
-            using (var connection = new SqliteConnection("Data Source=" + file))
-            {
-                connection.Open();
-                using (var reader = new SqliteCommand(sql, connection).ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        var values = new object[reader.FieldCount];
-                        reader.GetValues(values);
-                        rows.Add(string.Join("|", values));
-                    }
-                }
-            }
-            return rows;
+            return TraceManagerTests.Rows(connectionString.Substring(connectionString.IndexOf("Data Source=") + 12).Replace("\\TraceManager.mdb", ""), sql);
         }
 
         [Fact]
