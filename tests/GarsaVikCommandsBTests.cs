@@ -10,7 +10,7 @@ using static MTStdDataExchange.Entity.ControlTypeEnum;
 
 namespace Tests
 {
-    // Issue #7's commands A021-A040 through ScaleAgent against the scale stand-in of each family:
+    // The commands A021-A040 through ScaleAgent against the scale stand-in of each family:
     // what the scale holds after updates and deletes, what a read brings back, a clear.
     public class GarsaVikCommandsBTests : IDisposable
     {

@@ -10,7 +10,7 @@ using static MTStdDataExchange.Entity.ControlTypeEnum;
 
 namespace Tests
 {
-    // Issue #8's C commands and VALVAVIK through ScaleAgent (GarsaVikTests' helpers) against a scale stand-in per scale.
+    // The C commands and VALVAVIK through ScaleAgent (GarsaVikTests' helpers) against a scale stand-in per scale.
     public class GarsaVikCommandsCTests : IDisposable
     {
         private readonly List<GarsaVikTests> scales = new List<GarsaVikTests>();
@@ -73,7 +73,6 @@ namespace Tests
                 GenerateTime = new DateTime(2024, 5, 17), Weight = 12 * i, SaleWeight = 3 * i }).ToArray();
             // scale, record length of its converter, the first record as it reads back
             foreach (var x in new[] {
-                (Scale(ScaleTypeEnum.bTwin), 32, "1 0 TR0001 000012 0001-01-01 12 3"),
                 (Scale(ScaleTypeEnum.bTwin, "std"), 32, "1 0 TR0001 000012 0001-01-01 12 3"),
                 (Scale(ScaleTypeEnum.bTwin, "ElraNiaVeget", "--key C7=0:1"), 36, "1 5 TR0001  2024-05-17 12 3"),
                 (Scale(ScaleTypeEnum.RL00_X600, "ElraNiaMeat"), 34, "1 0 TR0001  2024-05-17 12 3") })
@@ -134,9 +133,9 @@ namespace Tests
                 PLUName = new[] { new PLUDesc { TypeID = i15 ? PLUDescTypeEnum.ITEM : PLUDescTypeEnum.菜品名称, TypeValue = "Item " + no } },
                 Price = new[] { new PLUPrice { TypeID = i15 ? PLUPriceTypeEnum.PRICE : PLUPriceTypeEnum.商品单价, TypeValue = 12.34m * no } },
                 LabelNo = new[] { new PLULabel { TypeID = PLULabelEnum.打印标签, TypeValue = 3 } },
-                TareNo = 4, GroupNo = 6, ByCount = 7, BestDate = 8, SellDate = 9, ETNo = 10, FixWeight = 2, PriceMethod = PriceMethodEnum.Unitnprice, ChangePrice = true, Discount = no == 1 };
+                VATNo = 1, SpecialMsgNo = 2, TareNo = 4, GroupNo = 6, ByCount = 7, BestDate = 8, SellDate = 9, ETNo = 10, FixWeight = 2, PriceMethod = PriceMethodEnum.Unitnprice, ChangePrice = true, Discount = no == 1 };
             Func<MT_CMD_VALVAVIK, string> show = p => string.Join(" ", p.PLUNo, p.ItemNo, p.PLUName[0].TypeValue, p.Price[0].TypeValue, p.TareNo, p.GroupNo, p.SellDate, p.FixWeight, p.PriceMethod,
-                i15 ? p.ChangePrice + " " + p.Discount : p.ByCount + " " + p.BestDate + " " + p.ETNo + " " + p.LabelNo[0].TypeValue);
+                i15 ? string.Join(" ", p.ChangePrice, p.Discount, p.VATNo, p.SpecialMsgNo, p.ByCount, p.ETNo) : p.ByCount + " " + p.BestDate + " " + p.ETNo + " " + p.LabelNo[0].TypeValue);
             var scale = Scale(type);
             Assert.True(Run(scale, Cmd("up", UpdateData, plu(1), plu(2), plu(3)), Cmd("del", DeleteData, plu(2))));
             Assert.Equal(new[] { 1, 3 }.Select(no => "01 0" + no + "00 0" + no + "000000" + Hex(Encoding.Default, "IT" + no)), Dump(scale).Select(l => l.Substring(0, 22)));

@@ -122,12 +122,11 @@ namespace GarsaVik.MT_CMD_VALVAVIK
             }
 
             MT_CMD_VALVAVIK LF_Data = new MT_CMD_VALVAVIK();
-            // One-element arrays are created so the decoded name, price and label can be stored at
-            // index 0.
+            // One-element arrays are created so the decoded name and price can be stored at index 0.
             LF_Data.Price = new PLUPrice[1] { new PLUPrice() };
             LF_Data.PLUName = new PLUDesc[1] { new PLUDesc() };
             LF_Data.PrintOut = new PLUPrintOut[0];
-            LF_Data.LabelNo = new PLULabel[1] { new PLULabel() };
+            LF_Data.LabelNo = new PLULabel[0];
 
             LF_Data.PLUNo = BitConverter.ToInt32(tempbuf, 0);
 
@@ -140,15 +139,11 @@ namespace GarsaVik.MT_CMD_VALVAVIK
             // This reverses the price scaling, e.g. 1234 with 2 digits becomes 12.34.
             LF_Data.Price[0].TypeValue = (decimal)BitConverter.ToInt32(tempbuf, 46) / (decimal)Math.Pow(10, Command.DecimalDigits);
 
-            LF_Data.LabelNo[0].TypeID = PLULabelEnum.LABEL_NUMBER;
-            // Byte 50 is decoded as the label number, while the send path writes the VAT number
-            // there.
-            LF_Data.LabelNo[0].TypeValue = tempbuf[50];
+            LF_Data.VATNo = tempbuf[50];
 
             LF_Data.TareNo = tempbuf[51];
 
-            // Bytes 52 to 53 are decoded into SANo, while the send path writes SpecialMsgNo there.
-            LF_Data.SANo = BitConverter.ToUInt16(tempbuf, 52);
+            LF_Data.SpecialMsgNo = BitConverter.ToInt16(tempbuf, 52);
 
             LF_Data.FixWeight= Utility.TransWeight(BitConverter.ToInt32(tempbuf, 54), 1);
 
@@ -167,11 +162,9 @@ namespace GarsaVik.MT_CMD_VALVAVIK
                 LF_Data.ChangePrice = ((tempbuf[60] >> 1) & 0x01) == 1 ? true : false;
                 LF_Data.Discount = ((tempbuf[60] >> 5) & 0x01) == 1 ? true : false;
 
-                // Bytes 62 to 63 are decoded into BestDate, while the send path writes ByCount
-                // there.
-                LF_Data.BestDate = BitConverter.ToUInt16(tempbuf, 62);
+                LF_Data.ByCount = BitConverter.ToUInt16(tempbuf, 62);
                 LF_Data.SellDate = BitConverter.ToUInt16(tempbuf, 64);
-                LF_Data.NFNo = BitConverter.ToUInt16(tempbuf, 66);
+                LF_Data.ETNo = BitConverter.ToUInt16(tempbuf, 66);
             }
 
             // The next request asks for the item number after the one just decoded.
