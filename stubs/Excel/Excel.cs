@@ -60,7 +60,7 @@ namespace Excel
                     // The used range ends at the last row and column that hold a value.
                     while (rows.Count > 0 && Array.TrueForAll(rows[rows.Count - 1], v => v == null))
                         rows.RemoveAt(rows.Count - 1);
-                    sheets.Add(new Worksheet(reader.Name, rows, columns));
+                    sheets.Add(new Worksheet(rows, columns));
                 } while (reader.NextResult());
             }
             return new Workbook(sheets);
@@ -117,14 +117,11 @@ namespace Excel
         private readonly List<object[]> _rows;
         private readonly int _columns;
 
-        public Worksheet(string name, List<object[]> rows, int columns)
+        public Worksheet(List<object[]> rows, int columns)
         {
-            Name = name;
             _rows = rows;
             _columns = columns;
         }
-
-        public string Name { get; private set; }
 
         /// <summary>
         /// From A1 to the last row and column that hold a value.
