@@ -55,10 +55,7 @@ namespace Tests
         // Serves the run folder on a free port ({0} in the arguments) until the returned process is killed.
         private static Process Serve(string dir, string args, out int port)
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            port = GarsaVikTests.FreePort();
             Process server = Process.Start(new ProcessStartInfo("/usr/bin/python3", string.Format(args, port)) { UseShellExecute = false, WorkingDirectory = dir });
             for (int i = 0; ; i++)
             {

@@ -59,7 +59,7 @@ namespace Tests
             return ((MT_CMD_Data<T>)MTStdDataImport.DataImport("", Path.Combine(scale.dir, "out", "c" + command + ".xml"), typeof(MT_CMD_Data<T>))).Items;
         }
 
-        private static string Hex(Encoding encoding, string text)
+        internal static string Hex(Encoding encoding, string text)
         {
             return BitConverter.ToString(encoding.GetBytes(text)).Replace("-", "");
         }

@@ -92,9 +92,9 @@ namespace Tests
             return table + " " + data;
         }
 
-        private static string A(string text) => BitConverter.ToString(Encoding.Default.GetBytes(text)).Replace("-", "");
+        private static string A(string text) => GarsaVikCommandsATests.Hex(Encoding.Default, text);
 
-        private static string U(string text) => BitConverter.ToString(Encoding.Unicode.GetBytes(text)).Replace("-", "");
+        private static string U(string text) => GarsaVikCommandsATests.Hex(Encoding.Unicode, text);
 
         [Fact]
         public void A021ScaleNumberBTwin()

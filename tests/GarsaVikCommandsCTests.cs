@@ -49,10 +49,7 @@ namespace Tests
             return File.ReadAllLines(Path.Combine(s.t.dir, "dump"));
         }
 
-        private static string Hex(Encoding encoding, string text)
-        {
-            return BitConverter.ToString(encoding.GetBytes(text)).Replace("-", "");
-        }
+        private static string Hex(Encoding encoding, string text) => GarsaVikCommandsATests.Hex(encoding, text);
 
         [Fact]
         public void C003ShopsWrittenAndReadBack()

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -32,12 +30,8 @@ namespace Tests
 
         private int StandIn()
         {
-            Process p = Process.Start(new ProcessStartInfo("mono", "ScaleStandIn.exe 0 RL00_X600")
-                { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false, RedirectStandardOutput = true });
-            standIns.Add(p);
-            string line = p.StandardOutput.ReadLine();
-            p.StandardOutput.BaseStream.CopyToAsync(Stream.Null); // its frame log must not fill the pipe
-            return int.Parse(line.Substring(line.LastIndexOf(':') + 1));
+            standIns.Add(GarsaVikTests.StandIn("RL00_X600", out int port));
+            return port;
         }
 
         // Scales 11, 12, ... (devices "1", "2", ...) on the given ports, each with one vendor update of
@@ -134,10 +128,7 @@ namespace Tests
         [Fact]
         public void ScaleNotReachableShowsTheErrorText()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            free.Stop();
-            Start(1, ((IPEndPoint)free.LocalEndpoint).Port);
+            Start(1, GarsaVikTests.FreePort());
             Assert.True(run.Join(60000));
             Assert.Equal("Cannot connect to the scale", Rows()["11"]);
             Assert.False(agent.GetResult());

@@ -27,7 +27,7 @@ namespace Tests
             Directory.Delete(dir, true);
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -37,13 +37,20 @@ namespace Tests
         }
 
         // The stand-in picks a free port and says which once it listens.
+        internal static Process StandIn(string arguments, out int port)
+        {
+            Process p = Process.Start(new ProcessStartInfo("mono", "ScaleStandIn.exe 0 " + arguments)
+                { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false, RedirectStandardOutput = true });
+            string line = p.StandardOutput.ReadLine();
+            p.StandardOutput.BaseStream.CopyToAsync(Stream.Null); // its frame log must not fill the pipe
+            port = int.Parse(line.Substring(line.LastIndexOf(':') + 1));
+            return p;
+        }
+
         internal int StartStandIn(ScaleTypeEnum type, string options = "")
         {
-            standIn = Process.Start(new ProcessStartInfo("mono", "ScaleStandIn.exe 0 " + type + " " + options)
-                { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false, RedirectStandardOutput = true });
-            string line = standIn.StandardOutput.ReadLine();
-            standIn.StandardOutput.BaseStream.CopyToAsync(System.IO.Stream.Null); // its frame log must not fill the pipe
-            return int.Parse(line.Substring(line.LastIndexOf(':') + 1));
+            standIn = StandIn(type + " " + options, out int port);
+            return port;
         }
 
         private static MTStdCommand Command(string text, ControlTypeEnum control, string guid)
