@@ -99,6 +99,18 @@ namespace Tests
             });
         }
 
+        // Save on the version dialog; the saved message is a modal box: a timer of its message loop notes and closes it.
+        private static List<string> Save(FrmConfig dialog)
+        {
+            List<string> shown = new List<string>();
+            Timer timer = new Timer { Interval = 300 };
+            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != dialog).ToList()) { shown.Add(f.Text); f.Close(); } };
+            timer.Start();
+            dialog.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+            timer.Stop();
+            return shown;
+        }
+
         [Fact]
         public void VersionDialogWritesTickedSectionsAndRemovesUnticked()
         {
@@ -110,25 +122,23 @@ namespace Tests
                 Assert.Equal(new[] { "Std" }, list.CheckedItems.Cast<ListViewItem>().Select(i => i.Text));
                 list.Items[0].Checked = false;
                 list.Items[1].Checked = true;
-                // The saved message is a modal box: a timer of its message loop notes and closes it.
-                List<string> shown = new List<string>();
-                Timer timer = new Timer { Interval = 300 };
-                timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != dialog).ToList()) { shown.Add(f.Text); f.Close(); } };
-                timer.Start();
-                dialog.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
-                timer.Stop();
+                list.Items[19].Checked = true;
+                Assert.Single(Save(dialog));
                 dialog.Close();
-                Assert.Single(shown);
 
+                // Started again, it ticks the saved sections, so a second Save keeps them.
                 dialog = new FrmConfig();
                 dialog.Show();
                 list = dialog.Controls.OfType<ListView>().Single();
-                Assert.Equal(new[] { "FennoVel" }, list.CheckedItems.Cast<ListViewItem>().Select(i => i.Text));
+                Assert.Equal(new[] { "FennoVel", "PridaRix" }, list.CheckedItems.Cast<ListViewItem>().Select(i => i.Text));
+                Assert.Single(Save(dialog));
                 dialog.Close();
                 string config = File.ReadAllText(Path.Combine(dir, "MTAutoImport.config"));
                 Assert.Contains("<File>", config);
+                Assert.Contains("<PridaRix>", config);
                 Assert.DoesNotContain("Std", config);
             });
         }
+
     }
 }

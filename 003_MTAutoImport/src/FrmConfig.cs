@@ -164,6 +164,20 @@ namespace MTAutoImport
             {
                 lvVersion.Items[13].Checked = false;
             }
+            // Items 14 to 21, by the section names Save writes and removes.
+            string[] sections = { "IXLATRO", "RaldaVan", "BeiJingZalraTec", "MelteRo", "ObsaFen", "PridaRix", "ShenZhenBridaRa", "ObroraMartPartialUpdate" };
+            for (int i = 0; i < sections.Length; i++)
+            {
+                try
+                {
+                    ConfigManager<GeneralConfigElement>.ReadSection(BrasaLor.Utility.ConfigFilePath, sections[i]);
+                    lvVersion.Items[14 + i].Checked = true;
+                }
+                catch (Exception)
+                {
+                    lvVersion.Items[14 + i].Checked = false;
+                }
+            }
         }
 
         /// <summary>
