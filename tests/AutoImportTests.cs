@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -140,5 +141,20 @@ namespace Tests
             });
         }
 
+        [Fact]
+        public void StartDelayWaitsItsSecondsOnlyWhenSet()
+        {
+            InRunFolder(dir =>
+            {
+                Stopwatch watch = Stopwatch.StartNew();
+                Assert.True(Import(new List<string>()));
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(30));   // IsStartDelay False: DelayTime 30 not waited
+                Replace(dir, "MTAutoImport.config", "key=\"IsStartDelay\" value=\"False\"", "key=\"IsStartDelay\" value=\"True\"");
+                Replace(dir, "MTAutoImport.config", "key=\"DelayTime\" value=\"30\"", "key=\"DelayTime\" value=\"2\"");
+                watch.Restart();
+                Assert.True(Import(new List<string>()));
+                Assert.True(watch.Elapsed >= TimeSpan.FromSeconds(2));
+            });
+        }
     }
 }

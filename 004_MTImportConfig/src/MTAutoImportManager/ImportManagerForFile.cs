@@ -133,6 +133,10 @@ namespace MTAutoImportManager
         /// </summary>
         protected override void DoWork()
         {
+            // The config form's start delay (IsStartDelay, DelayTime in seconds in the import's section).
+            if ( MTAutoImportSetting.Setting.Config.IsStartDelay )
+                System.Threading.Thread.Sleep( MTAutoImportSetting.Setting.Config.DelayTime * 1000 );
+
             // One args object is reused for every report, so Percent accumulates: 10 after the
             // start, 30 once the file is fetched, 40 when parsing starts, then 60, 70 and 90 on
             // the final parse pass.
