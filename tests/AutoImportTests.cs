@@ -17,7 +17,7 @@ namespace Tests
     {
         private const string ExportPLU = "1001,Apples,2.49,7,1,1,1001\n1002,Pears,19.99,0,0,1,0\n1003,Cheese,12.5,0,0,1,1003\n";
 
-        private static void InRunFolder(Action<string> job)
+        internal static void InRunFolder(Action<string> job)
         {
             string dir = Path.Combine(Path.GetTempPath(), "ai" + Guid.NewGuid().ToString("N"));
             foreach (string file in new[] { "MTAutoImport.config", "ParseParam.xml", "Config/Config.ini", "FieldList/FieldList.xml", "Sample/PLU.csv" })
@@ -32,7 +32,7 @@ namespace Tests
             finally { Environment.CurrentDirectory = cwd; Utility.BaseDir = null; Directory.Delete(dir, true); }
         }
 
-        private static void Replace(string dir, string file, string from, string to)
+        internal static void Replace(string dir, string file, string from, string to)
         {
             string path = Path.Combine(dir, file);
             Assert.Contains(from, File.ReadAllText(path));

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
 using BrasaLor;
 using MTAutoImportManager;
@@ -19,23 +18,15 @@ namespace Tests
         // Export_PLU.csv and Export_ET.csv of a run, or null when the run failed; edit changes the copied files.
         private static string Import(Action<string> edit, List<string> errors = null)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "fx" + Guid.NewGuid().ToString("N"));
-            foreach (string file in new[] { "MTAutoImport.config", "ParseParam.xml", "Config/Config.ini", "FieldList/FieldList.xml", "Sample/PLU.csv" })
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, file)));
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(dir, file));
-            }
-            string cwd = Environment.CurrentDirectory;
-            Utility.BaseDir = dir;
-            Environment.CurrentDirectory = dir;
-            try
+            string export = null;
+            AutoImportTests.InRunFolder(dir =>
             {
                 edit(dir);
                 ImportManagerForFile manager = new ImportManagerForFile("Std");
                 manager.OnNotify += (s, e) => errors?.Add(e.ErrorInfo);
-                return manager.Execute(null) ? File.ReadAllText("Export_PLU.csv") + File.ReadAllText("Export_ET.csv") : null;
-            }
-            finally { Environment.CurrentDirectory = cwd; Utility.BaseDir = null; Directory.Delete(dir, true); }
+                export = manager.Execute(null) ? File.ReadAllText("Export_PLU.csv") + File.ReadAllText("Export_ET.csv") : null;
+            });
+            return export;
         }
 
         private static string Local()
@@ -43,13 +34,6 @@ namespace Tests
             string export = Import(dir => { });
             Assert.StartsWith("1001,Apples,2.49,", export);
             return export;
-        }
-
-        private static void Replace(string dir, string file, string from, string to)
-        {
-            string path = Path.Combine(dir, file);
-            Assert.Contains(from, File.ReadAllText(path));
-            File.WriteAllText(path, File.ReadAllText(path).Replace(from, to));
         }
 
         // Serves the run folder on a free port ({0} in the arguments) until the returned process is killed.
@@ -72,9 +56,9 @@ namespace Tests
                 return Import(dir =>
                 {
                     server = Serve(dir, args, out int port);
-                    Replace(dir, "Config/Config.ini", "FetchMethod=Local", "FetchMethod=" + method);
-                    Replace(dir, "Config/Config.ini", "URL=Sample", "URL=" + method.ToLower() + "://127.0.0.1:" + port + "/Sample");
-                    Replace(dir, "Config/Config.ini", "UserName=\r\nPassword=", "UserName=scale\r\nPassword=" + password);
+                    AutoImportTests.Replace(dir, "Config/Config.ini", "FetchMethod=Local", "FetchMethod=" + method);
+                    AutoImportTests.Replace(dir, "Config/Config.ini", "URL=Sample", "URL=" + method.ToLower() + "://127.0.0.1:" + port + "/Sample");
+                    AutoImportTests.Replace(dir, "Config/Config.ini", "UserName=\r\nPassword=", "UserName=scale\r\nPassword=" + password);
                 }, errors);
             }
             finally { server?.Kill(); }
@@ -120,8 +104,8 @@ namespace Tests
                         writer.Write(part[1]);
                 }
             }
-            Replace(dir, "Config/Config.ini", "SourceFileName=PLU.csv", "SourceFileName=PLU.xlsx");
-            Replace(dir, "MTAutoImport.config", "MTParseFile.ParseCSVFile", "MTParseFile.ParseExcelFile");
+            AutoImportTests.Replace(dir, "Config/Config.ini", "SourceFileName=PLU.csv", "SourceFileName=PLU.xlsx");
+            AutoImportTests.Replace(dir, "MTAutoImport.config", "MTParseFile.ParseCSVFile", "MTParseFile.ParseExcelFile");
         }
 
         [Fact]
@@ -130,7 +114,7 @@ namespace Tests
             Assert.Equal(Local(), Import(dir =>
             {
                 Workbook(dir);
-                Replace(dir, "MTAutoImport.config", "key=\"SheetIndex\" value=\"0\"", "key=\"SheetIndex\" value=\"2\"");
+                AutoImportTests.Replace(dir, "MTAutoImport.config", "key=\"SheetIndex\" value=\"0\"", "key=\"SheetIndex\" value=\"2\"");
             }));
         }
 
@@ -140,7 +124,7 @@ namespace Tests
             Assert.Equal("", Import(dir =>
             {
                 Workbook(dir);
-                Replace(dir, "MTAutoImport.config", "key=\"SheetIndex\" value=\"0\"", "key=\"SheetIndex\" value=\"1\"");
+                AutoImportTests.Replace(dir, "MTAutoImport.config", "key=\"SheetIndex\" value=\"0\"", "key=\"SheetIndex\" value=\"1\"");
             }));
         }
     }

@@ -13,19 +13,6 @@ namespace Tests
     // them, on copies of the run files in a folder of their own.
     public class ImportConfigFormTests
     {
-        private static void InCopy(Action<string> job)
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "cfgform" + Guid.NewGuid().ToString("N"));
-            foreach (string file in new[] { "MTAutoImport.config", "ParseParam.xml", "Config/Config.ini", "FieldList/FieldList.xml" })
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, file)));
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(dir, file));
-            }
-            Utility.BaseDir = dir;
-            try { job(dir); }
-            finally { Utility.BaseDir = null; Directory.Delete(dir, true); }
-        }
-
         private static ImportConfigForFile Open()
         {
             ImportConfigForFile config = new ImportConfigForFile("Std");
@@ -36,7 +23,7 @@ namespace Tests
         [Fact]
         public void SavedChangesAreWhatTheFormShowsWhenReopened()
         {
-            InCopy(dir =>
+            AutoImportTests.InRunFolder(dir =>
             {
                 ImportConfigForFile config = Open();
                 DataTable format = config.ParamFieldListDS.Tables["FileFormat"];
@@ -71,7 +58,7 @@ namespace Tests
         [Fact]
         public void SaveAsWritesAnotherFileThatSelectParamsLoadsAfterClear()
         {
-            InCopy(dir =>
+            AutoImportTests.InRunFolder(dir =>
             {
                 ImportConfigForFile config = Open();
                 int fields = config.ParamFieldListDS.Tables["FileFormat"].Rows.Count;
@@ -93,7 +80,7 @@ namespace Tests
         [Fact]
         public void TheFormOpensAndItsEntryRowKeepsTheSavedFileReadable()
         {
-            InCopy(dir =>
+            AutoImportTests.InRunFolder(dir =>
             {
                 using (FrmImportConfigForFile form = new FrmImportConfigForFile("Std"))
                 {
