@@ -120,5 +120,28 @@ namespace Tests
             Assert.Contains("电子秤2 ALL：下发错误ConnectError", log);
             Assert.Contains("电子秤2(127.0.0.1)下发失败", log);
         }
+
+        [Fact]
+        public void TwoScalesFinishingTogetherBothLogTheirResultOnEverySend()
+        {
+            string dir = TraceManagerTests.Folder();
+            TraceManagerTests.Run(dir, "ImportTrace", "1\tA\n2\tB\n3\tC\n");
+            Assert.True(TraceManagerTests.Save("ImportTraceTempToTrace", true, dir));
+            int port1, port2;
+            Process scale1 = StandIn(dir, out port1), scale2 = StandIn(TraceManagerTests.Folder(), out port2);
+            try
+            {
+                for (int i = 0; i < 4; i++)
+                    Assert.Equal(1, TraceManagerTests.Run(dir, "send", "0", Scales(port1, port2)));
+            }
+            finally
+            {
+                scale1.Kill();
+                scale2.Kill();
+            }
+            string log = Log(dir, "Trace");
+            foreach (string line in new[] { "电子秤1 MT_CMD_A040_UpdateData：共3条，成功3条", "电子秤2 MT_CMD_A040_UpdateData：共3条，成功3条" })
+                Assert.Equal(4, log.Split(new[] { line }, StringSplitOptions.None).Length - 1);
+        }
     }
 }

@@ -18,6 +18,9 @@ namespace TraceManager
         // 下发失败的电子秤（DeviceID）
         private List<string> m_FailedList = new List<string>();
 
+        // 各电子秤的事件在各自线程上触发，日志逐条写入
+        private object m_LogLock = new object();
+
         public ScaleAgentRunner(string strInput, string strOutput, List<MTStdScaleInfo> ScaleInfoList, int nLogType)
         {
             m_strInput = strInput;
@@ -31,18 +34,21 @@ namespace TraceManager
             ScaleAgent agent = new ScaleAgent();
             agent.ScaleTransferComplete += delegate(string deviceID, string command, int total, int successed, int failed)
             {
-                MTUtils.WriteLog(m_nLogType, string.Format("电子秤{0} {1}：共{2}条，成功{3}条，失败{4}条", deviceID, command, total, successed, failed));
+                lock (m_LogLock)
+                    MTUtils.WriteLog(m_nLogType, string.Format("电子秤{0} {1}：共{2}条，成功{3}条，失败{4}条", deviceID, command, total, successed, failed));
                 if (failed > 0)
                     Fail(deviceID);
             };
             agent.ScaleTransferError += delegate(string deviceID, string command, ErrorCodeEnum errorcode)
             {
-                MTUtils.WriteLog(m_nLogType, string.Format("电子秤{0} {1}：下发错误{2}", deviceID, command, errorcode));
+                lock (m_LogLock)
+                    MTUtils.WriteLog(m_nLogType, string.Format("电子秤{0} {1}：下发错误{2}", deviceID, command, errorcode));
                 Fail(deviceID);
             };
             agent.TransferError += delegate(ErrorCodeEnum errorcode)
             {
-                MTUtils.WriteLog(m_nLogType, string.Format("下发错误{0}", errorcode));
+                lock (m_LogLock)
+                    MTUtils.WriteLog(m_nLogType, string.Format("下发错误{0}", errorcode));
                 foreach (MTStdScaleInfo ScaleInfo in m_ScaleInfoList)
                     Fail(ScaleInfo.DeviceID);
             };
