@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
+using System.Windows.Forms;
 using Mono.Data.Sqlite;
 using PRIRONOR.RTPO.Contract;
 using Xunit;
@@ -61,12 +62,14 @@ namespace Tests
             }
         }
 
-        /// <summary>The window's calls, in the Host domain: import (ImportTrace/ImportPLUTrace, a file) or the grid's visible columns.</summary>
+        /// <summary>The window's calls, in the Host domain: import (ImportTrace/ImportPLUTrace, a file), the grid's visible columns or its new row.</summary>
         public static int Call(string[] args)
         {
             string dir = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
             if (args[0] == "send")
                 return TraceSendTests.Send(args);
+            if (args[0] == "newrow")
+                return NewRowLeftEmpty();
             if (args[0] == "columns")
             {
                 int visible = 0;
@@ -77,6 +80,26 @@ namespace Tests
             string file = Path.Combine(dir, "trace.txt");
             File.WriteAllText(file, args[1]);
             return (bool)importer.GetMethod(args[0]).Invoke(null, new object[] { Db(dir), file }) ? 1 : 0;
+        }
+
+        /// <summary>
+        /// The window with the grid's new row clicked and left empty, the trace type switched there and back, the first
+        /// row deleted (Delete key) and the type switched again; 1 when the grid showed every row of its table and the new row.
+        /// </summary>
+        private static int NewRowLeftEmpty()
+        {
+            var form = new TraceManager.FormTraceManager();
+            Func<string, object> field = name => form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            var grid = (DataGridView)field("dataGridViewTrace");
+            form.Show();
+            grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[0];
+            ((RadioButton)field("radioButtonPLUTrace")).Checked = true;
+            ((RadioButton)field("radioButtonTrace")).Checked = true;
+            int inStep = grid.Rows.Count == ((System.Data.DataTable)grid.DataSource).Rows.Count + 1 ? 1 : 0;
+            grid.Rows[0].Selected = true;
+            typeof(DataGridView).GetMethod("ProcessDeleteKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { Keys.Delete });
+            ((RadioButton)field("radioButtonPLUTrace")).Checked = true;
+            return inStep;
         }
 
         internal static bool Save(string method, bool clear, string dir)
@@ -121,6 +144,16 @@ namespace Tests
             Assert.Equal(new[] { "2001|2026-12-01|DX-A1|5|Beef|C1|Anna|2|1.5" }, Rows(dir, "select * from TraceInfo_Temp"));
             // TraceNo, TraceInfo, PLUNo, PurchaseDate, PLUName shown, CustomerNo hidden, CustomerName, Quantity, Weight shown.
             Assert.Equal(Convert.ToInt32("111110111", 2), Run(dir, "columns"));
+        }
+
+        [Fact]
+        public void AnEmptyNewGridRowIsNotKeptOnSwitchingTheTraceTypeAndTheGridStaysInStep()
+        {
+            string ini = Path.Combine("Config", "TraceAdapter.ini"), dir = Folder("TraceAdapter_DALROLIX.dll", ini);
+            File.WriteAllText(Path.Combine(dir, ini), File.ReadAllText(Path.Combine(dir, ini)).Replace("AllowUserToAddRows=false", "AllowUserToAddRows=true"));
+            Run(dir, "ImportTrace", "2001,2026-12-01,DX-A1,5,Beef,C1,Anna,2,1.5\n2002,2026-12-01,DX-A2,6,Pork,C2,Ben,1,0.5\n");
+            Assert.Equal(1, Run(dir, "newrow"));
+            Assert.Equal(new[] { "2002" }, Rows(dir, "select TraceNo from TraceInfo_Temp"));
         }
 
         [Fact]

@@ -117,6 +117,12 @@ namespace TraceManager
         {
             this.dataGridViewTrace.EndEdit();
             this.BindingContext[m_tableTrace].EndCurrentEdit();
+            // 表格中新增而未填写的行（全空）不保存
+            foreach (DataRow row in m_tableTrace.Select("", "", DataViewRowState.Added))
+            {
+                if (Array.TrueForAll(row.ItemArray, delegate(object value) { return value == DBNull.Value; }))
+                    m_tableTrace.Rows.Remove(row);
+            }
             if (m_tableTrace.GetChanges() == null)
                 return true;
 
