@@ -44,17 +44,7 @@ namespace Tests
         /// <summary>The stand-in as a bPro scale, its records dumped to dir/scale.txt.</summary>
         private static Process StandIn(string dir, out int port)
         {
-            var info = new ProcessStartInfo("mono", "ScaleStandIn.exe 0 bPro_bc_U2_A --key 39=0:4 --key 40=0:8 --dump " + Path.Combine(dir, "scale.txt"))
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory
-            };
-            Process scale = Process.Start(info);
-            string line = scale.StandardOutput.ReadLine();
-            port = int.Parse(line.Substring(line.LastIndexOf(':') + 1));
-            new System.Threading.Thread(() => scale.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
-            return scale;
+            return GarsaVikTests.StandIn("bPro_bc_U2_A --key 39=0:4 --key 40=0:8 --dump " + Path.Combine(dir, "scale.txt"), out port);
         }
 
         private static string Log(string dir, string type)
@@ -98,10 +88,7 @@ namespace Tests
             string dir = TraceManagerTests.Folder();
             TraceManagerTests.Run(dir, "ImportTrace", "ab12\tChicken farm 7\n");
             Assert.True(TraceManagerTests.Save("ImportTraceTempToTrace", true, dir));
-            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            free.Start();
-            int port, dead = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            int port, dead = GarsaVikTests.FreePort();
             Process scale = StandIn(dir, out port);
             try
             {
