@@ -81,29 +81,35 @@ namespace MTParseFile
                             if (words.Length > 0)
                             {
                                 // Fixed field positions: 0 command type, 1 barcode, 3 price, 4
-                                // description, 6 weighed flag, 7 shelf-life offset. A line with
-                                // fewer than eight fields is counted as an error and skipped.
-                                if (words.Length < 8)
+                                // description, 6 weighed flag, 7 shelf-life offset. A line of a
+                                // command type with fewer than eight fields or an offset that is not
+                                // a number is counted as an error and skipped; any other line, a
+                                // header line among them, is skipped uncounted.
+                                string type = words[0].ToString().Trim();    //Commandtype          
+                                bool command = (String.Compare(type, "A", true) == 0) || (String.Compare(type, "D", true) == 0) || (String.Compare(type, "C", true) == 0);
+                                int offset = 0;
+                                if (words.Length < 8 || !int.TryParse(words[7].ToString().Trim(), out offset))
                                 {
-                                    errorLines++;
+                                    if (command)
+                                        errorLines++;
                                     continue;
                                 }
-                                string type = words[0].ToString().Trim();    //Commandtype          
                                 string eAN_Nr = words[1].ToString().Trim();
                                 string vK_Preis = words[3].ToString().Trim();            //Price 
                                 string art_Bez = words[4].ToString().Trim();        //Item description
                                 string stueck = words[6].ToString().Trim();          //Catch weight Item ==Y
-                                // int.Parse drops leading zeros and signs, so "007" is stored as
-                                // "7"; a non-numeric offset throws and aborts the batch.
-                                string halt_Dat_Offset = int.Parse(words[7].ToString().Trim()).ToString();
+                                // The number drops leading zeros and signs, so "007" is stored as "7".
+                                string halt_Dat_Offset = offset.ToString();
                                 string departmentNO = "0";
              
-                                if ((String.Compare(type, "A", true) == 0) || (String.Compare(type, "D", true) == 0) || (String.Compare(type, "C", true) == 0))
+                                if (command)
                                 {
-                                    if (eAN_Nr.Length != 13)
+                                    int temp;
+                                    if (eAN_Nr.Length != 13 || !int.TryParse(eAN_Nr.Substring(2, 4), out temp))
                                     {
-                                        // A barcode that is not 13 characters long is counted as
-                                        // an error and the line is skipped.
+                                        // A barcode that is not 13 characters long, or without a
+                                        // number after its prefix, is counted as an error and the
+                                        // line is skipped.
                                         errorLines++;
                                         continue;
                                     }
@@ -111,7 +117,6 @@ namespace MTParseFile
                                     // The item number is the four digits after the two-digit
                                     // prefix of the 13-digit barcode, with leading zeros dropped:
                                     // "2100420000007" gives "42".
-                                    int temp = int.Parse(eAN_Nr.Substring(2, 4));
                                     string PLUNR = temp.ToString();
                                     //Check item exists or not in temp dataset
 
@@ -121,9 +126,8 @@ namespace MTParseFile
                                     {
 
                                         DataRow dr_Head = dt_Head.NewRow();
-                                        // Only an upper-case "D" sets the delete flag, although
-                                        // the type check above ignores case.
-                                        dr_Head["DelFlag"] = (String.Equals(type, "D")) ? 1 : 0;
+                                        // "D" sets the delete flag in either case, as the type check above.
+                                        dr_Head["DelFlag"] = (String.Compare(type, "D", true) == 0) ? 1 : 0;
                                         dr_Head["plu_nr"] = PLUNR;
                                         dr_Head["EAN_Nr"] = eAN_Nr;
                                         dr_Head["VK_Preis"] = vK_Preis;
