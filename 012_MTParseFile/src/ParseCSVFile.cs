@@ -184,10 +184,16 @@ namespace MTParseFile
                                 ++nError;
                                 continue;
                             }
-                            // A code that is not a number throws, which ends the whole call and
-                            // not just this line. Leading zeros are dropped, so "00123" gives
-                            // plu_nr "123", while EAN_Nr keeps "00123".
-                            string strPluNo = int.Parse(strArray[0].ToString().Trim()).ToString();
+                            // A code that is not a number, or beyond an int, is counted as an error
+                            // and skipped. Leading zeros are dropped, so "00123" gives plu_nr "123",
+                            // while EAN_Nr keeps "00123".
+                            int nPluNo;
+                            if (!int.TryParse(strFullPluNo, out nPluNo))
+                            {
+                                ++nError;
+                                continue;
+                            }
+                            string strPluNo = nPluNo.ToString();
                             // Columns 1 to 5 are read below. A line with fewer than six fields
                             // is counted as an error and skipped.
                             if (strArray.Length < 6)
