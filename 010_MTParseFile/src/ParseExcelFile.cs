@@ -43,8 +43,8 @@ namespace MTParseFile
             // Despite the .csv name, the file is opened through the Jet Excel 8.0 provider, so it
             // must be in a format that provider accepts.
             string path = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\Import.csv";
-            // GetDataFromExcel returns null on any failure, so ds.Tables then throws inside the
-            // try and is reported as a parse error.
+            // GetDataFromExcel logs its error and returns null on any failure, so ds.Tables then
+            // throws inside the try and is reported as a parse error.
             DataSet ds = GetDataFromExcel(
                 path);
 
@@ -173,11 +173,12 @@ namespace MTParseFile
         }
         public DataSet GetDataFromExcel(string filePath)
         {
+            OleDbConnection myConn = null;
             try{
                 CheckAndModifyReg();
                 string strCon = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + filePath
                 + ";Extended Properties='Excel 8.0;HDR=False;IMEX=1'";
-                OleDbConnection myConn = new OleDbConnection(strCon);
+                myConn = new OleDbConnection(strCon);
                 myConn.Open();
                 DataTable sheetsName = new DataTable();
                 sheetsName = myConn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);//得到sheet名称
@@ -194,9 +195,15 @@ namespace MTParseFile
 
                 return ds;
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Utility.WriteLog("Parse file error : " + e.Message);
                 return null;
+            }
+            finally
+            {
+                if (myConn != null)
+                    myConn.Dispose();
             }
         }
 
