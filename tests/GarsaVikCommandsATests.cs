@@ -64,11 +64,18 @@ namespace Tests
             return BitConverter.ToString(encoding.GetBytes(text)).Replace("-", "");
         }
 
+        // The characters of a text of one repeated character that fit in a field of the bytes given.
+        internal static string Fit(string text, int bytes)
+        {
+            return text.Substring(0, bytes / Encoding.Default.GetByteCount(text.Substring(0, 1)));
+        }
+
         // Update (two records and one the converter rejects), read back, delete one, delete all.
         [Fact]
         public void A002ExtraTextsI15()
         {
             Func<int, int, string, MT_CMD_A002> et = (no, field, text) => new MT_CMD_A002 { ETNo = no, ET = new[] { new ExtraText { ETFieldID = field, ETText = text } } };
+            Func<MT_CMD_A002, string> show = r => r.ETNo + " " + string.Join("|", r.ET.Select(e => e.ETText));
             StartStandIn(ScaleTypeEnum.I15);
             Assert.False(Run("MT_CMD_A002", ControlTypeEnum.UpdateData, Data(et(7, 5, "Bad"), et(1, 1, "Keep cool"), et(2, 3, "Made here"))));
             Assert.Equal(new[] { "c0 2 1" }, events);
@@ -77,13 +84,17 @@ namespace Tests
             Assert.StartsWith("1A00" + Hex(Encoding.Default, "Keep cool") + "1A001A001A0000", Dump()[0].Substring(16));
 
             Assert.True(Run("MT_CMD_A002", ControlTypeEnum.ReadData, Data(new MT_CMD_A002 { ETNo = 1 })));
-            Assert.Equal(new[] { "1 Keep cool|||", "2 ||Made here|" }, Output<MT_CMD_A002>(0).Select(r => r.ETNo + " " + string.Join("|", r.ET.Select(e => e.ETText))));
+            Assert.Equal(new[] { "1 Keep cool|||", "2 ||Made here|" }, Output<MT_CMD_A002>(0).Select(show));
 
             Assert.True(Run("MT_CMD_A002", ControlTypeEnum.UpdateData, Data(et(1, 1, "A"), et(2, 1, "B")),
                 "MT_CMD_A002", ControlTypeEnum.DeleteData, Data(new MT_CMD_A002 { ETNo = 1 })));
             Assert.Equal("02 0200", Dump().Single().Substring(0, 7));
             Assert.True(Run("MT_CMD_A002", ControlTypeEnum.DeleteAll, null));
             Assert.Empty(Dump());
+
+            // block 26 has the separator byte 0x1A in its number
+            Assert.True(Run("MT_CMD_A002", ControlTypeEnum.UpdateData, Data(et(26, 2, "Day")), "MT_CMD_A002", ControlTypeEnum.ReadData, Data(new MT_CMD_A002 { ETNo = 26 })));
+            Assert.Equal(new[] { "26 |Day||" }, Output<MT_CMD_A002>(1).Select(show));
         }
 
         // Update and read back on each family (I15 and bPro read the first receipt text).
@@ -102,6 +113,18 @@ namespace Tests
             Assert.Contains(Hex(e, "Come again"), record);
             Assert.True(Run("MT_CMD_A003", ControlTypeEnum.ReadData, Data(receipt)));
             Assert.Equal(new[] { "Thank you", "Come again" }.Take(texts), Output<MT_CMD_A003>(0).Single().ReceiptContent.Select(r => r.Text));
+        }
+
+        // Texts of multi-byte characters are cut to the 138 bytes of their record.
+        [Fact]
+        public void A003LongReceiptTextsI15()
+        {
+            string first = new string('谢', 138), second = new string('欢', 138);
+            StartStandIn(ScaleTypeEnum.I15, "--key 03=0:0");
+            Assert.True(Run("MT_CMD_A003", ControlTypeEnum.UpdateData, Data(new MT_CMD_A003 { ReceiptID = 1,
+                ReceiptContent = new[] { new ReceiptType { TypeID = 0, Text = first }, new ReceiptType { TypeID = 1, Text = second } } })));
+            Assert.Equal("03 - 00000000" + Hex(Encoding.Default, Fit(first, 138)).PadRight(276, '0') + "01000000" + Hex(Encoding.Default, Fit(second, 138)).PadRight(276, '0'),
+                Dump().Single());
         }
 
         [Theory]
@@ -177,6 +200,10 @@ namespace Tests
             Assert.Equal(new[] { "12 0200 0200" + Hex(Encoding.Default, "Beta").PadRight(40, '0') }, Dump());
             Assert.True(Run("MT_CMD_A012", ControlTypeEnum.DeleteAll, null));
             Assert.Empty(Dump());
+
+            string name = new string('供', 15);
+            Assert.True(Run("MT_CMD_A012", ControlTypeEnum.UpdateData, Data(new MT_CMD_A012 { VendorNo = 3, VendorName = name })));
+            Assert.Equal(new[] { "12 0300 0300" + Hex(Encoding.Default, Fit(name, 20)).PadRight(40, '0') }, Dump());
         }
 
         [Fact]

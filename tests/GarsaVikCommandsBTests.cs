@@ -121,6 +121,10 @@ namespace Tests
             StartScale(ScaleTypeEnum.RL00_X600);
             Job(texts, new[] { texts[1] }, Rec("28", 46, (0, "0100"), (2, A("Farm A")), (22, A("T1")), (34, A("Beef"))));
             Clear<MT_CMD_A028>();
+            string text = new string('牛', 20), name = new string('肉', 12);
+            Job(new[] { new MT_CMD_A028 { TraceNo = 3, TraceText = text, TypeID = "T3", TypeName = name } }, new MT_CMD_A028[0],
+                Rec("28", 46, (0, "0300"), (2, A(GarsaVikCommandsATests.Fit(text, 20))), (22, A("T3")), (34, A(GarsaVikCommandsATests.Fit(name, 12)))));
+            Clear<MT_CMD_A028>();
             StartScale(ScaleTypeEnum.bPro_bc, "--key 28=0:4");
             Job(texts, new[] { texts[1] }, Rec("28", 84, (0, "01000000"), (4, U("Farm A"))));
             Clear<MT_CMD_A028>();
@@ -145,6 +149,7 @@ namespace Tests
             Job(new[] { new MT_CMD_A032 { ManagerPassword = "manager1", ScalePassword = "scale002", CodePassword = "code0003",
                 PricePassword = "price004", DiscountPassword = "discnt05" } }, new MT_CMD_A032[0],
                 Rec("32", 40, (0, A("manager1scale002code0003price004discnt05"))));
+            Job(new[] { new MT_CMD_A032 { ManagerPassword = "mgr", CodePassword = "12" } }, new MT_CMD_A032[0], Rec("32", 40, (0, A("mgr")), (16, A("12"))));
             Clear<MT_CMD_A032>();
         }
 

@@ -61,6 +61,10 @@ namespace Tests
             Assert.Equal(shops.Select(show), Read<MT_CMD_C003>(rl, "rd").Select(show));
             Assert.Equal(shops.Select(s => "C3 0" + s.ShopNo + "00 0" + s.ShopNo + "000000" + Hex(Encoding.Default, s.ICCardNo)),
                 Dump(rl).Select(l => l.Substring(0, 28)));
+            // a name of double-byte characters is cut to the 40 bytes of its field
+            string name = new string('店', 20);
+            Assert.True(Run(rl, Cmd("cn", UpdateData, new MT_CMD_C003 { ShopNo = 3, ShopName = name }), Cmd("rdcn", ReadData, new MT_CMD_C003 { ShopNo = 3 })));
+            Assert.Equal(GarsaVikCommandsATests.Fit(name, 40), Read<MT_CMD_C003>(rl, "rdcn").Single().ShopName);
         }
 
         [Fact]
@@ -142,6 +146,13 @@ namespace Tests
             Assert.Equal(new[] { plu(1), plu(3) }.Select(show), Read<MT_CMD_VALVAVIK>(scale, "rd").Select(show));
             Assert.Contains("ScaleTransferComplete up4 1 0", scale.t.events);
             Assert.Empty(Dump(scale));
+            if (!i15)
+                return;
+            // a name of double-byte characters is cut to the 28 bytes of its field
+            var named = plu(5);
+            named.PLUName[0].TypeValue = new string('菜', 28);
+            Assert.True(Run(scale, Cmd("cn", UpdateData, named)));
+            Assert.Contains(Hex(Encoding.Default, GarsaVikCommandsATests.Fit(named.PLUName[0].TypeValue, 28)) + "00", Dump(scale).Single());
         }
     }
 }

@@ -95,11 +95,12 @@ namespace GarsaVik.MT_CMD_A002
                         int temppointer = 0;
                         int pointerCount = 0;
                         int[] ETPointer = new int[4] { 0,0,0,0 };
-                        // Records the offset of every separator byte. A fifth 0x1A, including one
-                        // inside text, makes the pointerCount index throw.
+                        // Records the offset of every separator byte after the 4-byte ETNo, whose
+                        // bytes may hold 0x1A too (ETNo 26). A fifth 0x1A, one inside text, makes the
+                        // pointerCount index throw.
                         foreach (byte ch in bytebuffer)
                         {
-                            if (ch == 0x1A)
+                            if (ch == 0x1A && temppointer >= 4)
                             {
                                 ETPointer[pointerCount] = temppointer;
                                 pointerCount++;

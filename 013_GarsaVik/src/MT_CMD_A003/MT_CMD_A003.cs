@@ -127,14 +127,16 @@ namespace GarsaVik.MT_CMD_A003
             // Only the low byte of TypeID is sent.
             sSendBuf[0] = (BitConverter.GetBytes(typeDesc.TypeID))[0];   // Copy type ID Queue data
             {
-                // In a single-byte code page, 138 characters exactly fill bytes 4-141; the limit
-                // counts characters, not bytes.
+                // Each text is cut to the 138 bytes of its record (bytes 4-141 and 146-283), which
+                // hold fewer characters in a multi-byte code page.
                 int maxCopy = (typeDesc.Text.Length < 138 ? typeDesc.Text.Length : 138);
+                while (Encoding.Default.GetByteCount(typeDesc.Text.Substring(0, maxCopy)) > 138) maxCopy--;
                 Encoding.Default.GetBytes(typeDesc.Text.Substring(0, maxCopy)).CopyTo(sSendBuf, 4);
                 // Only the low byte of the font enum value is stored.
                 sSendBuf[3] = (BitConverter.GetBytes((int)typeDesc.FontSize))[0];
                 sSendBuf[142] = (BitConverter.GetBytes(typeData.TypeID))[0];   // Copy type ID Queue data
                 maxCopy = (typeData.Text.Length < 138 ? typeData.Text.Length : 138);
+                while (Encoding.Default.GetByteCount(typeData.Text.Substring(0, maxCopy)) > 138) maxCopy--;
                 Encoding.Default.GetBytes(typeData.Text.Substring(0, maxCopy)).CopyTo(sSendBuf, 146);
                 sSendBuf[145] = (BitConverter.GetBytes((int)typeData.FontSize))[0];
             }

@@ -30,9 +30,10 @@ namespace GarsaVik.MT_CMD_A012
             // -32768..32767 are truncated.
             BitConverter.GetBytes((short)scaledata.VendorNo).CopyTo(sSendBuf, 0);
 
-            // The limit counts characters, not bytes; if the encoded name is longer than the 20
-            // bytes left, CopyTo throws.
+            // The name is cut to the 20 bytes left, which hold fewer characters in a multi-byte
+            // code page.
             int maxCopy = (scaledata.VendorName.Length < 20 ? scaledata.VendorName.Length : 20);
+            while (Encoding.Default.GetByteCount(scaledata.VendorName.Substring(0, maxCopy)) > 20) maxCopy--;
             Encoding.Default.GetBytes(scaledata.VendorName.Substring(0, maxCopy)).CopyTo(sSendBuf, 2);
 
             return sSendBuf;

@@ -38,15 +38,18 @@ namespace GarsaVik.MT_CMD_A028
             }
 
             // Layout: TraceNo as 16 bits at 0, TraceText up to 20 bytes at 2, TypeID up to 12
-            // bytes at 22 and TypeName up to 12 bytes at 34. Shorter text leaves zeros after it.
+            // bytes at 22 and TypeName up to 12 bytes at 34. Shorter text leaves zeros after it;
+            // longer text is cut to the bytes of its field.
             BitConverter.GetBytes((Int16)scaledata.TraceNo).CopyTo(bytes, 0);
             int length = (scaledata.TraceText.Length < 20) ? scaledata.TraceText.Length : 20;
+            while (Encoding.Default.GetByteCount(scaledata.TraceText.Substring(0, length)) > 20) length--;
             Encoding.Default.GetBytes(scaledata.TraceText.Substring(0, length)).CopyTo(bytes, 2);
 
             length = (scaledata.TypeID.Length < 12) ? scaledata.TypeID.Length : 12;
             Encoding.Default.GetBytes(scaledata.TypeID.Substring(0, length)).CopyTo(bytes, 22);
 
             length = (scaledata.TypeName.Length < 12) ? scaledata.TypeName.Length : 12;
+            while (Encoding.Default.GetByteCount(scaledata.TypeName.Substring(0, length)) > 12) length--;
             Encoding.Default.GetBytes(scaledata.TypeName.Substring(0, length)).CopyTo(bytes, 34);
 
             return bytes;

@@ -17,8 +17,8 @@ namespace GarsaVik.MT_CMD_A032
         }
 
         /// <summary>
-        /// Writes five 8-character passwords at offsets 0, 8, 16, 24 and 32. Each password must
-        /// have at least 8 characters, or Substring throws.
+        /// Writes five 8-character passwords at offsets 0, 8, 16, 24 and 32; a shorter one leaves
+        /// zeros after it.
         /// </summary>
         public override byte[] ConvertData(MT_CMD_A032 scaledata, ref TransferDataParams<MT_CMD_A032> transferParam)
         {
@@ -27,11 +27,11 @@ namespace GarsaVik.MT_CMD_A032
             if (scaledata == null)
                 return recvData;
 
-            Encoding.Default.GetBytes(scaledata.ManagerPassword.Substring(0, 8)).CopyTo(recvData, 0);
-            Encoding.Default.GetBytes(scaledata.ScalePassword.Substring(0, 8)).CopyTo(recvData, 8);
-            Encoding.Default.GetBytes(scaledata.CodePassword.Substring(0, 8)).CopyTo(recvData, 16);
-            Encoding.Default.GetBytes(scaledata.PricePassword.Substring(0, 8)).CopyTo(recvData, 24);
-            Encoding.Default.GetBytes(scaledata.DiscountPassword.Substring(0, 8)).CopyTo(recvData, 32);
+            Encoding.Default.GetBytes(scaledata.ManagerPassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(recvData, 0);
+            Encoding.Default.GetBytes(scaledata.ScalePassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(recvData, 8);
+            Encoding.Default.GetBytes(scaledata.CodePassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(recvData, 16);
+            Encoding.Default.GetBytes(scaledata.PricePassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(recvData, 24);
+            Encoding.Default.GetBytes(scaledata.DiscountPassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(recvData, 32);
 
             return recvData;
         }

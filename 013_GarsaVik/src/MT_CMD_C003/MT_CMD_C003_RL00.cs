@@ -18,7 +18,7 @@ namespace GarsaVik.MT_CMD_C003
 
         /// <summary>
         /// Layout of the 62 bytes: shop number as a 4-byte int at offset 0, IC card number of up to
-        /// 18 characters at 4, and shop name of up to 40 characters at 22. Null data gives 62 zero
+        /// 18 characters at 4, and shop name of up to 40 bytes at 22. Null data gives 62 zero
         /// bytes.
         /// </summary>
         public override byte[] ConvertData(MT_CMD_C003 scaledata, ref TransferDataParams<MT_CMD_C003> transferParam)
@@ -37,6 +37,7 @@ namespace GarsaVik.MT_CMD_C003
             
             //店名
             len = scaledata.ShopName.Length < 40 ? scaledata.ShopName.Length : 40;
+            while (Encoding.Default.GetByteCount(scaledata.ShopName.Substring(0, len)) > 40) len--;
             Encoding.Default.GetBytes(scaledata.ShopName.Substring(0, len)).CopyTo(recvData, 22);
 
             return recvData;

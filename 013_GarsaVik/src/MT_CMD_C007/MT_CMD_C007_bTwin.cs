@@ -41,8 +41,8 @@ namespace GarsaVik.MT_CMD_C007
                 return bytes;
             }
 
-            // If anything throws, such as a null string, the bytes written so far are returned and
-            // the rest stay zero.
+            // If anything throws, such as a null string, it goes on to the caller, which counts the
+            // record failed instead of sending a partly zeroed one.
             try
             {
                 BitConverter.GetBytes(scaledata.ID).CopyTo(bytes, 0);
@@ -60,7 +60,9 @@ namespace GarsaVik.MT_CMD_C007
                 BitConverter.GetBytes((UInt32)Utility.TransWeight((double)scaledata.SaleWeight, 10)).CopyTo(bytes, 28);
             }
             catch (Exception)
-            { }
+            {
+                throw;
+            }
             return bytes;
         }
 
@@ -74,7 +76,7 @@ namespace GarsaVik.MT_CMD_C007
         public override MT_CMD_C007 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_C007> transferParam)
         {
             transferParam.FinishChar = unchecked((short)0xC000);
-            transferParam.DataLength = 30;
+            transferParam.DataLength = 32;
 
             byte[] temp;
             // Finished ends the read loop. Any other non-success result returns null but leaves

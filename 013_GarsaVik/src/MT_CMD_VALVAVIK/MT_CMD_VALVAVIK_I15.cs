@@ -50,8 +50,9 @@ namespace GarsaVik.MT_CMD_VALVAVIK
             {
                 if (LF_Desc.TypeID == PLUDescTypeEnum.ITEM)
                 {
-                    // Only the first ITEM name is used, cut to 28 characters at bytes 17 to 44.
+                    // Only the first ITEM name is used, cut to the 28 bytes 17 to 44.
                     len = LF_Desc.TypeValue.Length < 28 ? LF_Desc.TypeValue.Length : 28;
+                    while (Encoding.Default.GetByteCount(LF_Desc.TypeValue.Substring(0, len)) > 28) len--;
                     Encoding.Default.GetBytes(LF_Desc.TypeValue.Substring(0, len)).CopyTo(sendbuf, 17);
                     break;
                 }
