@@ -141,8 +141,8 @@ namespace Tests
         {
             string dir = Folder("TraceAdapter_DALROLIX.dll", "Config\\TraceAdapter.ini".Replace('\\', Path.DirectorySeparatorChar));
             Assert.Equal(1, Run(dir, "ImportTrace", "2001,2026-12-01,DX-A1,5,Beef,C1,Anna,2,1.5\n2002,2026-12-01,DX-B2,6,Pork,C2,Ben,1,0.5\n"));
-            // a known trace code is updated by the next import
-            Assert.Equal(1, Run(dir, "ImportTrace", "2003, 2026-12-02 ,DX-A1,7,Lamb,C3,Cleo,4,2.25\n"));
+            // a known trace code is updated by the next import, a short line skipped
+            Assert.Equal(1, Run(dir, "ImportTrace", "2003, 2026-12-02 ,DX-A1,7,Lamb,C3,Cleo,4,2.25\n2004,DX-C3\n"));
             Assert.Equal(new[] { "2003|2026-12-02|DX-A1|7|Lamb|C3|Cleo|4|2.25", "2002|2026-12-01|DX-B2|6|Pork|C2|Ben|1|0.5" },
                 Rows(dir, "select * from TraceInfo_Temp order by TraceInfo"));
             // TraceNo, TraceInfo, PLUNo, PurchaseDate, PLUName shown, CustomerNo hidden, CustomerName, Quantity, Weight shown.
@@ -165,9 +165,22 @@ namespace Tests
             string plain = Folder(), albetec = Folder("TraceAdapter_Albetec.dll");
             Assert.Equal(1, Run(plain, "ImportPLUTrace", "007\t01\tX\n8\t1\tY\n"));
             Assert.Equal(1, Run(albetec, "ImportPLUTrace", "007\t01\tX\n8\t1\tY\n"));
-            Assert.Equal(1, Run(albetec, "ImportPLUTrace", "7\t1\tZ\n"));
+            Assert.Equal(1, Run(albetec, "ImportPLUTrace", "7\t1\tZ\nmalformed\t1\tW\n"));
             Assert.Equal(new[] { "01|X|007", "1|Y|8" }, Rows(plain, "select TraceNo,TraceInfo,PLUNo from PLUTraceInfo_Temp order by PLUNo"));
             Assert.Equal(new[] { "1|Z|7", "1|Y|8" }, Rows(albetec, "select TraceNo,TraceInfo,PLUNo from PLUTraceInfo_Temp order by PLUNo"));
+        }
+
+        [Fact]
+        public void AnImportWhoseDatabaseCannotBeOpenedFailsBuiltInAndThroughEitherPlugIn()
+        {
+            string[] imports = { "ImportTrace", "ImportPLUTrace", "ImportTrace", "ImportPLUTrace" };
+            string[] dirs = { Folder(), Folder(), Folder("TraceAdapter_DALROLIX.dll"), Folder("TraceAdapter_Albetec.dll") };
+            string[] lines = { "1\tA\n", "7\t1\tZ\n", "2001,2026-12-01,DX-A1,5,Beef,C1,Anna,2,1.5\n", "7\t1\tZ\n" };
+            for (int i = 0; i < dirs.Length; i++)
+            {
+                File.Delete(Path.Combine(dirs[i], "TraceManager.sql"));
+                Assert.Equal(0, Run(dirs[i], imports[i], lines[i]));
+            }
         }
 
         [Fact]

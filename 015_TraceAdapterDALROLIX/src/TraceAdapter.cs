@@ -23,6 +23,8 @@ namespace TraceAdapter_DALROLIX
             // One connection serves the whole file and is opened and closed around each statement.
             // Every finally block closes it, so the next Open always finds it closed.
             OleDbConnection dbConnection = new OleDbConnection(m_strDBConnectString);
+            // Set when a lookup, update or insert fails, so that the import reports the failure.
+            bool bAllStored = true;
             try
             {
                 // Lines are decoded with the system's default ANSI code page, not UTF-8.
@@ -41,12 +43,14 @@ namespace TraceAdapter_DALROLIX
                             // Fields are taken by position after trimming: 0 trace number, 1
                             // purchase date, 2 trace code (the match key), 3 product number, 4
                             // product name, 5 customer number, 6 customer name, 7 quantity, 8
-                            // weight. A line with fewer than nine fields throws when indexed.
+                            // weight. A line with fewer than nine fields is skipped.
                             string[] strBatchInfo = arrTrack.Select(o => { return o.Trim(); }).ToArray();
+                            if (strBatchInfo.Length < 9)
+                                continue;
 
                             bool bExists = false;
-                            // Errors inside the per-line blocks are swallowed, so a bad line never
-                            // aborts the import or changes the return value.
+                            // An error inside the per-line blocks skips that line and makes the
+                            // import return false; the remaining lines are still imported.
                             try
                             {
                                 dbConnection.Open();
@@ -55,21 +59,21 @@ namespace TraceAdapter_DALROLIX
                                     dbCommand.Connection = dbConnection;
                                     dbCommand.CommandText = "Select * from TraceInfo_Temp where TraceInfo=:TraceInfo";
                                     dbCommand.Parameters.AddWithValue("TraceInfo", strBatchInfo[2]);
-                                    // The reader is only checked for rows and is not read. It has
-                                    // to be released by the time the connection is closed in the
-                                    // finally block.
-                                    OleDbDataReader dbReader = dbCommand.ExecuteReader();
+                                    // The reader is only checked for rows and is not read.
                                     // Any row with the same trace code counts as a match, so a
                                     // repeated code in the file updates the earlier row instead of
                                     // adding a second one.
-                                    bExists = dbReader.HasRows;
+                                    using (OleDbDataReader dbReader = dbCommand.ExecuteReader())
+                                    {
+                                        bExists = dbReader.HasRows;
+                                    }
                                 }
                             }
                             catch
                             {
-                                // A failed lookup, including a short line that has no trace code,
-                                // skips the line without writing anything; the finally block still
-                                // closes the connection first.
+                                // A failed lookup skips the line without writing anything; the
+                                // finally block still closes the connection first.
+                                bAllStored = false;
                                 continue;
                             }
                             finally
@@ -104,7 +108,7 @@ namespace TraceAdapter_DALROLIX
                                     }
                                 }
                                 catch
-                                { }
+                                { bAllStored = false; }
                                 finally
                                 {
                                     if (dbConnection.State == ConnectionState.Open)
@@ -134,7 +138,7 @@ namespace TraceAdapter_DALROLIX
                                 }
                             }
                             catch
-                            { }
+                            { bAllStored = false; }
                             finally
                             {
                                 if (dbConnection.State == ConnectionState.Open)
@@ -146,11 +150,11 @@ namespace TraceAdapter_DALROLIX
             }
             catch
             {
-                // False only when the file itself cannot be read; true means the whole file was
-                // read, not that every line was stored.
+                // False when the file itself cannot be read; true means the whole file was read
+                // and every line that fits was stored.
                 return false;
             }
-            return true;
+            return bAllStored;
         }
     }
 }

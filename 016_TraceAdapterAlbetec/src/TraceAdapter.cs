@@ -30,6 +30,9 @@ namespace TraceAdapter_Albetec
             // so each step's finally must leave it closed before the next Open.
             OleDbConnection DBConnection = new OleDbConnection(m_strDBConnectString);
 
+            // Set when a lookup, update or insert fails, so that the import reports the failure.
+            bool IsAllStored = true;
+
             try
             {
                 String strRecord;
@@ -39,14 +42,14 @@ namespace TraceAdapter_Albetec
                     {
                         strRecord = trace_file.ReadLine();
 
-                        // Blank lines are skipped, but a line of only whitespace still goes on and
-                        // fails on indexing.
+                        // Blank lines are skipped.
                         if (string.IsNullOrEmpty(strRecord)) continue;
 
                         // Each line must hold at least product number, trace number and trace text
-                        // in that order; a shorter line throws on indexing and the whole line is
-                        // skipped by the catch below.
+                        // in that order, the two numbers whole; a line that does not fit is skipped.
                         string[] strContent = strRecord.Split('\t').Select(o => o.Trim()).ToArray();
+                        int nNumber;
+                        if (strContent.Length < 3 || !int.TryParse(strContent[0], out nNumber) || !int.TryParse(strContent[1], out nNumber)) continue;
 
 
                         //PLUNo + TraceNo condition
@@ -65,21 +68,21 @@ namespace TraceAdapter_Albetec
                                 cmd.CommandText = "Select * from PLUTraceInfo_Temp where TraceNo=:TraceNo and PLUNo=:PLUNo";
 
                                 // Parsing to int and back drops leading zeros and surrounding
-                                // signs, e.g. "00123" is stored and matched as "123"; a
-                                // non-numeric field throws and the line is skipped.
+                                // signs, e.g. "00123" is stored and matched as "123".
                                 cmd.Parameters.AddWithValue("TraceNo", int.Parse(strContent[1]).ToString());
                                 cmd.Parameters.AddWithValue("PLUNo", int.Parse(strContent[0]).ToString());
 
-                                OleDbDataReader dataReader = cmd.ExecuteReader();
-
                                 // Only the presence of any matching row matters; the choice
                                 // between update and insert rests on this flag.
-                                IsExist = dataReader.HasRows;
+                                using (OleDbDataReader dataReader = cmd.ExecuteReader())
+                                {
+                                    IsExist = dataReader.HasRows;
+                                }
 
                             } //using (OleDbCommand cmd = new OleDbCommand())
                         }
                         catch
-                        { continue; }
+                        { IsAllStored = false; continue; }
                         finally
                         {
                             //Close db connection
@@ -109,7 +112,7 @@ namespace TraceAdapter_Albetec
                                 } //using (OleDbCommand cmd = new OleDbCommand())
                             }
                             catch
-                            { continue; }
+                            { IsAllStored = false; continue; }
                             finally
                             {
                                 //Close db connection
@@ -139,7 +142,7 @@ namespace TraceAdapter_Albetec
                                 } //using (OleDbCommand cmd = new OleDbCommand())
                             }
                             catch
-                            { continue; }
+                            { IsAllStored = false; continue; }
                             finally
                             {
                                 //Close db connection
@@ -153,9 +156,8 @@ namespace TraceAdapter_Albetec
             catch
             { return false; }
 
-            // True means the file was read through; lines that failed a lookup, update or insert
-            // were skipped without being reported.
-            return true;
+            // True means the file was read through and every line that fits was stored.
+            return IsAllStored;
         }
     }
 }

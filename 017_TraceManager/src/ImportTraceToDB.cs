@@ -19,8 +19,8 @@ namespace TraceManager
 
         /// <summary>
         /// Reads a file of "TraceNo&lt;tab&gt;TraceInfo" lines into TraceInfo_Temp, one row per
-        /// trace number. Returns false only when the file is missing or the file itself cannot be
-        /// read; errors on single lines are skipped.
+        /// trace number. Returns false when the file is missing or cannot be read, or when a line
+        /// could not be stored; lines that do not fit are skipped.
         /// </summary>
         static public bool ImportTrace(string strDBConnectString, string strTraceFilePath)
         {
@@ -39,6 +39,7 @@ namespace TraceManager
             }
 
             OleDbConnection objConnection = new OleDbConnection(strDBConnectString);
+            bool bAllStored = true;
             try
             {
                 using (StreamReader sr = new StreamReader(strTraceFilePath, Encoding.Default))
@@ -51,8 +52,10 @@ namespace TraceManager
                         {
                             // Fields are trimmed, so stray spaces around a tab do not become part
                             // of the trace number or text; a line with fewer than two fields
-                            // throws inside the per-line try blocks and is skipped by continue.
+                            // is skipped.
                             string[] strArray = txt.Split('\t').Select(o => o.Trim()).ToArray();
+                            if (strArray.Length < 2)
+                                continue;
 
                             bool bTraceTempHave = false;
                             try
@@ -64,15 +67,17 @@ namespace TraceManager
                                     objCommand.CommandText = "Select * from TraceInfo_Temp where TraceNo=:TraceNo";
                                     objCommand.Parameters.AddWithValue("TraceNo", strArray[0]);
 
-                                    OleDbDataReader objDataReader = objCommand.ExecuteReader();
-                                    bTraceTempHave = objDataReader.HasRows;
+                                    using (OleDbDataReader objDataReader = objCommand.ExecuteReader())
+                                    {
+                                        bTraceTempHave = objDataReader.HasRows;
+                                    }
                                 }
                             }
                             catch
                             {
                                 // Any failure on one line, including an open or query error, skips
-                                // only that line and moves on; the method still returns true at
-                                // the end.
+                                // only that line and moves on; the method returns false at the end.
+                                bAllStored = false;
                                 continue;
                             }
                             finally
@@ -118,6 +123,7 @@ namespace TraceManager
                                 }
                                 catch
                                 {
+                                    bAllStored = false;
                                     continue;
                                 }
                                 finally
@@ -155,6 +161,7 @@ namespace TraceManager
                                 }
                                 catch
                                 {
+                                    bAllStored = false;
                                     continue;
                                 }
                                 finally
@@ -178,7 +185,7 @@ namespace TraceManager
                 // holding table.
                 return false;
             }
-            return true;
+            return bAllStored;
         }
 
         /// <summary>
@@ -201,6 +208,7 @@ namespace TraceManager
             }
 
             OleDbConnection objConnection = new OleDbConnection(strDBConnectString);
+            bool bAllStored = true;
             try
             {
                 using (StreamReader sr = new StreamReader(strTraceFilePath, Encoding.Default))
@@ -211,6 +219,8 @@ namespace TraceManager
                         if (!string.IsNullOrEmpty(txt))
                         {
                             string[] strArray = txt.Split('\t').Select(o => o.Trim()).ToArray();
+                            if (strArray.Length < 3)
+                                continue;
 
                             bool bPLUTraceTempHave = false;
                             try
@@ -225,12 +235,15 @@ namespace TraceManager
                                     objCommand.Parameters.AddWithValue("TraceNo", strArray[1]);
                                     objCommand.Parameters.AddWithValue("PLUNo", strArray[0]);
 
-                                    OleDbDataReader objDataReader = objCommand.ExecuteReader();
-                                    bPLUTraceTempHave = objDataReader.HasRows;
+                                    using (OleDbDataReader objDataReader = objCommand.ExecuteReader())
+                                    {
+                                        bPLUTraceTempHave = objDataReader.HasRows;
+                                    }
                                 }
                             }
                             catch
                             {
+                                bAllStored = false;
                                 continue;
                             }
                             finally
@@ -260,6 +273,7 @@ namespace TraceManager
                                 }
                                 catch
                                 {
+                                    bAllStored = false;
                                     continue;
                                 }
                                 finally
@@ -288,6 +302,7 @@ namespace TraceManager
                                 }
                                 catch
                                 {
+                                    bAllStored = false;
                                     continue;
                                 }
                                 finally
@@ -308,7 +323,7 @@ namespace TraceManager
             {
                 return false;
             }
-            return true;
+            return bAllStored;
         }
 
 
@@ -360,8 +375,10 @@ namespace TraceManager
                                     // while the update and insert below read it with GetString,
                                     // which throws on a null column.
                                     objCommand1.Parameters.AddWithValue("TraceNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("TraceNo")));
-                                    OleDbDataReader objDataReader1 = objCommand1.ExecuteReader();
-                                    bHaveTrace = objDataReader1.HasRows;
+                                    using (OleDbDataReader objDataReader1 = objCommand1.ExecuteReader())
+                                    {
+                                        bHaveTrace = objDataReader1.HasRows;
+                                    }
                                 }
 
 
@@ -443,6 +460,7 @@ namespace TraceManager
                             }
                         }
                     }
+                    objDataReader.Close();
                 }
 
                 // The holding table is emptied only after every row has been copied without error.
@@ -516,8 +534,10 @@ namespace TraceManager
                                     objCommand1.Parameters.AddWithValue("TraceNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("TraceNo")));
                                     objCommand1.Parameters.AddWithValue("PLUNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PLUNo")));
 
-                                    OleDbDataReader objDataReader1 = objCommand1.ExecuteReader();
-                                    bHavePLUTrace = objDataReader1.HasRows;
+                                    using (OleDbDataReader objDataReader1 = objCommand1.ExecuteReader())
+                                    {
+                                        bHavePLUTrace = objDataReader1.HasRows;
+                                    }
                                 }
 
 
@@ -600,6 +620,7 @@ namespace TraceManager
                             }
                         }
                     }
+                    objDataReader.Close();
                 }
 
                 using (OleDbCommand objCommand = new OleDbCommand())
