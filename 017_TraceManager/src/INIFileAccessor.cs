@@ -109,9 +109,11 @@ namespace TraceManager
         public INIFileAccessor(string filename)
         {
             Initial();
-            // The reader is closed by LoadStream once the end of the file is reached.
-            TextReader reader = File.OpenText(filename);
-            LoadStream(reader);
+            // The reader is closed by LoadStream at the end of the file, or here when parsing throws.
+            using (TextReader reader = File.OpenText(filename))
+            {
+                LoadStream(reader);
+            }
         }
 
         /// <summary>

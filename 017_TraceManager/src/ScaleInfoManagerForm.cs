@@ -212,7 +212,10 @@ namespace TraceManager
                 }
             }
             catch
-            { }
+            {
+                MessageBox.Show("保存电子秤信息失败!");
+                return;
+            }
             finally
             {
                 if (dbConnection.State == ConnectionState.Open)
@@ -256,11 +259,13 @@ namespace TraceManager
 
         /// <summary>
         /// Inserts or updates every scale in the import file, keyed by ScaleID. It returns false
-        /// only when the file cannot be read or its Count is missing, zero or not a number.
+        /// when the file cannot be read, its Count is missing, zero or not a number, or a record
+        /// could not be stored.
         /// </summary>
         private bool ImportScaleInfo()
         {
             OleDbConnection dbConnection = new OleDbConnection(m_strDBConnectString);
+            bool bAllStored = true;
             try
             {
                 using (StreamReader sr = new StreamReader(m_strImportFilePath, Encoding.Default))
@@ -284,8 +289,8 @@ namespace TraceManager
                         // 获取电子秤编号
                         string strScaleID = accessor.GetValue(i.ToString(), "ScaleID", "0");
                         // Each record opens and closes the connection for itself, so a failure in
-                        // the lookup or the write skips only that record. The import still returns
-                        // true afterwards.
+                        // the lookup or the write skips only that record. The import returns false
+                        // afterwards.
                         bool isScaleExist = false;
 
                         // 判断当前电子编号是否存在
@@ -306,6 +311,7 @@ namespace TraceManager
                         }
                         catch
                         {
+                            bAllStored = false;
                             continue;
                         }
                         finally
@@ -331,7 +337,8 @@ namespace TraceManager
                                     dbCommand.Parameters.AddWithValue("Port", accessor.GetValue(i.ToString(), "Port", "3001"));
                                     // Enabled is stored as "1" or "0". bool.Parse accepts only
                                     // "True" or "False" in any case and throws on anything else,
-                                    // which the catch below turns into skipping this record.
+                                    // which the catch below turns into skipping this record and a
+                                    // failed import.
                                     dbCommand.Parameters.AddWithValue("Enabled", bool.Parse(accessor.GetValue(i.ToString(), "Enabled", "True")) ? "1" : "0");
                                     dbCommand.Parameters.AddWithValue("MacAddress", accessor.GetValue(i.ToString(), "MacAddress", ""));
                                     dbCommand.Parameters.AddWithValue("ScaleCommType", accessor.GetValue(i.ToString(), "ScaleCommType", "Network"));
@@ -346,6 +353,7 @@ namespace TraceManager
                             }
                             catch
                             {
+                                bAllStored = false;
                                 continue;
                             }
                             finally
@@ -382,6 +390,7 @@ namespace TraceManager
                             }
                             catch
                             {
+                                bAllStored = false;
                                 continue;
                             }
                             finally
@@ -401,7 +410,7 @@ namespace TraceManager
                 return false;
             }
 
-            return true;
+            return bAllStored;
         }
 
         /// <summary>
