@@ -47,12 +47,12 @@ namespace MTImport
         protected virtual ImportFileEntity GetImportFileEntity()
         {
             string sourceFilePath = MTAutoImportSetting.Setting.Config.ImportParam.SourceFilePath;
-            // Keeps the leading backslash: "C:\in\a.csv" gives "\a.csv"; GetFileName below strips
-            // it.
-            string fileName = sourceFilePath.Substring(sourceFilePath.LastIndexOf('\\'));
-            // Without a backslash LastIndexOf is -1 and Substring throws, so the empty-folder
-            // fallback only runs for paths starting with a backslash.
-            string importUrl = sourceFilePath.Substring(0, sourceFilePath.LastIndexOf('\\'));
+            // Keeps the leading separator (backslash or slash): "C:\in\a.csv" gives "\a.csv";
+            // GetFileName below strips it.
+            string fileName = sourceFilePath.Substring(sourceFilePath.LastIndexOfAny(new char[] { '\\', '/' }));
+            // Without a separator LastIndexOfAny is -1 and Substring throws, so the empty-folder
+            // fallback only runs for paths starting with one.
+            string importUrl = sourceFilePath.Substring(0, sourceFilePath.LastIndexOfAny(new char[] { '\\', '/' }));
             string userName = MTAutoImportSetting.Setting.Config.ImportParam.UserName;
             string password = MTAutoImportSetting.Setting.Config.ImportParam.Password;
             bool enableSsl = MTAutoImportSetting.Setting.Config.ImportParam.EnableSSL;

@@ -16,7 +16,7 @@ namespace MTImport
             {
                 //导入FTP模式获取数据源文件
                 ImportFileEntity entity = GetImportFileEntity();
-                string url = CheckUrlName( entity.ImportURL ) + "/" + entity.FileName;
+                string url = CheckUrlName( entity.ImportURL ) + entity.FileName;
                 FtpWebRequest reqFtp = (FtpWebRequest) WebRequest.Create( url );
                 reqFtp.Credentials = new NetworkCredential( entity.UserName, entity.Password );
                 if ( entity.EnableSsl )

@@ -34,7 +34,8 @@ namespace MTParseFile
         /// <param name="code"></param>
         public AbstractParseFile(string code)
         {
-            // Null if the field list file cannot be read; later use of the tables would then fail.
+            // Null if the field list file cannot be read (the cause is logged); the parsers then
+            // report the error.
             _destDS = GenerateDestDS();
             this._code = code;
         }
@@ -121,6 +122,7 @@ namespace MTParseFile
             }
             catch (Exception ex)
             {
+                Utility.WriteLog("Parse file create dataset error : " + ex.Message);
                 return null;
             }
         }
@@ -307,9 +309,9 @@ namespace MTParseFile
         {
             Dictionary<string, DataRow> drTrue = rowList;
 
-            // Strips one matching pair of quotes: "\"abc\"" becomes "abc". A lone quote character,
-            // length 1, also matches and makes Substring throw.
-            if ((fieldValue.StartsWith("\"") && fieldValue.EndsWith("\"")) || (fieldValue.StartsWith("'") && fieldValue.EndsWith("'")))
+            // Strips one matching pair of quotes: "\"abc\"" becomes "abc". A lone quote character
+            // is kept as it is.
+            if (fieldValue.Length > 1 && ((fieldValue.StartsWith("\"") && fieldValue.EndsWith("\"")) || (fieldValue.StartsWith("'") && fieldValue.EndsWith("'"))))
             {
                 fieldValue = fieldValue.Substring(1, fieldValue.Length - 2);
             }

@@ -59,6 +59,7 @@ namespace MTParseFile
             bool bValid = true;
 
             string paramFile = MTAutoImportSetting.Setting.Config.ParamFile;
+            StreamReader sr = null;
 
             try
             {
@@ -77,7 +78,7 @@ namespace MTParseFile
                 GenerateParamsFieldList(MTAutoImportSetting.Setting.Config.ParamFieldListDS.Tables["FileFormat"]);
 
                 // The encoding is chosen from the file itself through Utility.GetType.
-                StreamReader sr = new StreamReader(fileName, Utility.GetType(fileName));
+                sr = new StreamReader(fileName, Utility.GetType(fileName));
 
                 // CSVDataStart is the 1-based line where data begins. With a value of 3, two
                 // header lines are read and thrown away.
@@ -231,8 +232,11 @@ namespace MTParseFile
             catch (Exception ex)
             {
                 Utility.WriteLog("Parse file error : line " + Convert.ToString(successLines + failLines) + " error info :" + ex.Message);
-                // On any error, RepeatTimes is reset so no further batches are requested.
+                // On any error, RepeatTimes is reset so no further batches are requested, and the
+                // file is closed.
                 parsedInfo.RepeatTimes = 0;
+                if (sr != null)
+                    sr.Dispose();
                 this.ParseError(-1);
                 return null;
             }
@@ -250,6 +254,7 @@ namespace MTParseFile
 
             // 参数文件
             string paramFile = args.ToString();
+            StreamReader sr = null;
 
             try
             {
@@ -270,7 +275,7 @@ namespace MTParseFile
 
                 // One-pass variant. It reads with Encoding.Default rather than the detected
                 // encoding.
-                StreamReader sr = new StreamReader(fileName, Encoding.Default);
+                sr = new StreamReader(fileName, Encoding.Default);
 
                 int readLines = MTAutoImportSetting.Setting.Config.CSVDataStart;
                 int readLinesPos = 1;
@@ -340,6 +345,8 @@ namespace MTParseFile
             catch (Exception ex)
             {
                 Utility.WriteLog("Parse file error : line " + Convert.ToString(successLines + failLines) + " error info :" + ex.Message);
+                if (sr != null)
+                    sr.Dispose();
                 this.ParseError(-1);
                 return null;
             }

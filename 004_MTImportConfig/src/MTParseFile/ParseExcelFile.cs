@@ -118,10 +118,10 @@ namespace MTParseFile
 
                 if (parsedInfo.RepeatTimes > 1)
                 {
-                    // Later batches start the sheet row at readLinesFrom rather than at dataStart.
-                    // lineIndex still counts from 1, so the window check below is done against
-                    // lineIndex.
-                    row = (int)readLinesFrom;
+                    // Later batches start at the sheet row of data line readLinesFrom, counted from
+                    // dataStart. lineIndex still counts from 1, so the window check below is done
+                    // against lineIndex.
+                    row = dataStart + (int)readLinesFrom - 1;
                 }
 
                 // 取值开始
@@ -151,13 +151,18 @@ namespace MTParseFile
                                 dataValue += (value[j].ToString() + ",");
                             }
 
-                            // The check uses the whole sheet's used column count, not the values
-                            // in this row. So when the template width and the sheet width differ,
-                            // every row fails.
-                            if (ParamsFieldList.Length != iColCount)
+                            // The row's columns run to its last value beyond the template's width,
+                            // so empty cells of columns that other rows use do not count.
+                            int rowColCount = iColCount;
+                            while (rowColCount > ParamsFieldList.Length && value[rowColCount - 1] == "")
+                            {
+                                rowColCount--;
+                            }
+
+                            if (ParamsFieldList.Length != rowColCount)
                             {
                                 string failInfo = string.Format("Row number:{0}! Row data:{1}!The columns count({2}) of current row do not match the field count({3}) of parameter template,please check if any column contains wrong or redundant data!",
-                                    row.ToString(), dataValue, iColCount.ToString(), ParamsFieldList.Length.ToString());
+                                    row.ToString(), dataValue, rowColCount.ToString(), ParamsFieldList.Length.ToString());
                                 MTLogger.WriteLog(failInfo);
                                 Utility.WriteLog("Parse file error: " + failInfo);
                                 failLines++;
