@@ -40,9 +40,10 @@ namespace Tests
         }
 
         // The import as the program starts it for "Std"; the notifications as "percent info".
-        private static bool Import(List<string> notes)
+        private static bool Import(List<string> notes, long linesOnce = 10000)
         {
             IImportManager manager = Program.CreateImportManager("Std");
+            MTAutoImportSetting.Setting.Config.ImportParam.ParsedLinesOnce = linesOnce;
             manager.OnNotify += (s, e) => notes.Add(e.Percent + " " + e.ProcessInfo + e.ErrorInfo);
             return manager.Execute(null);
         }
@@ -84,6 +85,48 @@ namespace Tests
                 Assert.True(Import(new List<string>()));
                 string backup = Directory.GetFiles(Path.Combine(dir, "Bak"), "Import_*.csv").Single();
                 Assert.Equal(File.ReadAllText(Path.Combine(dir, "Sample", "PLU.csv")), File.ReadAllText(backup));
+            });
+        }
+
+        [Fact]
+        public void LoneQuoteCellIsKeptAsText()
+        {
+            InRunFolder(dir =>
+            {
+                Replace(dir, "Sample/PLU.csv", "Aged cheese", "'");
+                Assert.True(Import(new List<string>()));
+                Assert.Equal(ExportPLU, File.ReadAllText(Path.Combine(dir, "Export_PLU.csv")));
+                Assert.EndsWith("1,1003,<p font=0>'\n", File.ReadAllText(Path.Combine(dir, "Export_ET.csv")));
+            });
+        }
+
+        [Fact]
+        public void FieldListNamingAFieldTwiceFailsWithItsCauseLogged()
+        {
+            InRunFolder(dir =>
+            {
+                Replace(dir, "FieldList/FieldList.xml", "<FieldName>SellByPrintFlag</FieldName>", "<FieldName>Art_Bez</FieldName>");
+                Assert.False(Import(new List<string>()));
+                Assert.Contains("Art_Bez", File.ReadAllText(Path.Combine(dir, "MTAutoImport.log")));
+            });
+        }
+
+        // An output that fails the first batch (of two lines).
+        public class FirstBatchFails : MTOutput.IOutput
+        {
+            public bool Output(System.Data.DataSet dataSet, long succeedLines, long failedLines, object Parameters) { return succeedLines > 2; }
+        }
+
+        [Fact]
+        public void OutputFailingOnAnEarlierBatchFailsTheRun()
+        {
+            InRunFolder(dir =>
+            {
+                Replace(dir, "MTAutoImport.config", "key=\"OutputAssembly\" value=\"MTAutoImportManager\"", "key=\"OutputAssembly\" value=\"Tests\"");
+                Replace(dir, "MTAutoImport.config", "MTOutput.OutputCSVFile", "Tests.AutoImportTests+FirstBatchFails");
+                List<string> notes = new List<string>();
+                Assert.False(Import(notes, 2));
+                Assert.Contains("90 " + MulUtilty.GetPrompt("Str_ParseResultErr"), notes);
             });
         }
 

@@ -236,6 +236,7 @@ namespace MTAutoImportManager
             Notify( this, args );
 
             MTAutoImportParsedInfo ae = new MTAutoImportParsedInfo();
+            bool outputFailed = false;
             // The parser sets RepeatTimes; the loop keeps parsing and writing output until it
             // reports 0. Progress is reported only on that last pass, so earlier passes add
             // nothing to Percent.
@@ -293,11 +294,12 @@ namespace MTAutoImportManager
                 {
                     MTOutput.IOutput iOutput = MTOutput.OutputFactory.CreateInstance( MTAutoImportSetting.Setting.Config.OutputAssembly, MTAutoImportSetting.Setting.Config.OutputMethod, _code );
 
-                    // Output runs on every pass, not only the last one, and Result keeps the value
-                    // from the last pass.
+                    // Output runs on every pass, not only the last one; a pass that fails keeps
+                    // Result false and is reported on the last pass.
                     bool ret1 = iOutput.Output( ds, ae.SucceedLines, ae.FailedLines, Parameters );
+                    outputFailed |= !ret1;
 
-                    if ( ret1 == true )
+                    if ( !outputFailed )
                     {
                         if ( ae.RepeatTimes == 0 )
                         {
@@ -316,7 +318,7 @@ namespace MTAutoImportManager
                         }
                     }
 
-                    this.Result = ret1;
+                    this.Result = !outputFailed;
                     if ( ae.RepeatTimes == 0 )
                     {
                         Notify( this, args );
@@ -362,6 +364,7 @@ namespace MTAutoImportManager
                     e.ErrorInfo = BrasaLor.MulUtilty.GetPrompt( "Str_SingleRunning_Break" );
 
                     Notify( this, e );
+                    mu.Close();
                     return Result;
                 }
 
@@ -376,8 +379,8 @@ namespace MTAutoImportManager
                 }
 
                 // Released before the handle is closed: under Mono an owned named mutex outlives
-                // its handle and would refuse every later run of this process. An early return
-                // through the refusal path skips Close.
+                // its handle and would refuse every later run of this process. The refusal path
+                // owns nothing and only closes its handle.
                 mu.ReleaseMutex();
                 mu.Close();
             }
