@@ -62,6 +62,9 @@ namespace Tests
             {
                 ImportConfigForFile config = Open();
                 int fields = config.ParamFieldListDS.Tables["FileFormat"].Rows.Count;
+                string file = config.ParamFile;
+                Assert.False(config.SaveSettingsAs(Path.Combine(dir, "Missing", "Other.xml")));
+                Assert.Equal(file, config.ParamFile);
                 string other = Path.Combine(dir, "Other.xml");
                 Assert.True(config.SaveSettingsAs(other));
 

@@ -41,8 +41,7 @@ namespace MTAutoImportConfiguration
                 Configuration config = ConfigurationManager.OpenMappedExeConfiguration( fileMap, ConfigurationUserLevel.None );
                 // 移除指定节点。
                 config.Sections.Remove( section );
-                // Any error while removing a section is ignored, so a missing section or an
-                // unwritable file goes unreported.
+                // An unreadable or unwritable file is reported as a ConfigFileErrorException.
                 config.Save( ConfigurationSaveMode.Full );
                 // Under Mono, Remove drops the section's content but keeps its declaration, and a
                 // declared section still reads as present; the declaration goes as well.
@@ -56,8 +55,9 @@ namespace MTAutoImportConfiguration
                     File.WriteAllText( fileName, doc.OuterXml );
                 }
             }
-            catch ( Exception )
+            catch ( Exception e )
             {
+                throw new ConfigFileErrorException( e.Message, e );
             }
         }
 

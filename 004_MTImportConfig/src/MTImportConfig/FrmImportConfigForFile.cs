@@ -139,6 +139,7 @@ namespace MTImportConfig
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -622,12 +623,18 @@ namespace MTImportConfig
                     {
                         string startupPath = saveFileDialog1.FileName;
 
-                        MTAutoImportManager.MTAutoImportSetting.Setting.Config.SaveSettingsAs(startupPath);
+                        if (MTAutoImportManager.MTAutoImportSetting.Setting.Config.SaveSettingsAs(startupPath))
+                        {
+                            MessageBox.Show(BrasaLor.MulUtilty.GetPrompt("Str_ParmMode_SaveOK"), Application.ProductName
+                            , MessageBoxButtons.OK, MessageBoxIcon.Information);
 
-                        MessageBox.Show(BrasaLor.MulUtilty.GetPrompt("Str_ParmMode_SaveOK"), Application.ProductName
-                        , MessageBoxButtons.OK, MessageBoxIcon.Information);
-
-                        DataGridViewNewRow();
+                            DataGridViewNewRow();
+                        }
+                        else
+                        {
+                            MessageBox.Show(BrasaLor.MulUtilty.GetPrompt("Str_ParmMode_SaveFail"), Application.ProductName
+                            , MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        }
                     }
                     catch (Exception ex)
                     {

@@ -736,10 +736,9 @@ namespace MTImportConfig
                 ce = new GeneralConfigElement("ParseAssembly", _parseAssembly);
                 ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
 
-                // Removes the prefix before adding it back, so the field and the stored value
-                // never end up with a doubled prefix.
-                _parseMethod = _parseMethod.Replace("MTParseFile.", "");
-                ce = new GeneralConfigElement("ParseMethod", "MTParseFile." + _parseMethod);
+                // Removes the prefix before adding it back, so the stored value never ends up with
+                // a doubled prefix; the field keeps its own value.
+                ce = new GeneralConfigElement("ParseMethod", "MTParseFile." + _parseMethod.Replace("MTParseFile.", ""));
                 ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
 
 
@@ -786,7 +785,8 @@ namespace MTImportConfig
             }
             catch (Exception)
             {
-
+                // SaveSettings reports the failed write.
+                throw;
             }
         }
         /// <summary>
@@ -828,14 +828,18 @@ namespace MTImportConfig
         /// <returns>保存成功否</returns>
         public bool SaveSettingsAs(String fileName)
         {
-            // SaveSettings reports its errors through its return value rather than by throwing, so
-            // this method returns true even when the save failed. _paramFile stays changed either
-            // way.
+            // SaveSettings reports its errors through its return value rather than by throwing; a
+            // failed save returns false and keeps the previous _paramFile.
+            string paramFile = _paramFile;
             try
             {
                 _paramFile = fileName;
-                SaveSettings();
-                return true;
+                if (SaveSettings())
+                {
+                    return true;
+                }
+                _paramFile = paramFile;
+                return false;
             }
             catch (Exception)
             {
