@@ -25,7 +25,7 @@ namespace MTOutput
 
             string fileName = Utility.BaseDir + "\\Export_";
             // Only the PLU and ET files are removed up front; each table's file is recreated below
-            // anyway.
+            // unless its flag skips it.
             File.Delete(Utility.BaseDir + "\\Export_PLU.csv");
             File.Delete(Utility.BaseDir + "\\Export_ET.csv");
 
@@ -37,15 +37,16 @@ namespace MTOutput
             {
                 foreach (DataTable dataTable in dataSet.Tables)
                 {
-                    // The file is created before the flag checks, so a skipped table still leaves
-                    // an empty file.
+                    // The flag checks come before the file is created, so a skipped table leaves
+                    // no file.
+                    if (dataTable.TableName.ToUpper() == "ET" && Utility.HasET == false)
+                        continue;
+
+                    if (dataTable.TableName.ToUpper() == "PLU" && Utility.HasPLU == false)
+                        continue;
+
                     using (FileStream fs = new FileStream(fileName + dataTable.TableName + ".csv", FileMode.Create))
                     {
-                        if (dataTable.TableName.ToUpper() == "ET" && Utility.HasET == false)
-                            continue;
-
-                        if (dataTable.TableName.ToUpper() == "PLU" && Utility.HasPLU == false)
-                            continue;
 
                         foreach (DataRow valueRow in dataTable.Rows)
                         {
@@ -92,8 +93,9 @@ namespace MTOutput
                                     sb.AppendFormat("<p font=0>{0}" + split, value);
                                 }
                             }
-                            // Drops the trailing separator; a row that wrote no columns leaves an
-                            // empty string, and Remove with a negative index throws.
+                            // Drops the trailing separator; a row that wrote no columns is skipped.
+                            if (sb.Length == 0)
+                                continue;
                             string blurb = sb.ToString().Remove(sb.ToString().Length - split.Length);
                             blurb += "\n";
                             // Rows end in a bare line feed and use the system ANSI code page.
