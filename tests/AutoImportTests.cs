@@ -118,10 +118,14 @@ namespace Tests
         }
 
         [Fact]
-        public void OutputFailingOnAnEarlierBatchFailsTheRun()
+        public void ImportInBatchesOutputsEveryBatch()
         {
             InRunFolder(dir =>
             {
+                Assert.True(Import(new List<string>(), 2));
+                Assert.Equal(ExportPLU, File.ReadAllText(Path.Combine(dir, "Export_PLU.csv")));
+
+                // An output failing on an earlier batch fails the run.
                 Replace(dir, "MTAutoImport.config", "key=\"OutputAssembly\" value=\"MTAutoImportManager\"", "key=\"OutputAssembly\" value=\"Tests\"");
                 Replace(dir, "MTAutoImport.config", "MTOutput.OutputCSVFile", "Tests.AutoImportTests+FirstBatchFails");
                 List<string> notes = new List<string>();

@@ -16,10 +16,8 @@ namespace Tests
     // HTTP from servers of Debian's python3 on 127.0.0.1, or parsing it as a workbook through the Excel stand-in.
     public class FetchAndExcelTests
     {
-        private static string log;
-
         // Export_PLU.csv and Export_ET.csv of a run, or null when the run failed; edit changes the copied files,
-        // set the settings read; the run's MTAutoImport.log is left in log.
+        // set the settings read.
         private static string Import(Action<string> edit, List<string> errors = null, Action<ImportConfigForFile> set = null)
         {
             string export = null;
@@ -30,7 +28,6 @@ namespace Tests
                 set?.Invoke(MTAutoImportSetting.Setting.Config);
                 manager.OnNotify += (s, e) => errors?.Add(e.ErrorInfo);
                 export = manager.Execute(null) ? File.ReadAllText("Export_PLU.csv") + File.ReadAllText("Export_ET.csv") : null;
-                log = File.Exists("MTAutoImport.log") ? File.ReadAllText("MTAutoImport.log") : "";
             });
             return export;
         }
@@ -141,8 +138,7 @@ namespace Tests
         [Fact]
         public void SheetReadInBatchesParsesEachRowOnce()
         {
-            Import(dir => Workbook(dir, 2), null, c => c.ImportParam.ParsedLinesOnce = 2);
-            Assert.Contains("Parse file OK : success 3 error 0", log);
+            Assert.Equal(Local(), Import(dir => Workbook(dir, 2), null, c => c.ImportParam.ParsedLinesOnce = 2));
         }
     }
 }

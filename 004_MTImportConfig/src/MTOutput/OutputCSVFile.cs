@@ -11,6 +11,10 @@ namespace MTOutput
 {
     public class OutputCSVFile : IOutput
     {
+        // The data set written last: the import hands its parser's one data set, emptied, to every
+        // batch of a run, so the same set again is a later batch, appended to the run's files.
+        private static DataSet lastDataSet;
+
         public bool Output(DataSet dataSet, long succeedLines, long failedLines)
         {
             return Output(dataSet);
@@ -24,10 +28,15 @@ namespace MTOutput
             }
 
             string fileName = Utility.BaseDir + "\\Export_";
+            bool append = dataSet == lastDataSet;
+            lastDataSet = dataSet;
             // Only the PLU and ET files are removed up front; each table's file is recreated below
-            // unless its flag skips it.
-            File.Delete(Utility.BaseDir + "\\Export_PLU.csv");
-            File.Delete(Utility.BaseDir + "\\Export_ET.csv");
+            // unless its flag skips it. A later batch keeps them.
+            if (!append)
+            {
+                File.Delete(Utility.BaseDir + "\\Export_PLU.csv");
+                File.Delete(Utility.BaseDir + "\\Export_ET.csv");
+            }
 
             string split = MTAutoImportManager.MTAutoImportSetting.Setting.Config.ImportParam.ExportSplit;
             // Lets the setting give a tab as the two characters backslash and t.
@@ -45,7 +54,7 @@ namespace MTOutput
                     if (dataTable.TableName.ToUpper() == "PLU" && Utility.HasPLU == false)
                         continue;
 
-                    using (FileStream fs = new FileStream(fileName + dataTable.TableName + ".csv", FileMode.Create))
+                    using (FileStream fs = new FileStream(fileName + dataTable.TableName + ".csv", append ? FileMode.Append : FileMode.Create))
                     {
 
                         foreach (DataRow valueRow in dataTable.Rows)
