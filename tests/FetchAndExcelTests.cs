@@ -17,7 +17,7 @@ namespace Tests
     public class FetchAndExcelTests
     {
         // Export_PLU.csv and Export_ET.csv of a run, or null when the run failed; edit changes the copied files,
-        // set the settings read.
+        // set changes the settings after they are read.
         private static string Import(Action<string> edit, List<string> errors = null, Action<ImportConfigForFile> set = null)
         {
             string export = null;
