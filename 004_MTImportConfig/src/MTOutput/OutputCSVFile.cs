@@ -11,6 +11,10 @@ namespace MTOutput
 {
     public class OutputCSVFile : IOutput
     {
+        // The data set written last: the import hands its parser's one data set, emptied, to every
+        // batch of a run, so the same set again is a later batch, appended to the run's files.
+        private static DataSet lastDataSet;
+
         public bool Output(DataSet dataSet, long succeedLines, long failedLines)
         {
             return Output(dataSet);
@@ -24,10 +28,15 @@ namespace MTOutput
             }
 
             string fileName = Utility.BaseDir + "\\Export_";
+            bool append = dataSet == lastDataSet;
+            lastDataSet = dataSet;
             // Only the PLU and ET files are removed up front; each table's file is recreated below
-            // anyway.
-            File.Delete(Utility.BaseDir + "\\Export_PLU.csv");
-            File.Delete(Utility.BaseDir + "\\Export_ET.csv");
+            // unless its flag skips it. A later batch keeps them.
+            if (!append)
+            {
+                File.Delete(Utility.BaseDir + "\\Export_PLU.csv");
+                File.Delete(Utility.BaseDir + "\\Export_ET.csv");
+            }
 
             string split = MTAutoImportManager.MTAutoImportSetting.Setting.Config.ImportParam.ExportSplit;
             // Lets the setting give a tab as the two characters backslash and t.
@@ -37,15 +46,16 @@ namespace MTOutput
             {
                 foreach (DataTable dataTable in dataSet.Tables)
                 {
-                    // The file is created before the flag checks, so a skipped table still leaves
-                    // an empty file.
-                    using (FileStream fs = new FileStream(fileName + dataTable.TableName + ".csv", FileMode.Create))
-                    {
-                        if (dataTable.TableName.ToUpper() == "ET" && Utility.HasET == false)
-                            continue;
+                    // The flag checks come before the file is created, so a skipped table leaves
+                    // no file.
+                    if (dataTable.TableName.ToUpper() == "ET" && Utility.HasET == false)
+                        continue;
 
-                        if (dataTable.TableName.ToUpper() == "PLU" && Utility.HasPLU == false)
-                            continue;
+                    if (dataTable.TableName.ToUpper() == "PLU" && Utility.HasPLU == false)
+                        continue;
+
+                    using (FileStream fs = new FileStream(fileName + dataTable.TableName + ".csv", append ? FileMode.Append : FileMode.Create))
+                    {
 
                         foreach (DataRow valueRow in dataTable.Rows)
                         {
@@ -92,8 +102,9 @@ namespace MTOutput
                                     sb.AppendFormat("<p font=0>{0}" + split, value);
                                 }
                             }
-                            // Drops the trailing separator; a row that wrote no columns leaves an
-                            // empty string, and Remove with a negative index throws.
+                            // Drops the trailing separator; a row that wrote no columns is skipped.
+                            if (sb.Length == 0)
+                                continue;
                             string blurb = sb.ToString().Remove(sb.ToString().Length - split.Length);
                             blurb += "\n";
                             // Rows end in a bare line feed and use the system ANSI code page.
