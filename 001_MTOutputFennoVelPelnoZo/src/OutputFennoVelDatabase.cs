@@ -181,11 +181,12 @@ namespace MTOutputFennoVel_PelnoZo
                             {
                                 // The checks short-circuit, so only the first failing field is
                                 // logged. Empty numeric fields count as 0 and pass, because every
-                                // minimum is 0.
+                                // minimum is 0. The price comes in the smallest unit, so its limit
+                                // is the stored maximum times 10^digits.
                                 if (IntFieldValidate(row, "plu_nr", row["plu_nr"].ToString(), 0, 99999999)
                                     && StringFieldValidate(row, "EAN_Nr", row["EAN_Nr"].ToString(), 13)
                                     && StringFieldValidate(row, "Art_Bez2", row["Art_Bez2"].ToString(), 150)
-                                    && DoubleFieldValidate(row, "VK_Preis", row["VK_Preis"].ToString(), 0, maxPriceVal)
+                                    && DoubleFieldValidate(row, "VK_Preis", row["VK_Preis"].ToString(), 0, maxPriceVal * decimalNum)
                                     && IntFieldValidate(row, "Halt_Dat_Offset", row["Halt_Dat_Offset"].ToString(), 0, 999)
                                     && IntFieldValidate(row, "Extra_Text_Nr", row["Extra_Text_Nr"].ToString(), 0, 999999)
                                     && IntFieldValidate(row, "DepartmentNO", row["DepartmentNO"].ToString(), 0, 255))
