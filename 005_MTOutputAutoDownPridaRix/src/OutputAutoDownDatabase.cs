@@ -156,6 +156,10 @@ namespace MTOutputAutoDown_PridaRix
                                 // before being concatenated into the query text below.
                                 if (!IntFieldValidate(dr, "nr", nr, 0, 999999))
                                     continue;
+                                // The department is checked as on a PLU row, since the lookup
+                                // below reads it as an integer.
+                                if (!IntFieldValidate(dr, "DepartmentNO", departmentNo, 0, 255))
+                                    continue;
                                 string part_a = string.Empty;
                                 string part_b = string.Empty;
                                 string part_c = string.Empty;
@@ -201,9 +205,6 @@ namespace MTOutputAutoDown_PridaRix
                                 if (!ETStringFieldValidate(dr, "extra_txt", (part_a + part_b + part_c + part_d), (etmaxLength - borderCount), etmaxLength))
                                     continue;
 
-                                // DepartmentNo is not range-checked on this path. A non-integer
-                                // value makes IntFieldValue throw here, outside the per-row try,
-                                // and that aborts the whole run.
                                 string commandTextET = "select * from bpro_extra_txt_rec where file_id=" + etID + " and nr=" + nr + " and DepartmentNo=" + IntFieldValue(departmentNo);
                                 adapterET = new OleDbDataAdapter(commandTextET, dbConnection);
                                 builderET = new OleDbCommandBuilder(adapterET);
@@ -402,7 +403,7 @@ namespace MTOutputAutoDown_PridaRix
                                 }
                                 if (dataTableNames.Contains("stueck"))
                                 {
-                                    if (!IntFieldValidate(dr, "stueck", dr["stueck"].ToString(), 0, 10000))
+                                    if (!IntFieldValidate(dr, "stueck", dr["stueck"].ToString(), 0, 255))
                                         continue;
                                 }
                                 if (dataTableNames.Contains("Tara_Nr"))
@@ -531,7 +532,7 @@ namespace MTOutputAutoDown_PridaRix
                                 // query is matched on number, group and department together, so
                                 // the same PLU number can exist in different departments or
                                 // groups.
-                                string commandTextPlu = "Select * from bpro_plu_data_rec1a where plu_nr=" + dr["plu_nr"].ToString() + "and iPluGrpCode=" + pluID + " and DepartmentNO=" + dr["DepartmentNO"].ToString();
+                                string commandTextPlu = "Select * from bpro_plu_data_rec1a where plu_nr=" + dr["plu_nr"].ToString() + " and iPluGrpCode=" + pluID + " and DepartmentNO=" + dr["DepartmentNO"].ToString();
                                 OleDbDataAdapter adapterPLU = new OleDbDataAdapter(commandTextPlu, dbConnection);
                                 OleDbCommandBuilder builderPLU = new OleDbCommandBuilder(adapterPLU);
                                 AutoDownDataSet pluDataSet = new AutoDownDataSet();
@@ -755,7 +756,7 @@ namespace MTOutputAutoDown_PridaRix
                                 }
                                 if (dataTableNames.Contains("pr_ue_schr"))
                                 {
-                                    pluRow["pr_ue_schr"] = bool.Parse(dr["pr_ue_schr"].ToString());
+                                    pluRow["pr_ue_schr"] = dr["pr_ue_schr"].ToString() != "" && bool.Parse(dr["pr_ue_schr"].ToString());
                                 }
                                 else
                                 {
@@ -765,7 +766,7 @@ namespace MTOutputAutoDown_PridaRix
                                 }
                                 if (dataTableNames.Contains("rab_zul"))
                                 {
-                                    pluRow["rab_zul"] = bool.Parse(dr["rab_zul"].ToString());
+                                    pluRow["rab_zul"] = dr["rab_zul"].ToString() != "" && bool.Parse(dr["rab_zul"].ToString());
                                 }
                                 else
                                 {
