@@ -112,6 +112,13 @@ namespace MTOutputFennoVel
                                 string id = dataRow["Extra_Text_Nr"].ToString();
 
                                 string depNo = dataRow["DepartmentNO"].ToString();
+                                // An empty number is read as 0 and accepted. The range check is
+                                // inclusive at both ends. Both the number and the department are
+                                // checked before the lookup reads them as integers.
+                                if (!IntFieldValidate(dataRow, "nr", id, 0, 999999999) || !IntFieldValidate(dataRow, "DepartmentNO", depNo, 0, 999))
+                                {
+                                    continue;
+                                }
                                 // An extra-text record is identified by the group id, its number
                                 // and its department number together. The same number in another
                                 // department or group is a separate record.
@@ -182,13 +189,6 @@ namespace MTOutputFennoVel
                                     }
                                 }
                                 if (etTxtWithNoPartTag == "")
-                                {
-                                    continue;
-                                }
-                                
-                                // An empty number is read as 0 and accepted. The range check is
-                                // inclusive at both ends.
-                                if (!IntFieldValidate(dataRow, "nr", id, 0, 999999999))
                                 {
                                     continue;
                                 }
@@ -359,7 +359,7 @@ namespace MTOutputFennoVel
                                 {
                                     continue;
                                 }
-                                if (!IntFieldValidate(dataRow, "stueck", dataRow["stueck"].ToString(), 0, 10000))
+                                if (!IntFieldValidate(dataRow, "stueck", dataRow["stueck"].ToString(), 0, 255))
                                 {
                                     continue;
                                 }
@@ -434,6 +434,10 @@ namespace MTOutputFennoVel
                                     continue;
                                 }
                                 if (!IntFieldValidate(dataRow, "BarcodeNo", dataRow["Barcode_No"].ToString(), 0, 25))
+                                {
+                                    continue;
+                                }
+                                if (!IntFieldValidate(dataRow, "DelFlag", dataRow["DelFlag"].ToString(), 0, 255))
                                 {
                                     continue;
                                 }
