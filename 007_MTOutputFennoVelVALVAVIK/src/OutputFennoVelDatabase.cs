@@ -155,9 +155,11 @@ namespace MTOutputFennoVel_VALVAVIK
                                 }
 
                                 if (isTextOld == true) continue;
-                                // The text number must be an integer from 0 to 999999. An empty
-                                // value counts as 0 and passes.
+                                // The text number must be an integer from 0 to 999999, and the
+                                // department one from 0 to 255, as on a PLU row. An empty value
+                                // counts as 0 and passes.
                                 if (!IntFieldValidate(row, "nr", nrTemp, 0, 999999)) continue;
+                                if (!IntFieldValidate(row, "DepartmentNO", dCodeTemp, 0, 255)) continue;
 
                                 string parta = string.Empty, partb = string.Empty, partc = string.Empty, partd = string.Empty;
                                 int rowCount = 0;
@@ -329,9 +331,8 @@ namespace MTOutputFennoVel_VALVAVIK
                                 if (fieldNames.Contains("VK_Preis2") && !DoubleFieldValidate(row, "VK_Preis2", row["VK_Preis2"].ToString(), 0, GetMaxPriceVal())) continue;
                                 if (fieldNames.Contains("PriceRuleNr") && !IntFieldValidate(row, "PriceRuleNr", row["PriceRuleNr"].ToString(), 0, 10)) continue;
                                 // stueck and the Byte valued flags are later parsed with
-                                // byte.Parse. The ranges here keep them within 0 to 255, except
-                                // stueck, whose upper limit is 10000.
-                                if (fieldNames.Contains("stueck") && !IntFieldValidate(row, "stueck", row["stueck"].ToString(), 0, 10000)) continue;
+                                // byte.Parse. The ranges here keep them within 0 to 255.
+                                if (fieldNames.Contains("stueck") && !IntFieldValidate(row, "stueck", row["stueck"].ToString(), 0, 255)) continue;
                                 if (fieldNames.Contains("Tara_Nr") && !IntFieldValidate(row, "Tara_Nr", row["Tara_Nr"].ToString(), 0, 16)) continue;
                                 if (fieldNames.Contains("ByCounts") && !IntFieldValidate(row, "ByCounts", row["ByCounts"].ToString(), 0, 9999)) continue;
                                 if (fieldNames.Contains("Fest_Gew") && !DoubleFieldValidate(row, "Fest_Gew", row["Fest_Gew"].ToString(), 0, 100000000000)) continue;
