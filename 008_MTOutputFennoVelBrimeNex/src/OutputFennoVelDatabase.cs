@@ -150,7 +150,7 @@ namespace MTOutputFennoVel_BrimeNex
                                 }
                                 
                                 //包装数量
-                                if(!IntFieldValidate( dr, "stueck", dr["stueck"].ToString(), 0, 10000))
+                                if(!IntFieldValidate( dr, "stueck", dr["stueck"].ToString(), 0, 255))
                                 {                                    
                                     continue;
                                 }
@@ -264,9 +264,11 @@ namespace MTOutputFennoVel_BrimeNex
                                 // or group is a separate record.
                                 string strSQL = "Select * " +
                                                 "from bpro_plu_data_rec1a " +
-                                                "where plu_nr=" + dr["plu_nr"].ToString() + "and iPluGrpCode=" + nPluGrpId.ToString() + 
-                                                " and DepartmentNO=" + dr["DepartmentNO"].ToString();
+                                                "where plu_nr=@pluNr and iPluGrpCode=@fileId and DepartmentNO=@departmentNo";
                                 OleDbDataAdapter dataAdapter = new OleDbDataAdapter(strSQL, dbConnection);
+                                dataAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@pluNr", IntFieldValue(dr["plu_nr"].ToString())));
+                                dataAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@fileId", nPluGrpId));
+                                dataAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@departmentNo", IntFieldValue(dr["DepartmentNO"].ToString())));
                                 // The command builder derives insert and update commands from this
                                 // select. The adapter therefore needs a select over one table that
                                 // includes its key.
@@ -285,9 +287,7 @@ namespace MTOutputFennoVel_BrimeNex
                                     newRow["plu_nr"] = IntFieldValue(dr["plu_nr"].ToString());
                                     newRow["Art_Bez"] = dr["Art_Bez"].ToString();                                    
                                     newRow["VK_Preis"] = DoubleFieldValue(dr["VK_Preis"].ToString());
-                                    // stueck is stored as the raw string here, while the other
-                                    // numeric fields are parsed first.
-                                    newRow["stueck"] = dr["stueck"].ToString();
+                                    newRow["stueck"] = ByteFieldValue(dr["stueck"].ToString());
                                     newRow["Halt_Dat_Offset"] = IntFieldValue(dr["Halt_Dat_Offset"].ToString());
                                     newRow["DepartmentNO"] = IntFieldValue(dr["DepartmentNO"].ToString());
                                     // These fields are validated as 0..64, which lies inside byte
@@ -299,10 +299,15 @@ namespace MTOutputFennoVel_BrimeNex
                                 }
                                 else
                                 {
+                                    // DelFlag is written only here, so it is checked only here.
+                                    if(!IntFieldValidate( dr, "DelFlag", dr["DelFlag"].ToString(), 0, 255))
+                                    {
+                                        continue;
+                                    }
                                     DataRow updaterow = ds.Tables["PLU"].Rows[0];
                                     updaterow["Art_Bez"] = dr["Art_Bez"].ToString();
                                     updaterow["VK_Preis"] = DoubleFieldValue(dr["VK_Preis"].ToString());
-                                    updaterow["stueck"] = dr["stueck"].ToString();
+                                    updaterow["stueck"] = ByteFieldValue(dr["stueck"].ToString());
                                     updaterow["Halt_Dat_Offset"] = IntFieldValue(dr["Halt_Dat_Offset"].ToString());
                                     updaterow["DelFlag"] = ByteFieldValue(dr["DelFlag"].ToString());
                                 }
@@ -360,6 +365,11 @@ namespace MTOutputFennoVel_BrimeNex
                                     continue;
                                 }
 
+                                if(!IntFieldValidate(dr, "DepartmentNO", DepartmentNO, 0, 255))
+                                {
+                                    continue;
+                                }
+
                                 // The length limit is read from Config.ini for each row and
                                 // defaults to 500. The same value serves as both the limit and the
                                 // figure shown in the log.
@@ -384,8 +394,11 @@ namespace MTOutputFennoVel_BrimeNex
                                 // Records are matched on text number, text group and department.
                                 string strSQL = "Select * " +
                                                 "from bpro_extra_txt_rec " +
-                                                "where nr=" + nr + "and file_id=" + nEtGrpId.ToString() + " and DepartmentNO=" + IntFieldValue(DepartmentNO).ToString();
+                                                "where nr=@nr and file_id=@fileId and DepartmentNO=@departmentNo";
                                 OleDbDataAdapter dataAdapter = new OleDbDataAdapter(strSQL, dbConnection);
+                                dataAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@nr", IntFieldValue(nr)));
+                                dataAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@fileId", nEtGrpId));
+                                dataAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@departmentNo", IntFieldValue(DepartmentNO)));
                                 OleDbCommandBuilder cb = new OleDbCommandBuilder(dataAdapter);                                
 
                                 FennoVelDataSet ds = new FennoVelDataSet();
