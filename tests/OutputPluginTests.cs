@@ -8,6 +8,10 @@ namespace Tests
     // rows only: an ET extra_txt can't be mapped from the file, MulPrompt having no caption for it.
     public class OutputPluginTests
     {
+        // The fields 006 and 008 read that the shipped field list lacks, but for the piece count, the delete flag and 008's extra_txt.
+        const string Fields = "EAN_Nr Art_Bez2 Wgr VK_Preis2 PriceRuleNr Tara_Nr ByCounts Fest_Gew Label_Nr Label_Nr2 Verk_Dat_Offset PackOnPrintFlag BestBeforeFlag PriceOpenFlag DiscountFlag NF_Nr SafeHandlingID GraphicID Barcode_No ";
+        const string BrimeNex = Fields + "StoreLogoID ET:nr ET:part_b ET:part_c ET:part_d ET:font_a ET:font_b ET:font_c ET:font_d ";
+
         [Theory]
         [InlineData("FennoVel", "MTAutoImportManager", "ParseCSVFile", "MTOutputFennoVel.OutputFennoVelDatabase", "plu_nr,Art_Bez,VK_Preis,Halt_Dat_Offset,part_a|1,Apple,199,7,Fresh apples|2,Pear,250,7,Ripe pears|3,Plum,300,7,|9999999999,Fig,100,7,", "250",
             "success 4 error 0 field:plu_nr\n1|1||Apple||1.99|0|1|0\n2|1||Pear||22.5|0|2|0\n3|1||Plum||3|0|0|0\n1|1|<p font=0>Fresh apples\n2|1|<p font=0>Ripe pears")]
@@ -21,10 +25,34 @@ namespace Tests
             "success 5 error 0\n1001|1|2000001||Apples|2.49|0|1001|0\n1002|1|2000002||Pears|219.99|1|1002|0\n1003|1|2000003||Plums|3.1|0|1003|0\n1001|1|<p font=0>Fresh apples<p font=0><p font=0><p font=0>\n1002|1|<p font=0>Ripe pears<p font=0><p font=0><p font=0>")]
         public void OutputUpdatesTheRowOfAChangedPrice(string section, string parser, string method, string output, string lines, string price, string result)
         {
-            Assert.Equal(result, ParsePluginTests.Import(section, parser, method, output, lines + "#" + lines.Replace(price, "2" + price), section == "FennoVelBrimeNex" ? "EAN_Nr Art_Bez2 Wgr VK_Preis2 PriceRuleNr stueck=1 Tara_Nr ByCounts Fest_Gew Label_Nr Label_Nr2 Verk_Dat_Offset "
-                + "PackOnPrintFlag BestBeforeFlag PriceOpenFlag DiscountFlag NF_Nr SafeHandlingID GraphicID StoreLogoID Barcode_No DelFlag ET:nr ET:extra_txt ET:part_b ET:part_c ET:part_d"
-                : section == "FennoVel" ? "EAN_Nr Art_Bez2 Wgr "
-                + "VK_Preis2 PriceRuleNr stueck Tara_Nr ByCounts Fest_Gew Label_Nr Label_Nr2 Verk_Dat_Offset PackOnPrintFlag BestBeforeFlag PriceOpenFlag DiscountFlag NF_Nr SafeHandlingID GraphicID Barcode_No DelFlag" : ""));
+            Assert.Equal(result, ParsePluginTests.Import(section, parser, method, output, lines + "#" + lines.Replace(price, "2" + price),
+                section == "FennoVelBrimeNex" ? BrimeNex + "stueck=1 DelFlag ET:extra_txt" : section == "FennoVel" ? Fields + "stueck DelFlag" : ""));
+        }
+
+        // Rows that pass the field rules are written though a field is awkward: a price above 999.99 in cents (001), an
+        // empty flag (005), an empty PLU or text number or piece count (008). A row whose piece count, delete flag
+        // (on an update) or ET department can't be stored is skipped and logged, and the rest of the import is written.
+        [Theory]
+        [InlineData("PelnoZo", "MTParseFileForPelnoZo", "ParseExcelFile", "MTOutputFennoVel_PelnoZo.OutputFennoVelDatabase", "", "0,2000002000014,1,1002,Ham,,ST,,,,,150000,0",
+            "success 1 error 0\n1002|1|2000002||Ham|1500|1|1002|0")]
+        [InlineData("PridaRix", "MTParseFileForPridaRix", "ParseCSVFile", "MTOutputAutoDown_PridaRix.OutputAutoDownDatabase", "", "100123,Apples,2.49,,0,1,Fresh,apples|100124,Crates,9.99,,300,1|100125,Plums,3.10,,0,x,Ripe,plums|100126,Pears,1.99,,0,1",
+            "success 4 error 0 field:stueck field:DepartmentNO field:DepartmentNO\n100123|1|100123|Apples||2.49|0|1|0\n100126|1|100126|Pears||1.99|0|0|0\n1|1|<p font=21>Fresh<p font=28>apples<p font=21><p font=21>")]
+        [InlineData("VALVAVIK", "MTParseFileForPridaRix", "ParseCSVFile", "MTOutputFennoVel_VALVAVIK.OutputFennoVelDatabase", "", "100123,Apples,2.49,,0,1,Fresh,apples|100124,Crates,9.99,,300,1|100125,Plums,3.10,,0,x,Ripe,plums|100126,Pears,1.99,,0,1",
+            "success 4 error 0 field:stueck field:DepartmentNO field:DepartmentNO\n100123|1|100123|Apples||2.49|0|1|0\n100126|1|100126|Pears||1.99|0|0|0\n1|1|<p font=21>Fresh<p font=28>apples<p font=21><p font=21>")]
+        [InlineData("PridaRix", "MTAutoImportManager", "ParseCSVFile", "MTOutputAutoDown_PridaRix.OutputAutoDownDatabase", "pr_ue_schr rab_zul", "plu_nr,Art_Bez,VK_Preis,Halt_Dat_Offset,part_a|1,Apple,199,7,",
+            "success 1 error 0\n1|1||Apple||1.99|0|0|0")]
+        [InlineData("FennoVel", "MTAutoImportManager", "ParseCSVFile", "MTOutputFennoVel.OutputFennoVelDatabase", Fields + "stueck=300 DelFlag", "plu_nr,Art_Bez,VK_Preis,Halt_Dat_Offset,part_a|1,Apple,199,7,Fresh apples|9999999999,Fig,100,7,Dried figs",
+            "success 2 error 0 field:stueck field:plu_nr field:nr\n1|1|<p font=0>Fresh apples")]
+        [InlineData("FennoVel", "MTAutoImportManager", "ParseCSVFile", "MTOutputFennoVel.OutputFennoVelDatabase", Fields + "stueck DelFlag=300", "plu_nr,Art_Bez,VK_Preis,Halt_Dat_Offset,part_a|1,Apple,199,7,",
+            "success 1 error 0 field:DelFlag")]
+        [InlineData("FennoVelBrimeNex", "MTAutoImportManager", "ParseCSVFile", "MTOutputFennoVel_BrimeNex.OutputFennoVelDatabase", BrimeNex + "stueck DelFlag=300 ET:extra_txt=Text",
+            "plu_nr,Art_Bez,VK_Preis,Halt_Dat_Offset,part_a|1,Apple,199,7,|,Kiwi,120,7,#plu_nr,Art_Bez,VK_Preis,Halt_Dat_Offset,part_a|1,Apple,199,7,|,Kiwi,120,7,",
+            "success 2 error 0 field:DelFlag field:DelFlag\n0|1||Kiwi||1.2|0||\n1|1||Apple||1.99|0||\n0|1|Text")]
+        [InlineData("FennoVelBrimeNex", "MTAutoImportManager", "ParseCSVFile", "MTOutputFennoVel_BrimeNex.OutputFennoVelDatabase", BrimeNex + "stueck=300 DelFlag ET:extra_txt", "plu_nr,Art_Bez,VK_Preis,Halt_Dat_Offset,part_a|1,Apple,199,7,",
+            "success 1 error 0 field:stueck")]
+        public void OutputSkipsOnlyTheRowsItCannotStore(string section, string parser, string method, string output, string more, string lines, string result)
+        {
+            Assert.Equal(result, ParsePluginTests.Import(section, parser, method, output, lines, more));
         }
     }
 }
