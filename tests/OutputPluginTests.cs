@@ -33,8 +33,8 @@ namespace Tests
         // empty flag (005), an empty PLU or text number or piece count (008). A row whose piece count, delete flag
         // (on an update) or ET department can't be stored is skipped and logged, and the rest of the import is written.
         [Theory]
-        [InlineData("PelnoZo", "MTParseFileForPelnoZo", "ParseExcelFile", "MTOutputFennoVel_PelnoZo.OutputFennoVelDatabase", "", "0,2000002000014,1,1002,Ham,,ST,,,,,150000,0",
-            "success 1 error 0\n1002|1|2000002||Ham|1500|1|1002|0")]
+        [InlineData("PelnoZo", "MTParseFileForPelnoZo", "ParseExcelFile", "MTOutputFennoVel_PelnoZo.OutputFennoVelDatabase", "", "0,2000002000014,1,1002,Ham,,ST,,,,,150000,0|8,,x,1002,Smoked ham",
+            "success 2 error 0 field:DepartmentNO\n1002|1|2000002||Ham|1500|1|1002|0")]
         [InlineData("PridaRix", "MTParseFileForPridaRix", "ParseCSVFile", "MTOutputAutoDown_PridaRix.OutputAutoDownDatabase", "", "100123,Apples,2.49,,0,1,Fresh,apples|100124,Crates,9.99,,300,1|100125,Plums,3.10,,0,x,Ripe,plums|100126,Pears,1.99,,0,1",
             "success 4 error 0 field:stueck field:DepartmentNO field:DepartmentNO\n100123|1|100123|Apples||2.49|0|1|0\n100126|1|100126|Pears||1.99|0|0|0\n1|1|<p font=21>Fresh<p font=28>apples<p font=21><p font=21>")]
         [InlineData("VALVAVIK", "MTParseFileForPridaRix", "ParseCSVFile", "MTOutputFennoVel_VALVAVIK.OutputFennoVelDatabase", "", "100123,Apples,2.49,,0,1,Fresh,apples|100124,Crates,9.99,,300,1|100125,Plums,3.10,,0,x,Ripe,plums|100126,Pears,1.99,,0,1",

@@ -105,7 +105,9 @@ namespace MTOutputFennoVel_PelnoZo
                                     // contains split it further into parts b to d.
                                     tmpEtTxt = "<p font=0>" + row["extra_text"].ToString() + "<p font=0><p font=0><p font=0>";
                                     temp = row["extra_text"].ToString();
-                                    if (IntFieldValidate(row, "nr", etNr, 0, 999999))
+                                    // The department is checked as on a PLU row, since it is
+                                    // stored in an integer column.
+                                    if (IntFieldValidate(row, "nr", etNr, 0, 999999) && IntFieldValidate(row, "DepartmentNO", departmentNO, 0, 255))
                                     {
                                         // Read once per row from Config.ini in the parent of
                                         // BaseDir, with a default of 500. A non-numeric value
