@@ -21,6 +21,7 @@ namespace Tests
         private readonly List<string> events = new List<string>();
         private readonly ScaleAgent agent = new ScaleAgent();
         private Thread run;
+        private bool showWindow = true;
 
         public void Dispose()
         {
@@ -50,7 +51,7 @@ namespace Tests
             }
             agent.ScaleTransferData += (d, c, t, s, f) => { lock (events) events.Add("Data " + d); };
             agent.ScaleTransferComplete += (d, c, t, s, f) => { lock (events) events.Add("Complete " + d); };
-            run = new Thread(() => agent.Run(Path.Combine(input, "ScaleList.xml"), Path.Combine(dir, "out", "ScaleList.xml"), true, true));
+            run = new Thread(() => agent.Run(Path.Combine(input, "ScaleList.xml"), Path.Combine(dir, "out", "ScaleList.xml"), showWindow, true));
             run.Start();
         }
 
@@ -132,6 +133,20 @@ namespace Tests
             Assert.True(run.Join(60000));
             Assert.Equal("Cannot connect to the scale", Rows()["11"]);
             Assert.False(agent.GetResult());
+        }
+
+        [Fact]
+        public void RunWithoutWindowAfterOneWithItShowsNone()
+        {
+            int port = StandIn();
+            Start(1, port);
+            Assert.True(run.Join(60000));
+            Form first = Window();
+            showWindow = false;
+            Start(1, port);
+            Assert.True(run.Join(60000));
+            Assert.True(agent.GetResult());
+            Assert.Single(((ListView)first.Controls["lvProgress"]).Items);
         }
     }
 }

@@ -20,6 +20,7 @@ namespace Tests
         internal readonly List<string> events = new List<string>();
         internal string codName = "";
         private Process standIn;
+        private Action<ScaleAgent> onComplete = a => { };
 
         public void Dispose()
         {
@@ -75,7 +76,7 @@ namespace Tests
                 MTStdDataExport.Export(c.command.CommandText, Path.Combine(input, c.command.MTDataGuid + ".xml"), c.data);
 
             var agent = new ScaleAgent();
-            agent.TransferComplete += () => events.Add("TransferComplete");
+            agent.TransferComplete += () => { events.Add("TransferComplete"); onComplete(agent); };
             agent.ScalePrepareData += (d, c) => events.Add("ScalePrepareData " + c);
             agent.ScaleTransferData += (d, c, t, s, f) => events.Add("ScaleTransferData " + c);
             agent.ScaleTransferComplete += (d, c, t, s, f) => events.Add("ScaleTransferComplete " + c + " " + s + " " + f);
@@ -133,6 +134,44 @@ namespace Tests
                 (Command("MT_CMD_A012", ControlTypeEnum.UpdateData, "up"), Vendors("Alpha"))));
             Assert.DoesNotContain(events, e => e.StartsWith("ScaleTransfer") && e.Contains("MT_CMD_NONE"));
             Assert.Contains("ScaleTransferComplete MT_CMD_A012_UpdateData 1 0", events);
+        }
+
+        [Fact]
+        public void StopFromTheTransferCompleteHandlerReturns()
+        {
+            onComplete = a => { a.Stop(); events.Add("Stopped"); };
+            int port = StartStandIn(ScaleTypeEnum.RL00_X600);
+            Run(port, ScaleTypeEnum.RL00_X600, (Command("MT_CMD_A012", ControlTypeEnum.UpdateData, "up"), Vendors("Alpha")));
+            for (int i = 0; i < 50 && !events.Contains("Stopped"); i++) System.Threading.Thread.Sleep(100);
+            Assert.Equal("Stopped", events.Last());
+        }
+
+        // An update of many vendors during which the scale goes away: the records not sent stay for a resend.
+        private bool UpdateUntilTheScaleGoesAway(int records)
+        {
+            int port = StartStandIn(ScaleTypeEnum.RL00_X600);
+            var kill = new System.Threading.Thread(() => { while (events.Count < 2) System.Threading.Thread.Sleep(1); standIn.Kill(); });
+            kill.Start();
+            return Run(port, ScaleTypeEnum.RL00_X600, (Command("MT_CMD_A012", ControlTypeEnum.UpdateData, "up"), Vendors(Enumerable.Range(1, records).Select(n => "V" + n).ToArray())));
+        }
+
+        [Fact]
+        public void UpdateCutOffKeepsEveryUnsentRecord()
+        {
+            Assert.False(UpdateUntilTheScaleGoesAway(2000));
+            int sent = int.Parse(events.Single(e => e.StartsWith("ScaleTransferComplete")).Split(' ')[2]);
+            Assert.InRange(sent, 8, 1992);
+            var unsent = (MT_CMD_Data<MT_CMD_A012>)MTStdDataImport.DataImport("MT_CMD_A012", Path.Combine(dir, "out", "up.xml"), typeof(MT_CMD_Data<MT_CMD_A012>));
+            Assert.Equal(Enumerable.Range(sent + 1, 2000 - sent), unsent.Items.Select(v => v.VendorNo));
+        }
+
+        [Fact]
+        public void UpdateCutOffWithoutRoomForTheUnsentKeepsTheInput()
+        {
+            Directory.CreateDirectory(Path.Combine(dir, "out", "up.xml"));
+            Assert.False(UpdateUntilTheScaleGoesAway(2000));
+            Assert.Contains("ScaleTransferError MT_CMD_A012_UpdateData OutputError", events);
+            Assert.True(File.Exists(Path.Combine(dir, "in", "up.xml")));
         }
     }
 }
