@@ -137,13 +137,14 @@ namespace Tests
         }
 
         [Fact]
-        public void StopFromTheTransferCompleteHandlerReturns()
+        public void StopFromTheTransferCompleteHandlerLeavesTheAgentUsable()
         {
-            onComplete = a => { a.Stop(); events.Add("Stopped"); };
+            // Stop there ends the worker that runs the handler, which has nothing left to do.
+            ScaleAgent agent = null;
+            onComplete = a => { agent = a; a.Stop(); };
             int port = StartStandIn(ScaleTypeEnum.RL00_X600);
             Run(port, ScaleTypeEnum.RL00_X600, (Command("MT_CMD_A012", ControlTypeEnum.UpdateData, "up"), Vendors("Alpha")));
-            for (int i = 0; i < 50 && !events.Contains("Stopped"); i++) System.Threading.Thread.Sleep(100);
-            Assert.Equal("Stopped", events.Last());
+            Assert.True(System.Threading.Tasks.Task.Run(() => agent.Stop()).Wait(5000));
         }
 
         // An update of many vendors during which the scale goes away: the records not sent stay for a resend.
@@ -168,7 +169,8 @@ namespace Tests
         [Fact]
         public void UpdateCutOffWithoutRoomForTheUnsentKeepsTheInput()
         {
-            Directory.CreateDirectory(Path.Combine(dir, "out", "up.xml"));
+            // A folder stands where the error file goes (one in it too: Mono copies a file into a folder).
+            Directory.CreateDirectory(Path.Combine(dir, "out", "up.xml", "up.xml"));
             Assert.False(UpdateUntilTheScaleGoesAway(2000));
             Assert.Contains("ScaleTransferError MT_CMD_A012_UpdateData OutputError", events);
             Assert.True(File.Exists(Path.Combine(dir, "in", "up.xml")));

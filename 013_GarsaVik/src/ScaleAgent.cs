@@ -153,6 +153,7 @@ namespace GarsaVik
             // leave other workers blocked.
             _waitHandle.WaitOne();
             _waitHandle.Reset();
+            bool complete = false;
 
             try
             {
@@ -173,15 +174,17 @@ namespace GarsaVik
                 RaiseScaleTransferError(scaleInfo, null, errorcode);
 
                 // Whichever worker finishes last, by error or by success, triggers the final
-                // export and the TransferComplete event.
-                if (completethread >= totalthread)
-                {
-                    RaiseTransferComplete();
-                }
+                // export and the TransferComplete event, once the wait handle is released so a
+                // handler may call Stop.
+                complete = completethread >= totalthread;
             }
             finally
             {
                 _waitHandle.Set();
+            }
+            if (complete)
+            {
+                RaiseTransferComplete();
             }
         }
 
@@ -194,6 +197,7 @@ namespace GarsaVik
         {
             _waitHandle.WaitOne();
             _waitHandle.Reset();
+            bool complete = false;
 
             try
             {
@@ -206,14 +210,15 @@ namespace GarsaVik
                     _scaleList.Add(scaleInfo);
                 }
 
-                if (completethread >= totalthread)
-                {
-                    RaiseTransferComplete();
-                }
+                complete = completethread >= totalthread;
             }
             finally
             {
                 _waitHandle.Set();
+            }
+            if (complete)
+            {
+                RaiseTransferComplete();
             }
         }
 
@@ -450,10 +455,12 @@ namespace GarsaVik
 
             }
             catch (Exception) { }
-
-            // Set is outside a finally, but the catch above swallows every exception, so it is
-            // still reached.
-            _waitHandle.Set();
+            finally
+            {
+                // In finally: called from a worker's own event handler, Stop aborts that worker,
+                // and the abort goes on past the catch above.
+                _waitHandle.Set();
+            }
         }
 
         public void Stop(string scaleID)
@@ -490,8 +497,10 @@ namespace GarsaVik
                 }
             }
             catch (Exception) { }
-
-            _waitHandle.Set();
+            finally
+            {
+                _waitHandle.Set();
+            }
         }
 
         public void Run()
@@ -545,6 +554,8 @@ namespace GarsaVik
                 Directory.CreateDirectory(ScaleAgentSettings.Instance.OutputDirectory);
             }
 
+            // A run without the window must not reuse the window of an earlier run.
+            _frmProgress = null;
             if (showWindow)
             {
                 _frmProgress = new FrmProgress();
@@ -597,6 +608,9 @@ namespace GarsaVik
                 //根据皮秤数据建立多个线程
                 MTStdScaleInfo[] scaleList = MTCommonDataImport.ScaleInfoImport(ScaleAgentSettings.Instance.Input);
                 MTLogger.WriteLog("Scale List = " + scaleList.Length.ToString(), LogLevel.Info);
+                // Every scale is counted before any worker starts, so a quick worker cannot see
+                // completethread reach totalthread while scales are still to be started.
+                totalthread = scaleList.Length;
 
                 // The input list is copied to the output first and only overwritten with the
                 // successful scales once all workers are done.
@@ -623,10 +637,6 @@ namespace GarsaVik
                     writeData.ScaleTransferComplete += new TransferThread.OnScaleTransferComplete(thread_ScaleTransferComplete);
                     writeData.ScaleTransferError += new TransferThread.OnScaleTransferError(thread_ScaleTransferError);
 
-                    // totalthread grows while workers already run, so a quick worker can see
-                    // completethread reach totalthread early and fire TransferComplete before all
-                    // scales are started.
-                    totalthread++;
                     _threadList.Add(writeData);
                     writeData.Execute();
                 }

@@ -386,6 +386,7 @@ namespace GarsaVik
         /// </summary>
         protected void RaiseTransferError(ErrorCodeEnum errorcode)
         {
+            bool copied = true;
             try
             {
                 // On update or replace, a copy of the input goes to the output directory before
@@ -400,11 +401,12 @@ namespace GarsaVik
             }
             catch (Exception)
             {
-
+                // The input is kept when its copy could not be made, so its records are not lost.
+                copied = false;
             }
 
             //非合併資料時，刪除原始輸入檔
-            if (!Command.IsMergeData)
+            if (!Command.IsMergeData && copied)
             {
                 // This delete sits outside the try block, so a file error here propagates to the
                 // caller before the error event is raised.
@@ -1085,9 +1087,9 @@ namespace GarsaVik
                         RaiseTransferData(scaleData.Length, success, failed);
 
                         // Marks the failed batch and everything after it as errors, then stops.
-                        // Records from the current batch that were already added to _errdataList
-                        // are not added twice.
-                        AddErrorList(scaleData, i, scaleData.Length);
+                        // The batch holds the dataList.Count records up to i; records that failed
+                        // to convert were added to _errdataList already and are not in it.
+                        AddErrorList(scaleData, i - dataList.Count + 1, scaleData.Length);
 
                         dataList.Clear();
                         convertList.Clear();
@@ -1112,11 +1114,17 @@ namespace GarsaVik
                 MT_CMD_Data<T> error_list = new MT_CMD_Data<T>();
                 error_list.Items = _errdataList.ToArray();
 
-                // The return value is ignored here, unlike in ReadData.
-                MTStdDataExport.Export(
+                // As in ReadData, a file that cannot be written is an OutputError, so the input
+                // is not dropped as if its unsent records were saved.
+                if (MTStdDataExport.Export(
                     Command.CommandText,
                     ScaleAgentSettings.Instance.OutputDirectory + Command.MTDataGuid + ".xml",
-                    error_list);
+                    error_list) != 0)
+                {
+                    MTLogger.WriteLog(_logScale + "Output File Error", LogLevel.Debug);
+                    RaiseTransferError(ErrorCodeEnum.OutputError);
+                    return false;
+                }
             }
             else if (_successdataList.Count > 0)
             {

@@ -73,6 +73,9 @@ namespace GarsaVik.Communication
                 // 3 s pause after a failure. In the worst case Open blocks for about 18 s.
                 for (int i = 0; i < RepeatTime; i++)
                 {
+                    // The socket from the constructor, an earlier connection or a failed attempt is
+                    // closed first.
+                    if (_socket != null) _socket.Close();
                     _socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                     _socket.ReceiveTimeout = Timeout;
                     _socket.SendTimeout = Timeout;
