@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.OleDb;
 using System.Text.RegularExpressions;
-using Microsoft.Win32;
 
 
 namespace MTOutputFennoVel_PelnoZo
@@ -90,21 +89,21 @@ namespace MTOutputFennoVel_PelnoZo
                             // command builder what it needs to generate the INSERT used by Update
                             // below.
                             dbDataAdapter = new OleDbDataAdapter("Select * from bpro_extra_txt_rec where 0<>0 ", dbConnection);
-                            OleDbCommandBuilder dbCommandBuilder = new OleDbCommandBuilder(dbDataAdapter);
+                            OleDbCommandBuilder etCommandBuilder = new OleDbCommandBuilder(dbDataAdapter);
                             foreach (DataRow row in dt.Rows)
                             {
                                 string etNr = row["Extra_Text_Nr"].ToString();
                                 string departmentNO = row["DepartmentNO"].ToString();
-                                string tmpEtTxt = "";
-                                string temp = "";
+                                string etText = "";
+                                string extraText = "";
                                 // Rows with an empty extra_text are skipped without being logged.
                                 if (row["extra_text"].ToString() != "")
                                 {
                                     // The text is wrapped in font tags so ParseETText always finds
                                     // at least a first segment. Any font tags the text itself
                                     // contains split it further into parts b to d.
-                                    tmpEtTxt = "<p font=0>" + row["extra_text"].ToString() + "<p font=0><p font=0><p font=0>";
-                                    temp = row["extra_text"].ToString();
+                                    etText = "<p font=0>" + row["extra_text"].ToString() + "<p font=0><p font=0><p font=0>";
+                                    extraText = row["extra_text"].ToString();
                                     // The department is checked as on a PLU row, since it is
                                     // stored in an integer column.
                                     if (IntFieldValidate(row, "nr", etNr, 0, 999999) && IntFieldValidate(row, "DepartmentNO", departmentNO, 0, 255))
@@ -116,24 +115,24 @@ namespace MTOutputFennoVel_PelnoZo
                                         int maxEtLen = int.Parse(BrasaLor.Utility.ReadIniData("ET", "MaxLength", "500", baseDir.Substring(0, baseDir.LastIndexOf('\\')) + "\\Config.ini"));
                                         string eta, etb, etc, etd;
                                         int fonta, fontb, fontc, fontd;
-                                        ParseETText(tmpEtTxt, out eta, out etb, out etc, out etd, out fonta, out fontb, out fontc, out fontd);
+                                        ParseETText(etText, out eta, out etb, out etc, out etd, out fonta, out fontb, out fontc, out fontd);
                                         // Each non-empty extra part lowers the allowed raw length
                                         // by one, while the log still reports maxEtLen. For
                                         // example, with 500 and parts b, c and d all filled, at
                                         // most 497 characters pass.
-                                        int k = 0;
-                                        if (etb != "") k++;
-                                        if (etc != "") k++;
-                                        if (etd != "") k++;
-                                        if (ETStringFieldValidate(row, "extra_txt", temp, maxEtLen - k, maxEtLen))
+                                        int extraPartCount = 0;
+                                        if (etb != "") extraPartCount++;
+                                        if (etc != "") extraPartCount++;
+                                        if (etd != "") extraPartCount++;
+                                        if (ETStringFieldValidate(row, "extra_txt", extraText, maxEtLen - extraPartCount, maxEtLen))
                                         {
                                             // A fresh DataSet per row means each Update sends only
                                             // this one row. A failing row is logged and the loop
                                             // moves on to the next one.
-                                            FennoVelDataSet bdataSet = new FennoVelDataSet();
-                                            DataRow newRow = bdataSet.Tables["ET"].NewRow();
+                                            FennoVelDataSet fennoVelDataSet = new FennoVelDataSet();
+                                            DataRow newRow = fennoVelDataSet.Tables["ET"].NewRow();
                                             newRow["nr"] = IntFieldValue(etNr);
-                                            newRow["extra_txt"] = tmpEtTxt;
+                                            newRow["extra_txt"] = etText;
                                             newRow["DepartmentNO"] = departmentNO;
                                             newRow["part_a"] = eta;
                                             newRow["part_b"] = etb;
@@ -144,13 +143,13 @@ namespace MTOutputFennoVel_PelnoZo
                                             newRow["font_c"] = fontc;
                                             newRow["font_d"] = fontd;
                                             newRow["file_id"] = etFileId;
-                                            bdataSet.Tables["ET"].Rows.Add(newRow);
+                                            fennoVelDataSet.Tables["ET"].Rows.Add(newRow);
                                             try//write database
                                             {
                                                 // AcceptChanges after a successful Update marks the
                                                 // row as stored, so it is not sent again.
-                                                dbDataAdapter.Update(bdataSet.Tables["ET"]);
-                                                bdataSet.Tables["ET"].AcceptChanges();
+                                                dbDataAdapter.Update(fennoVelDataSet.Tables["ET"]);
+                                                fennoVelDataSet.Tables["ET"].AcceptChanges();
                                             }
                                             catch (Exception ex)
                                             {
@@ -177,7 +176,7 @@ namespace MTOutputFennoVel_PelnoZo
                             }
 
                             dbDataAdapter = new OleDbDataAdapter("Select * from bpro_plu_data_rec1a where 0<>0 ", dbConnection);
-                            OleDbCommandBuilder dbCommandBuilder1 = new OleDbCommandBuilder(dbDataAdapter);
+                            OleDbCommandBuilder pluCommandBuilder = new OleDbCommandBuilder(dbDataAdapter);
 
                             foreach (DataRow row in dt.Rows)
                             {
@@ -210,16 +209,16 @@ namespace MTOutputFennoVel_PelnoZo
                                         dbDataAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@pluNr", IntFieldValue(row["plu_nr"].ToString())));
                                         dbDataAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@fileId", pluFileId));
                                         dbDataAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@departmentNo", IntFieldValue(row["DepartmentNO"].ToString())));
-                                        OleDbCommandBuilder dbCommandBuilder2 = new OleDbCommandBuilder(dbDataAdapter);
-                                        FennoVelDataSet bdataSet = new FennoVelDataSet();
+                                        OleDbCommandBuilder pluRowCommandBuilder = new OleDbCommandBuilder(dbDataAdapter);
+                                        FennoVelDataSet fennoVelDataSet = new FennoVelDataSet();
                                         // A row found here is an existing record for this plu
                                         // number, group and department. Changing it makes Update
                                         // issue an UPDATE; a new row makes it issue an INSERT.
-                                        dbDataAdapter.Fill(bdataSet.Tables["PLU"]);
+                                        dbDataAdapter.Fill(fennoVelDataSet.Tables["PLU"]);
                                         DataRow newRow;
-                                        if (bdataSet.Tables["PLU"].Rows.Count == 0)
+                                        if (fennoVelDataSet.Tables["PLU"].Rows.Count == 0)
                                         {//add new plu
-                                            newRow = bdataSet.Tables["PLU"].NewRow();
+                                            newRow = fennoVelDataSet.Tables["PLU"].NewRow();
                                             newRow["plu_nr"] = IntFieldValue(row["plu_nr"].ToString());
                                             newRow["EAN_Nr"] = row["EAN_Nr"].ToString();
                                             newRow["Art_Bez2"] = row["Art_Bez2"].ToString();
@@ -243,10 +242,10 @@ namespace MTOutputFennoVel_PelnoZo
                                             // plu_nr, DepartmentNO and iPluGrpCode are left
                                             // unchanged, since they are the keys the row was
                                             // selected by.
-                                            newRow = bdataSet.Tables["PLU"].Rows[0];
+                                            newRow = fennoVelDataSet.Tables["PLU"].Rows[0];
                                             newRow["EAN_Nr"] = row["EAN_Nr"].ToString();
                                             newRow["Art_Bez2"] = row["Art_Bez2"].ToString();
-                                            newRow["VK_Preis"] = DoubleFieldValue(row["VK_Preis"].ToString()) / decimalNum; ;
+                                            newRow["VK_Preis"] = DoubleFieldValue(row["VK_Preis"].ToString()) / decimalNum;
                                             newRow["stueck"] = (row["stueck"].ToString().ToUpper() == "G" ? 0 : 1);
                                             newRow["Halt_Dat_Offset"] = IntFieldValue(row["Halt_Dat_Offset"].ToString());
                                             newRow["Extra_Text_Nr"] = IntFieldValue(row["Extra_Text_Nr"].ToString());
@@ -254,12 +253,12 @@ namespace MTOutputFennoVel_PelnoZo
                                         }
                                         // Only a new row needs adding. A filled row already
                                         // belongs to the table, and adding it again would throw.
-                                        if (bdataSet.Tables["PLU"].Rows.Count == 0)
-                                            bdataSet.Tables["PLU"].Rows.Add(newRow);
+                                        if (fennoVelDataSet.Tables["PLU"].Rows.Count == 0)
+                                            fennoVelDataSet.Tables["PLU"].Rows.Add(newRow);
                                         try//write database
                                         {
-                                            dbDataAdapter.Update(bdataSet.Tables["PLU"]);
-                                            bdataSet.Tables["PLU"].AcceptChanges();
+                                            dbDataAdapter.Update(fennoVelDataSet.Tables["PLU"]);
+                                            fennoVelDataSet.Tables["PLU"].AcceptChanges();
                                         }
                                         catch (Exception ex)
                                         {
@@ -422,7 +421,7 @@ namespace MTOutputFennoVel_PelnoZo
         /// </summary>
         private bool IsInteger(String s, out int result)
         {
-            bool flag = true;
+            bool parsed = true;
             try
             {
                 result = IntFieldValue(s);
@@ -430,16 +429,16 @@ namespace MTOutputFennoVel_PelnoZo
             catch
             {
                 result = 0;
-                flag = false;
+                parsed = false;
             }
-            return flag;
+            return parsed;
         }
 
 
 
         private bool IsNumeric(String s, out double result)
         {
-            bool flag = true;
+            bool parsed = true;
             try
             {
                 result = DoubleFieldValue(s);
@@ -447,9 +446,9 @@ namespace MTOutputFennoVel_PelnoZo
             catch (Exception)
             {
                 result = 0;
-                flag = false;
+                parsed = false;
             }
-            return (flag);
+            return parsed;
         }
 
         /// <summary>
@@ -634,18 +633,18 @@ namespace MTOutputFennoVel_PelnoZo
             string baseDir = BrasaLor.Utility.BaseDir.Replace('/', '\\');
             // The current culture's currency digits are only the default. A non-empty Digits entry
             // in Config.ini overrides it, and a non-numeric entry throws.
-            int digits = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits;
-            int tempdigits = 0;
-            string value = BrasaLor.Utility.ReadIniData("Digits", "Digits", Convert.ToString(digits), baseDir.Substring(0, baseDir.LastIndexOf('\\')) + "\\Config.ini");
+            int defaultDigits = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits;
+            int digits = 0;
+            string value = BrasaLor.Utility.ReadIniData("Digits", "Digits", Convert.ToString(defaultDigits), baseDir.Substring(0, baseDir.LastIndexOf('\\')) + "\\Config.ini");
             if (string.IsNullOrEmpty(value))
             {
-                tempdigits = digits;
+                digits = defaultDigits;
             }
             else
             {
-                tempdigits = int.Parse(value);
+                digits = int.Parse(value);
             }
-            return tempdigits;
+            return digits;
 
         }
 
