@@ -60,7 +60,7 @@ namespace MTOutputFennoVel
             {
                 // These names are lowercased. The update paths below therefore test lowercased
                 // column names.
-                List<string> paramFields = new List<string> { };
+                List<string> paramFields = new List<string>();
                 // Settings are reloaded so that the parameter field list and the ET limits reflect
                 // the current configuration.
                 MTAutoImportSetting.Setting.Config.LoadSettings();
@@ -130,10 +130,10 @@ namespace MTOutputFennoVel
                                 OleDbDataAdapter dbAdapter = new OleDbDataAdapter(selectCommand);
                                 OleDbCommandBuilder commandBuilder = new OleDbCommandBuilder(dbAdapter);
 
-                                FennoVelDataSet dataSetDB = new FennoVelDataSet();
+                                FennoVelDataSet fennoVelDataSet = new FennoVelDataSet();
                                 // The existing record is read before the default-code check. Fill
                                 // decides below whether the row is inserted or updated.
-                                dbAdapter.Fill(dataSetDB.Tables["ET"]);
+                                dbAdapter.Fill(fennoVelDataSet.Tables["ET"]);
 
                                 // A row whose code equals the configured default value of
                                 // Extra_Text_Nr is never written.
@@ -143,7 +143,7 @@ namespace MTOutputFennoVel
                                 }
 
                                 #region 行内容处理
-                                string etTxtWithNoPartTag = "";
+                                string etText = "";
                                 string etTxtWithPartTag = "";
                                 bool isExportRow = false;
 
@@ -176,11 +176,11 @@ namespace MTOutputFennoVel
                                         Regex r = new Regex(@"^\<p font\=(0|[1-9][0-9]{0,1})\>", RegexOptions.IgnoreCase);
                                         if (r.IsMatch(dataRow[dataCol].ToString()))
                                         {
-                                            etTxtWithNoPartTag += dataRow[dataCol].ToString();
+                                            etText += dataRow[dataCol].ToString();
                                         }
                                         else
                                         {
-                                            etTxtWithNoPartTag += @"<p font=0>" + dataRow[dataCol].ToString();
+                                            etText += @"<p font=0>" + dataRow[dataCol].ToString();
                                         }
 
                                         // This copy keeps the parts exactly as given, without the
@@ -188,7 +188,7 @@ namespace MTOutputFennoVel
                                         etTxtWithPartTag += dataRow[dataCol].ToString();
                                     }
                                 }
-                                if (etTxtWithNoPartTag == "")
+                                if (etText == "")
                                 {
                                     continue;
                                 }
@@ -204,27 +204,27 @@ namespace MTOutputFennoVel
                                 int fontc = 0;
                                 int fontd = 0;
 
-                                ParseETText(etTxtWithNoPartTag, out eta, out etb, out etc, out etd, out fonta, out fontb, out fontc, out fontd);
+                                ParseETText(etText, out eta, out etb, out etc, out etd, out fonta, out fontb, out fontc, out fontd);
 
-                                int multipleEtNums = 0;
+                                int extraPartCount = 0;
                                 if (etb != "")
                                 {
-                                    multipleEtNums++;
+                                    extraPartCount++;
                                 }
                                 if (etc != "")
                                 {
-                                    multipleEtNums++;
+                                    extraPartCount++;
                                 }
                                 if (etd != "")
                                 {
-                                    multipleEtNums++;
+                                    extraPartCount++;
                                 }
                                 // Each non-empty part after the first lowers the allowed total by
                                 // one, so the joined text stays within EtMaxLength counting one
                                 // separator per extra part. For example, with EtMaxLength 100 and
                                 // parts b and c set, the four parts together may hold 98
                                 // characters. The log still reports the full limit.
-                                if (!ETStringFieldValidate(dataRow, "extra_txt", eta + etb + etc + etd, contentMaxLength - multipleEtNums, contentMaxLength))
+                                if (!ETStringFieldValidate(dataRow, "extra_txt", eta + etb + etc + etd, contentMaxLength - extraPartCount, contentMaxLength))
                                 {
                                     continue;
                                 }
@@ -233,11 +233,11 @@ namespace MTOutputFennoVel
                                 // A new record gets every part and font. An existing record keeps
                                 // any part and font whose column is not listed in the parameter
                                 // field list. The combined extra_txt is always overwritten.
-                                if (dataSetDB.Tables["ET"].Rows.Count == 0)
+                                if (fennoVelDataSet.Tables["ET"].Rows.Count == 0)
                                 {
-                                    dbDataRow = dataSetDB.Tables["ET"].NewRow();
+                                    dbDataRow = fennoVelDataSet.Tables["ET"].NewRow();
                                     dbDataRow["nr"] = IntFieldValue(id);
-                                    dbDataRow["extra_txt"] = etTxtWithNoPartTag;
+                                    dbDataRow["extra_txt"] = etText;
                                     dbDataRow["DepartmentNo"] = depNo;
                                     dbDataRow["part_a"] = eta;
                                     dbDataRow["part_b"] = etb;
@@ -251,8 +251,8 @@ namespace MTOutputFennoVel
                                 }
                                 else
                                 {
-                                    dbDataRow = dataSetDB.Tables["ET"].Rows[0];
-                                    dbDataRow["extra_txt"] = etTxtWithNoPartTag;
+                                    dbDataRow = fennoVelDataSet.Tables["ET"].Rows[0];
+                                    dbDataRow["extra_txt"] = etText;
                                     if (paramFields.Contains("part_a"))
                                     {
                                         dbDataRow["part_a"] = eta;
@@ -278,17 +278,17 @@ namespace MTOutputFennoVel
                                 // The row is added only when the table is still empty. An existing
                                 // row is already in the table and only needs its changed values
                                 // sent.
-                                if (dataSetDB.Tables["ET"].Rows.Count == 0)
+                                if (fennoVelDataSet.Tables["ET"].Rows.Count == 0)
                                 {
-                                    dataSetDB.Tables["ET"].Rows.Add(dbDataRow);
+                                    fennoVelDataSet.Tables["ET"].Rows.Add(dbDataRow);
                                 }
                                 try
                                 {
                                     // The command builder creates the INSERT or UPDATE from the
                                     // select. AcceptChanges afterwards marks the table as saved. A
                                     // failed write is logged and only that row is skipped.
-                                    dbAdapter.Update(dataSetDB.Tables["ET"]);
-                                    dataSetDB.Tables["ET"].AcceptChanges();
+                                    dbAdapter.Update(fennoVelDataSet.Tables["ET"]);
+                                    fennoVelDataSet.Tables["ET"].AcceptChanges();
                                 }
                                 catch (Exception ex)
                                 {
@@ -454,14 +454,14 @@ namespace MTOutputFennoVel
                                 OleDbDataAdapter dbAdapter = new OleDbDataAdapter(selectCommand);
                                 OleDbCommandBuilder commandBuilder = new OleDbCommandBuilder(dbAdapter);
 
-                                FennoVelDataSet dataSetDB = new FennoVelDataSet();
-                                dbAdapter.Fill(dataSetDB.Tables["PLU"]);
+                                FennoVelDataSet fennoVelDataSet = new FennoVelDataSet();
+                                dbAdapter.Fill(fennoVelDataSet.Tables["PLU"]);
 
                                 DataRow dbDataRow;
                                 // A new record takes every column, with empty inputs stored as 0.
-                                if (dataSetDB.Tables["PLU"].Rows.Count == 0)
+                                if (fennoVelDataSet.Tables["PLU"].Rows.Count == 0)
                                 {
-                                    dbDataRow = dataSetDB.Tables["PLU"].NewRow();
+                                    dbDataRow = fennoVelDataSet.Tables["PLU"].NewRow();
                                     dbDataRow["plu_nr"] = IntFieldValue(dataRow["plu_nr"].ToString());
                                     dbDataRow["EAN_Nr"] = dataRow["EAN_Nr"].ToString();
                                     dbDataRow["Art_Bez"] = dataRow["Art_Bez"].ToString();
@@ -498,7 +498,7 @@ namespace MTOutputFennoVel
                                     // An existing record changes only the columns named in the
                                     // parameter field list. plu_nr and the department number are
                                     // never rewritten, because they select the record.
-                                    dbDataRow = dataSetDB.Tables["PLU"].Rows[0];
+                                    dbDataRow = fennoVelDataSet.Tables["PLU"].Rows[0];
                                     if (paramFields.Contains("EAN_Nr".ToLower()))
                                     {
                                         dbDataRow["EAN_Nr"] = dataRow["EAN_Nr"].ToString();
@@ -608,14 +608,14 @@ namespace MTOutputFennoVel
                                     }
                                 }
                                 #endregion
-                                if (dataSetDB.Tables["PLU"].Rows.Count == 0)
+                                if (fennoVelDataSet.Tables["PLU"].Rows.Count == 0)
                                 {
-                                    dataSetDB.Tables["PLU"].Rows.Add(dbDataRow);
+                                    fennoVelDataSet.Tables["PLU"].Rows.Add(dbDataRow);
                                 }
                                 try
                                 {
-                                    dbAdapter.Update(dataSetDB.Tables["PLU"]);
-                                    dataSetDB.Tables["PLU"].AcceptChanges();
+                                    dbAdapter.Update(fennoVelDataSet.Tables["PLU"]);
+                                    fennoVelDataSet.Tables["PLU"].AcceptChanges();
                                 }
                                 catch (Exception ex)
                                 {
@@ -712,7 +712,7 @@ namespace MTOutputFennoVel
                     dataReader.Dispose();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
 
@@ -769,7 +769,7 @@ namespace MTOutputFennoVel
                     dataReader.Dispose();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
 
@@ -782,7 +782,7 @@ namespace MTOutputFennoVel
         /// </summary>
         private bool IsInteger(string s, out int result)
         {
-            bool ret = true;
+            bool parsed = true;
             try
             {
                 result = IntFieldValue(s);
@@ -790,23 +790,23 @@ namespace MTOutputFennoVel
             catch
             {
                 result = 0;
-                ret = false;
+                parsed = false;
             }
-            return ret;
+            return parsed;
         }
         private bool IsNumeric(string s, out double result)
         {
-            bool ret = true;
+            bool parsed = true;
             try
             {
                 result = DoubleFieldValue(s);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 result = 0;
-                ret = false;
+                parsed = false;
             }
-            return ret;
+            return parsed;
         }
 
         /// <summary>
@@ -814,12 +814,12 @@ namespace MTOutputFennoVel
         /// </summary>
         private string GetRowValues(DataRow row)
         {
-            string ret = "";
+            string content = "";
             foreach (DataColumn col in row.Table.Columns)
             {
-                ret = ret + row[col].ToString() + ",";
+                content = content + row[col].ToString() + ",";
             }
-            return ret;
+            return content;
         }
         /// <summary>
         /// An empty value counts as 0, so it passes whenever 0 lies in the range. Both limits are
