@@ -144,7 +144,6 @@ namespace MTOutputFennoVel
 
                                 #region 行内容处理
                                 string etText = "";
-                                string etTxtWithPartTag = "";
                                 bool isExportRow = false;
 
                                 // A row is exported only when a column whose name contains
@@ -182,10 +181,6 @@ namespace MTOutputFennoVel
                                         {
                                             etText += @"<p font=0>" + dataRow[dataCol].ToString();
                                         }
-
-                                        // This copy keeps the parts exactly as given, without the
-                                        // added default tags.
-                                        etTxtWithPartTag += dataRow[dataCol].ToString();
                                     }
                                 }
                                 if (etText == "")
