@@ -22,7 +22,7 @@ namespace MTParseFile
         // implement base class abstract method, parse import file.
         public override DataSet ParseFile(MTAutoImportParsedInfo parsedInfo)
         {
-            long succeedLine = parsedInfo.SucceedLines;
+            long succeedLines = parsedInfo.SucceedLines;
             long errorLines = parsedInfo.FailedLines;
 
             // compute strarting line and end line
@@ -41,7 +41,7 @@ namespace MTParseFile
                     int lineIndex = 0;
 
                     // create database
-                    DataSet m_DataSet = new DataSet();
+                    DataSet dataSet = new DataSet();
                     DataTable dt_Head = new DataTable("PLU");
                     dt_Head.Columns.Add("DelFlag");
                     dt_Head.Columns.Add("plu_nr");
@@ -51,7 +51,7 @@ namespace MTParseFile
                     dt_Head.Columns.Add("stueck");
                     dt_Head.Columns.Add("Halt_Dat_Offset");
                     dt_Head.Columns.Add("DepartmentNO");
-                    m_DataSet.Tables.Add(dt_Head);
+                    dataSet.Tables.Add(dt_Head);
 
                     // while file do not get end
                     while (!sr.EndOfStream)
@@ -85,27 +85,27 @@ namespace MTParseFile
                                 // command type with fewer than eight fields or an offset that is not
                                 // a number is counted as an error and skipped; any other line, a
                                 // header line among them, is skipped uncounted.
-                                string type = words[0].ToString().Trim();    //Commandtype          
-                                bool command = (String.Compare(type, "A", true) == 0) || (String.Compare(type, "D", true) == 0) || (String.Compare(type, "C", true) == 0);
+                                string type = words[0].Trim();    //Commandtype          
+                                bool knownCommand = (String.Compare(type, "A", true) == 0) || (String.Compare(type, "D", true) == 0) || (String.Compare(type, "C", true) == 0);
                                 int offset = 0;
-                                if (words.Length < 8 || !int.TryParse(words[7].ToString().Trim(), out offset))
+                                if (words.Length < 8 || !int.TryParse(words[7].Trim(), out offset))
                                 {
-                                    if (command)
+                                    if (knownCommand)
                                         errorLines++;
                                     continue;
                                 }
-                                string eAN_Nr = words[1].ToString().Trim();
-                                string vK_Preis = words[3].ToString().Trim();            //Price 
-                                string art_Bez = words[4].ToString().Trim();        //Item description
-                                string stueck = words[6].ToString().Trim();          //Catch weight Item ==Y
+                                string eanNr = words[1].Trim();
+                                string vkPreis = words[3].Trim();            //Price 
+                                string artBez = words[4].Trim();        //Item description
+                                string stueck = words[6].Trim();          //Catch weight Item ==Y
                                 // The number drops leading zeros and signs, so "007" is stored as "7".
-                                string halt_Dat_Offset = offset.ToString();
+                                string haltDatOffset = offset.ToString();
                                 string departmentNO = "0";
              
-                                if (command)
+                                if (knownCommand)
                                 {
-                                    int temp;
-                                    if (eAN_Nr.Length != 13 || !int.TryParse(eAN_Nr.Substring(2, 4), out temp))
+                                    int pluNumber;
+                                    if (eanNr.Length != 13 || !int.TryParse(eanNr.Substring(2, 4), out pluNumber))
                                     {
                                         // A barcode that is not 13 characters long, or without a
                                         // number after its prefix, is counted as an error and the
@@ -117,10 +117,10 @@ namespace MTParseFile
                                     // The item number is the four digits after the two-digit
                                     // prefix of the 13-digit barcode, with leading zeros dropped:
                                     // "2100420000007" gives "42".
-                                    string PLUNR = temp.ToString();
+                                    string pluNr = pluNumber.ToString();
                                     //Check item exists or not in temp dataset
 
-                                    DataRow[] dr = dt_Head.Select("plu_nr='" + PLUNR + "' and DepartmentNO='" + departmentNO + "'");
+                                    DataRow[] dr = dt_Head.Select("plu_nr='" + pluNr + "' and DepartmentNO='" + departmentNO + "'");
                                     //no duplicate data
                                     if (dr.Length == 0)
                                     {
@@ -128,19 +128,19 @@ namespace MTParseFile
                                         DataRow dr_Head = dt_Head.NewRow();
                                         // "D" sets the delete flag in either case, as the type check above.
                                         dr_Head["DelFlag"] = (String.Compare(type, "D", true) == 0) ? 1 : 0;
-                                        dr_Head["plu_nr"] = PLUNR;
-                                        dr_Head["EAN_Nr"] = eAN_Nr;
-                                        dr_Head["VK_Preis"] = vK_Preis;
-                                        dr_Head["Art_Bez"] = art_Bez;
+                                        dr_Head["plu_nr"] = pluNr;
+                                        dr_Head["EAN_Nr"] = eanNr;
+                                        dr_Head["VK_Preis"] = vkPreis;
+                                        dr_Head["Art_Bez"] = artBez;
                                         // The value is 1 when the flag is exactly "N", and 0 for
                                         // "Y", lower case or anything else.
-                                        dr_Head["stueck"] = (String.Equals(stueck, "N")) ? 1 : 0; ;
-                                        dr_Head["Halt_Dat_Offset"] = halt_Dat_Offset;
+                                        dr_Head["stueck"] = (String.Equals(stueck, "N")) ? 1 : 0;
+                                        dr_Head["Halt_Dat_Offset"] = haltDatOffset;
                                         dr_Head["DepartmentNO"] = departmentNO;
                                         dt_Head.Rows.Add(dr_Head);
                                     }
                                     dt_Head.AcceptChanges();
-                                    succeedLine++;
+                                    succeedLines++;
                                 }
 
 
@@ -148,12 +148,12 @@ namespace MTParseFile
                         }
                     }
                     //Update Received count
-                    base.ParsedFile(succeedLine, errorLines);
+                    base.ParsedFile(succeedLines, errorLines);
                     // parse complete one file
                     if (sr.EndOfStream)
                     {
                         parsedInfo.RepeatTimes = 0;
-                        Utility.WriteLog("Parse file OK : success " + succeedLine.ToString() + " error "
+                        Utility.WriteLog("Parse file OK : success " + succeedLines.ToString() + " error "
                                          + errorLines.ToString());
                     }
                     else
@@ -161,16 +161,16 @@ namespace MTParseFile
                         parsedInfo.RepeatTimes++;
                     }
                     // Running totals are written back so the next batch continues the counts.
-                    parsedInfo.SucceedLines = succeedLine;
+                    parsedInfo.SucceedLines = succeedLines;
                     parsedInfo.FailedLines = errorLines;
 
-                    return m_DataSet;
+                    return dataSet;
                 }
 
             } // end try
             catch (Exception e)
             {
-                Utility.WriteLog("Parse file error : line " + System.Convert.ToString(succeedLine + errorLines)
+                Utility.WriteLog("Parse file error : line " + System.Convert.ToString(succeedLines + errorLines)
                              + " error info :" + e.Message);
                 // Any failure resets the counter so the next attempt starts from the first line.
                 parsedInfo.RepeatTimes = 0;
@@ -181,7 +181,7 @@ namespace MTParseFile
         }
 
         // overaide parse file method
-        public override DataSet ParseFile(System.Object args)
+        public override DataSet ParseFile(object args)
         {
             // A fresh info object carries only its default counters, not the progress of earlier
             // batches.
