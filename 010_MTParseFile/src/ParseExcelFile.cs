@@ -17,8 +17,8 @@ namespace MTParseFile
     {
          private string _code;
          // Rows taken and rows refused by the last ParseFile(object), for the parsed info.
-         private long line = 0;
-         private int count = 0;
+         private long succeededRows = 0;
+         private int failedRows = 0;
         public ParseExcelFile(string code)
             : base(code)
         {
@@ -30,59 +30,58 @@ namespace MTParseFile
         {
             // Parsing never repeats, so the import runs once per call.
             parsedInfo.RepeatTimes = 0;
-            DataSet ds = ParseFile("");
-            parsedInfo.SucceedLines = line;
-            parsedInfo.FailedLines = count;
-            return ds;
+            DataSet parsedData = ParseFile("");
+            parsedInfo.SucceedLines = succeededRows;
+            parsedInfo.FailedLines = failedRows;
+            return parsedData;
         }
 
         public override DataSet ParseFile(object args)
         {
-            line = 0;
-            count = 0;
+            succeededRows = 0;
+            failedRows = 0;
             // Despite the .csv name, the file is opened through the Jet Excel 8.0 provider, so it
             // must be in a format that provider accepts.
             string path = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\Import.csv";
-            // GetDataFromExcel logs its error and returns null on any failure, so ds.Tables then
+            // GetDataFromExcel logs its error and returns null on any failure, so sheetData.Tables then
             // throws inside the try and is reported as a parse error.
-            DataSet ds = GetDataFromExcel(
-                path);
+            DataSet sheetData = GetDataFromExcel(path);
 
-            CultureInfo savedCI = Thread.CurrentThread.CurrentCulture;
+            CultureInfo savedCulture = Thread.CurrentThread.CurrentCulture;
 
             try
             {
-                DataSet _ds = new DataSet();
-                DataTable _dtPLU = new DataTable("PLU");
-                DataTable _dtET = new DataTable("ET");
+                DataSet parsedData = new DataSet();
+                DataTable pluTable = new DataTable("PLU");
+                DataTable etTable = new DataTable("ET");
                 //add columns to PLU
-                _dtPLU.Columns.Add("DelFlag");
-                _dtPLU.Columns.Add("DepartmentNO");
-                _dtPLU.Columns.Add("plu_nr");
-                _dtPLU.Columns.Add("EAN_Nr");
-                _dtPLU.Columns.Add("Art_Bez2");
-                _dtPLU.Columns.Add("stueck");
-                _dtPLU.Columns.Add("VK_Preis");
-                _dtPLU.Columns.Add("Halt_Dat_Offset");
-                _dtPLU.Columns.Add("Extra_Text_Nr");
+                pluTable.Columns.Add("DelFlag");
+                pluTable.Columns.Add("DepartmentNO");
+                pluTable.Columns.Add("plu_nr");
+                pluTable.Columns.Add("EAN_Nr");
+                pluTable.Columns.Add("Art_Bez2");
+                pluTable.Columns.Add("stueck");
+                pluTable.Columns.Add("VK_Preis");
+                pluTable.Columns.Add("Halt_Dat_Offset");
+                pluTable.Columns.Add("Extra_Text_Nr");
 
                 //add columns to ET
-                _dtET.Columns.Add("nr");
-                _dtET.Columns.Add("Extra_Text_Nr");
-                _dtET.Columns.Add("extra_text");
-                _dtET.Columns.Add("DepartmentNO");
+                etTable.Columns.Add("nr");
+                etTable.Columns.Add("Extra_Text_Nr");
+                etTable.Columns.Add("extra_text");
+                etTable.Columns.Add("DepartmentNO");
 
-                _ds.Tables.Add(_dtPLU);
-                _ds.Tables.Add(_dtET);
-                string DelFlag = "", 
-                pluNum = "", deptno = "", ean = "", artbez = "", unit = "", price = "", offset = "";
+                parsedData.Tables.Add(pluTable);
+                parsedData.Tables.Add(etTable);
+                string delFlag = "", 
+                pluNum = "", departmentNo = "", ean = "", artbez = "", unit = "", price = "", offset = "";
                
-                foreach (DataRow dr in ds.Tables[0].Rows)
+                foreach (DataRow dr in sheetData.Tables[0].Rows)
                 {
                     // Columns are read by position, not header, because the sheet is opened with
                     // HDR=False; column 11 must exist or the row indexer throws and the whole
                     // parse returns null.
-                    DelFlag = dr[0].ToString().Trim();
+                    delFlag = dr[0].ToString().Trim();
                     ean = dr[1].ToString().Trim();
                     if (string.IsNullOrEmpty(ean))
                     {
@@ -91,7 +90,7 @@ namespace MTParseFile
                     // The barcode is cut to at most seven characters, and an empty cell becomes
                     // seven zeros, so "12345678901" is stored as "1234567".
                     ean = ean.Length > 7 ? ean.Substring(0, 7) : ean;
-                    deptno = dr[2].ToString().Trim();
+                    departmentNo = dr[2].ToString().Trim();
                     pluNum = dr[3].ToString().Trim();
                     artbez = dr[4].ToString().Trim();
                     unit = dr[6].ToString().Trim();
@@ -100,65 +99,65 @@ namespace MTParseFile
 
                     // Rows with any flag other than 0, 1 or 8, including the header row if
                     // present, are skipped and counted as refused.
-                    if (DelFlag == "0" || DelFlag == "1")
+                    if (delFlag == "0" || delFlag == "1")
                     {
                         // A product is added only once per number and department pair; later rows
                         // with the same pair are dropped, so the first row wins. Quotes are
                         // doubled so a value cannot end the filter literal early.
-                        DataRow[] _drs = _dtPLU.Select("plu_nr='" + pluNum.Replace("'", "''") + "' and DepartmentNO='" + deptno.Replace("'", "''") + "'");
-                        if (_drs.Length <= 0)
+                        DataRow[] matches = pluTable.Select("plu_nr='" + pluNum.Replace("'", "''") + "' and DepartmentNO='" + departmentNo.Replace("'", "''") + "'");
+                        if (matches.Length <= 0)
                         {
-                            DataRow _dr = _dtPLU.NewRow();
-                            _dr["plu_nr"] = pluNum;
-                            _dr["DepartmentNO"] = deptno;
-                            _dr["DelFlag"] = DelFlag;
-                            _dr["EAN_Nr"] = ean;
-                            _dr["Art_Bez2"] = artbez;
-                            _dr["stueck"] = unit;
-                            _dr["VK_Preis"] = price;
-                            _dr["Halt_Dat_Offset"] = offset;
-                            _dr["Extra_Text_Nr"] = pluNum;
-                            _dtPLU.Rows.Add(_dr);
-                            _dtPLU.AcceptChanges();
+                            DataRow row = pluTable.NewRow();
+                            row["plu_nr"] = pluNum;
+                            row["DepartmentNO"] = departmentNo;
+                            row["DelFlag"] = delFlag;
+                            row["EAN_Nr"] = ean;
+                            row["Art_Bez2"] = artbez;
+                            row["stueck"] = unit;
+                            row["VK_Preis"] = price;
+                            row["Halt_Dat_Offset"] = offset;
+                            row["Extra_Text_Nr"] = pluNum;
+                            pluTable.Rows.Add(row);
+                            pluTable.AcceptChanges();
                         }
                     }
-                    else if (DelFlag == "8")
+                    else if (delFlag == "8")
                     {
                         // Rows flagged 8 with the same number and department are merged into one
                         // record, each new name appended on its own line in sheet order.
-                        DataRow[] _drs = _dtET.Select("nr='" + pluNum.Replace("'", "''") + "' and DepartmentNO='" + deptno.Replace("'", "''") + "'");
-                        if (_drs.Length > 0)
+                        DataRow[] matches = etTable.Select("nr='" + pluNum.Replace("'", "''") + "' and DepartmentNO='" + departmentNo.Replace("'", "''") + "'");
+                        if (matches.Length > 0)
                         {
-                            DataRow _dr = _drs[0];
-                            _dr["extra_text"] = _dr["extra_text"] + "\r\n" + artbez;
+                            DataRow row = matches[0];
+                            row["extra_text"] = row["extra_text"] + "\r\n" + artbez;
                         }
                         else
                         {
-                            DataRow _dr = _dtET.NewRow();
-                            _dr["nr"] = pluNum;
-                            _dr["Extra_Text_Nr"] = pluNum;
-                            _dr["DepartmentNO"] = deptno;
-                            _dr["extra_text"] = artbez;
-                            _dtET.Rows.Add(_dr);
+                            DataRow row = etTable.NewRow();
+                            row["nr"] = pluNum;
+                            row["Extra_Text_Nr"] = pluNum;
+                            row["DepartmentNO"] = departmentNo;
+                            row["extra_text"] = artbez;
+                            etTable.Rows.Add(row);
                         }
-                        _dtET.AcceptChanges();
+                        etTable.AcceptChanges();
                     }
                     else
                     {
-                        count++;
+                        failedRows++;
                         continue;
                     }
-                    line++;
+                    succeededRows++;
                 }
 
-                ParsedFile(line, count);
-                Utility.WriteLog("Parse file OK : success " + line.ToString() + " error " + count.ToString());
-                return _ds;
+                ParsedFile(succeededRows, failedRows);
+                Utility.WriteLog("Parse file OK : success " + succeededRows.ToString() + " error " + failedRows.ToString());
+                return parsedData;
             }
             catch (Exception e)
             {
                 Utility.WriteLog("Parse file error : line "
-                    + Convert.ToString(line + count) + " error info :" + e.Message);
+                    + Convert.ToString(succeededRows + failedRows) + " error info :" + e.Message);
                 ParseError(-1);
                 return null;
             }
@@ -166,34 +165,33 @@ namespace MTParseFile
             {
                 // The culture is restored here even though nothing above changes it, so any later
                 // culture change stays scoped to this call.
-                Thread.CurrentThread.CurrentCulture = savedCI;
+                Thread.CurrentThread.CurrentCulture = savedCulture;
 
                 GC.Collect();
             }
         }
         public DataSet GetDataFromExcel(string filePath)
         {
-            OleDbConnection myConn = null;
+            OleDbConnection connection = null;
             try{
                 CheckAndModifyReg();
-                string strCon = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + filePath
+                string connectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + filePath
                 + ";Extended Properties='Excel 8.0;HDR=False;IMEX=1'";
-                myConn = new OleDbConnection(strCon);
-                myConn.Open();
-                DataTable sheetsName = new DataTable();
-                sheetsName = myConn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);//得到sheet名称
+                connection = new OleDbConnection(connectionString);
+                connection.Open();
+                DataTable sheets = connection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);//得到sheet名称
                 // Only the first table the schema query returns is read; other sheets are ignored.
-                string strCom = "SELECT * FROM  [" + sheetsName.Rows[0]["TABLE_NAME"].ToString() + "]";
+                string query = "SELECT * FROM  [" + sheets.Rows[0]["TABLE_NAME"].ToString() + "]";
 
-                OleDbDataAdapter myAdapter = new OleDbDataAdapter(strCom, myConn);
+                OleDbDataAdapter adapter = new OleDbDataAdapter(query, connection);
 
-                DataSet ds = new DataSet();
+                DataSet sheetData = new DataSet();
 
-                myAdapter.Fill(ds, "Sheet1");
+                adapter.Fill(sheetData, "Sheet1");
 
-                myConn.Close();
+                connection.Close();
 
-                return ds;
+                return sheetData;
             }
             catch (Exception e)
             {
@@ -202,8 +200,8 @@ namespace MTParseFile
             }
             finally
             {
-                if (myConn != null)
-                    myConn.Dispose();
+                if (connection != null)
+                    connection.Dispose();
             }
         }
 
@@ -212,16 +210,16 @@ namespace MTParseFile
         {
             try
             {
-                Microsoft.Win32.RegistryKey Key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey
+                Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey
                  ("Software\\Microsoft\\Jet\\4.0\\Engines\\Excel");
  
                  // If the key or value is missing this throws, and the catch leaves the registry
                  // unchanged; writing needs rights to the local machine hive.
-                 if (!Key.GetValue("TypeGuessRows").Equals(0))//if the value is different from what we want then modify it
+                 if (!key.GetValue("TypeGuessRows").Equals(0))//if the value is different from what we want then modify it
                  {
-                     Microsoft.Win32.RegistryKey Key1 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey
+                     Microsoft.Win32.RegistryKey writableKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey
                        ("Software\\Microsoft\\Jet\\4.0\\Engines\\Excel", true);//we have to enable the write
-                     Key1.SetValue("TypeGuessRows", 0, Microsoft.Win32.RegistryValueKind.DWord);
+                     writableKey.SetValue("TypeGuessRows", 0, Microsoft.Win32.RegistryValueKind.DWord);
 
                  }
             }
