@@ -9,8 +9,8 @@ namespace MTParseFile{
     public class ParseCSVFile : AbstractParseFile{
         string _code = "";
         // Lines taken and lines refused by the last ParseFile(object), for the parsed info.
-        long repeatTimes = 0;
-        long parsePosition = 0;
+        long succeededLines = 0;
+        long failedLines = 0;
         public ParseCSVFile(string code)
             :base(code)
         {
@@ -19,97 +19,96 @@ namespace MTParseFile{
         public override DataSet ParseFile(MTAutoImportManager.MTAutoImportParsedInfo parsedInfo)
         {
             parsedInfo.RepeatTimes = 0;
-            DataSet ds = ParseFile("");
-            parsedInfo.SucceedLines = repeatTimes;
-            parsedInfo.FailedLines = parsePosition;
-            return ds;
+            DataSet parsedData = ParseFile("");
+            parsedInfo.SucceedLines = succeededLines;
+            parsedInfo.FailedLines = failedLines;
+            return parsedData;
         }
 
         public override DataSet ParseFile(object args)
         {
-            repeatTimes = 0;
-            parsePosition = 0;
-            string fileName = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location) + "\\Import.csv";
-            DataSet ds = GetDataFromTxt(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location), "Import.csv");
+            succeededLines = 0;
+            failedLines = 0;
+            DataSet fileData = GetDataFromTxt(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location), "Import.csv");
             try
             {
-                DataSet tmpds = new DataSet();
-                DataTable tmpdt = new DataTable("PLU");
-                tmpdt.Columns.Add("DelFlag");
-                tmpdt.Columns.Add("DepartmentNO");
-                tmpdt.Columns.Add("plu_nr");
-                tmpdt.Columns.Add("Art_Bez");
-                tmpdt.Columns.Add("EAN_Nr");
-                tmpdt.Columns.Add("stueck");
-                tmpdt.Columns.Add("Halt_Dat_Offset");
-                tmpdt.Columns.Add("VK_Preis");
-                tmpdt.Columns.Add("Art_Bez2");
-                tmpdt.Columns.Add("Extra_Text_Nr");
-                tmpds.Tables.Add(tmpdt);
-                foreach (DataRow dr in ds.Tables[0].Rows)
+                DataSet parsedData = new DataSet();
+                DataTable pluTable = new DataTable("PLU");
+                pluTable.Columns.Add("DelFlag");
+                pluTable.Columns.Add("DepartmentNO");
+                pluTable.Columns.Add("plu_nr");
+                pluTable.Columns.Add("Art_Bez");
+                pluTable.Columns.Add("EAN_Nr");
+                pluTable.Columns.Add("stueck");
+                pluTable.Columns.Add("Halt_Dat_Offset");
+                pluTable.Columns.Add("VK_Preis");
+                pluTable.Columns.Add("Art_Bez2");
+                pluTable.Columns.Add("Extra_Text_Nr");
+                parsedData.Tables.Add(pluTable);
+                foreach (DataRow dr in fileData.Tables[0].Rows)
                 {
-                    string Opflag = dr[0].ToString().Trim();
-                    string DepartmentNO = dr[2].ToString().Trim();
-                    string plu_nr = dr[4].ToString().Trim();
-                    string Art_Bez = dr[5].ToString().Trim();
-                    string EAN_Nr = dr[6].ToString().Trim();
+                    string opFlag = dr[0].ToString().Trim();
+                    string departmentNo = dr[2].ToString().Trim();
+                    string pluNr = dr[4].ToString().Trim();
+                    string artBez = dr[5].ToString().Trim();
+                    string eanNr = dr[6].ToString().Trim();
                     string stueck = dr[7].ToString().Trim();
-                    string Halt_Dat_Offset = dr[8].ToString().Trim();
-                    string VK_Preis = dr[9].ToString().Trim();
-                    string Art_Bez2 = dr[11].ToString().Trim();
-                    if (Opflag == "A" || Opflag == "D")
+                    string haltDatOffset = dr[8].ToString().Trim();
+                    string vkPreis = dr[9].ToString().Trim();
+                    string artBez2 = dr[11].ToString().Trim();
+                    if (opFlag == "A" || opFlag == "D")
                     {
-                        DataRow[] rows = tmpdt.Select("plu_nr='" + plu_nr.Replace("'", "''") + "' and DepartmentNO='" + DepartmentNO.Replace("'", "''") + "'");
+                        DataRow[] rows = pluTable.Select("plu_nr='" + pluNr.Replace("'", "''") + "' and DepartmentNO='" + departmentNo.Replace("'", "''") + "'");
                         if (rows.Length <= 0)
                         {
-                            DataRow newRow = tmpdt.NewRow();
-                            newRow["DelFlag"] = Opflag == "D" ? 1:0;
-                            newRow["DepartmentNO"] = DepartmentNO;
-                            newRow["plu_nr"] = plu_nr;
-                            newRow["Art_Bez"] = Art_Bez;
-                            newRow["EAN_Nr"] = EAN_Nr;
+                            DataRow newRow = pluTable.NewRow();
+                            newRow["DelFlag"] = opFlag == "D" ? 1:0;
+                            newRow["DepartmentNO"] = departmentNo;
+                            newRow["plu_nr"] = pluNr;
+                            newRow["Art_Bez"] = artBez;
+                            newRow["EAN_Nr"] = eanNr;
                             newRow["stueck"] = stueck == "0" ? 1 : 0;
-                            newRow["Halt_Dat_Offset"] = Halt_Dat_Offset;
-                            newRow["VK_Preis"] = VK_Preis;
-                            newRow["Art_Bez2"] = Art_Bez2;
+                            newRow["Halt_Dat_Offset"] = haltDatOffset;
+                            newRow["VK_Preis"] = vkPreis;
+                            newRow["Art_Bez2"] = artBez2;
                             newRow["Extra_Text_Nr"] = 0;
-                            tmpdt.Rows.Add(newRow);
-                            tmpdt.AcceptChanges();
+                            pluTable.Rows.Add(newRow);
+                            pluTable.AcceptChanges();
                         }
-                        repeatTimes++;
+                        succeededLines++;
                     }
                     else
                     {
-                        parsePosition++;
+                        failedLines++;
                     }
                 }
-                this.ParsedFile(repeatTimes, parsePosition);
-                Utility.WriteLog("Parse file OK : success " + repeatTimes.ToString() + " error " + parsePosition.ToString());
-                return tmpds;
+                this.ParsedFile(succeededLines, failedLines);
+                Utility.WriteLog("Parse file OK : success " + succeededLines.ToString() + " error " + failedLines.ToString());
+                return parsedData;
             }
             catch (Exception error)
             {
-                Utility.WriteLog("Parse file error : line " + Convert.ToString(repeatTimes + parsePosition) + " error info :" + error.Message);
+                Utility.WriteLog("Parse file error : line " + Convert.ToString(succeededLines + failedLines) + " error info :" + error.Message);
                 this.ParseError(-1);
                 return null;
             }
         }
 
-        public DataSet GetDataFromTxt(string filePath, string fileName)
+        public DataSet GetDataFromTxt(string folderPath, string fileName)
         {
             try
             {
-                DataSet txtds = new DataSet();
-                string strSqlConnection = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + filePath + ";Extended Properties='text;HDR=No;FMT=Delimited'";
-                string strsql = "select * from [" + fileName + "]";
-                OleDbConnection myCon = new OleDbConnection(strSqlConnection);
-                myCon.Open();
-                OleDbDataAdapter myConad = new OleDbDataAdapter(strsql, myCon);
-                myConad.Fill(txtds);
-                myCon.Close();
-                myConad.Dispose();
-                myCon.Dispose();
-                return txtds;
+                DataSet fileData = new DataSet();
+                string connectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + folderPath + ";Extended Properties='text;HDR=No;FMT=Delimited'";
+                string query = "select * from [" + fileName + "]";
+                OleDbConnection connection = new OleDbConnection(connectionString);
+                connection.Open();
+                OleDbDataAdapter adapter = new OleDbDataAdapter(query, connection);
+                adapter.Fill(fileData);
+                connection.Close();
+                adapter.Dispose();
+                connection.Dispose();
+                return fileData;
             }
             catch (Exception)
             {
