@@ -44,8 +44,8 @@ namespace MTParseFile
 
             try
             {
-                string tempFile = Utility.BaseDir + "\\Import.csv";
-                string strLookahead = "";
+                string importFile = Utility.BaseDir + "\\Import.csv";
+                string strLine = "";
 
                 OleDbConnection conn = null;
 
@@ -55,7 +55,7 @@ namespace MTParseFile
                 dicET["<p font=21><p font=28><p font=21><p font=21>"] = 0;
                 // This tracks the highest stored number, so new extra texts are numbered after it.
                 // If the table is empty, numbering starts at 1.
-                int nMaxMaxETNo = 0;
+                int nMaxETNo = 0;
                 try
                 {
                     using (conn = new OleDbConnection())
@@ -77,9 +77,9 @@ namespace MTParseFile
                                 {
                                     string txt = Utility.GetRealString(dr, "extra_txt");
                                     int nETNo = int.Parse(Utility.GetRealString(dr, "nr"));
-                                    if (nETNo > nMaxMaxETNo)
+                                    if (nETNo > nMaxETNo)
                                     {
-                                        nMaxMaxETNo = nETNo;
+                                        nMaxETNo = nETNo;
                                     }
 
                                     // This maps each stored text to its number. A later row with
@@ -107,35 +107,35 @@ namespace MTParseFile
                     return null;
                 }
 
-                using (StreamReader sr = new StreamReader(tempFile, Utility.GetType(tempFile)))
+                using (StreamReader sr = new StreamReader(importFile, Utility.GetType(importFile)))
                 {
                     DataSet ds = new DataSet();
-                    DataTable tempTable = new DataTable("PLU");
-                    tempTable.Columns.Add("plu_nr");
-                    tempTable.Columns.Add("EAN_Nr");
-                    tempTable.Columns.Add("Art_Bez");
-                    tempTable.Columns.Add("VK_Preis");
-                    tempTable.Columns.Add("stueck");
-                    tempTable.Columns.Add("DepartmentNO");
-                    tempTable.Columns.Add("Extra_Text_Nr");
-                    tempTable.Columns.Add("Label_Nr");
-                    tempTable.Columns.Add("DelFlag");
-                    ds.Tables.Add(tempTable);
+                    DataTable pluTable = new DataTable("PLU");
+                    pluTable.Columns.Add("plu_nr");
+                    pluTable.Columns.Add("EAN_Nr");
+                    pluTable.Columns.Add("Art_Bez");
+                    pluTable.Columns.Add("VK_Preis");
+                    pluTable.Columns.Add("stueck");
+                    pluTable.Columns.Add("DepartmentNO");
+                    pluTable.Columns.Add("Extra_Text_Nr");
+                    pluTable.Columns.Add("Label_Nr");
+                    pluTable.Columns.Add("DelFlag");
+                    ds.Tables.Add(pluTable);
 
-                    DataTable tempTable1 = new DataTable("ET");
-                    tempTable1.Columns.Add("nr");
-                    tempTable1.Columns.Add("extra_txt");
-                    tempTable1.Columns.Add("DepartmentNO");
-                    tempTable1.Columns.Add("part_a");
-                    tempTable1.Columns.Add("part_b");
-                    tempTable1.Columns.Add("part_c");
-                    tempTable1.Columns.Add("part_d");
-                    tempTable1.Columns.Add("font_a");
-                    tempTable1.Columns.Add("font_b");
-                    tempTable1.Columns.Add("font_c");
-                    tempTable1.Columns.Add("font_d");
-                    tempTable1.Columns.Add("DelFlag");
-                    ds.Tables.Add(tempTable1);
+                    DataTable etTable = new DataTable("ET");
+                    etTable.Columns.Add("nr");
+                    etTable.Columns.Add("extra_txt");
+                    etTable.Columns.Add("DepartmentNO");
+                    etTable.Columns.Add("part_a");
+                    etTable.Columns.Add("part_b");
+                    etTable.Columns.Add("part_c");
+                    etTable.Columns.Add("part_d");
+                    etTable.Columns.Add("font_a");
+                    etTable.Columns.Add("font_b");
+                    etTable.Columns.Add("font_c");
+                    etTable.Columns.Add("font_d");
+                    etTable.Columns.Add("DelFlag");
+                    ds.Tables.Add(etTable);
 
                     int nCurLine = 0;
                     while (!sr.EndOfStream)
@@ -158,9 +158,9 @@ namespace MTParseFile
                                 break;
                             }
 
-                            strLookahead = sr.ReadLine();
+                            strLine = sr.ReadLine();
                             //4 一行内容为空，继续解析
-                            if (string.IsNullOrEmpty(strLookahead))
+                            if (string.IsNullOrEmpty(strLine))
                             {
                                 // Blank lines use up a slot in the batch but count as neither
                                 // success nor error.
@@ -169,16 +169,16 @@ namespace MTParseFile
 
                             // A column that is present but empty stays as an empty entry, so field
                             // positions never shift.
-                            string[] strArray = strLookahead.Split(new string[] { MTAutoImportSetting.Setting.Config.Seperator }, StringSplitOptions.None);
+                            string[] strFields = strLine.Split(new string[] { MTAutoImportSetting.Setting.Config.Seperator }, StringSplitOptions.None);
                             //4 没有找到分割符，继续解析
-                            if (strArray.Length < 1)
+                            if (strFields.Length < 1)
                             {
                                 continue;
                             }
 
                             #region parse csv file
 
-                            string strFullPluNo = strArray[0].ToString().Trim();
+                            string strFullPluNo = strFields[0].Trim();
                             if (string.IsNullOrEmpty(strFullPluNo))
                             {
                                 ++nError;
@@ -196,35 +196,35 @@ namespace MTParseFile
                             string strPluNo = nPluNo.ToString();
                             // Columns 1 to 5 are read below. A line with fewer than six fields
                             // is counted as an error and skipped.
-                            if (strArray.Length < 6)
+                            if (strFields.Length < 6)
                             {
                                 ++nError;
                                 continue;
                             }
-                            if (string.IsNullOrEmpty(strArray[1].ToString().Trim()))
+                            if (string.IsNullOrEmpty(strFields[1].Trim()))
                             {
                                 ++nError;
                                 continue;
                             }
-                            if (string.IsNullOrEmpty(strArray[2].ToString().Trim()))
+                            if (string.IsNullOrEmpty(strFields[2].Trim()))
                             {
                                 ++nError;
                                 continue;
                             }
 
-                            DataRow dr = tempTable.NewRow();
+                            DataRow dr = pluTable.NewRow();
 
                             dr["plu_nr"] = strPluNo;
                             dr["EAN_Nr"] = strFullPluNo;
-                            dr["Art_Bez"] = strArray[1].ToString().Trim();
-                            dr["VK_Preis"] = strArray[2].ToString().Trim();
-                            dr["stueck"] = strArray[4].ToString().Trim();
-                            dr["DepartmentNo"] = strArray[5].ToString().Trim();
+                            dr["Art_Bez"] = strFields[1].Trim();
+                            dr["VK_Preis"] = strFields[2].Trim();
+                            dr["stueck"] = strFields[4].Trim();
+                            dr["DepartmentNo"] = strFields[5].Trim();
                             dr["DelFlag"] = 0;
                             // The label type comes from the length of the untrimmed-zero code and
                             // from stueck. Only lengths 5 and 6 with stueck "0" or "1" give types
                             // 1 to 4, and every other case gives 0.
-                            dr["Label_Nr"] = GetLabelNo(strFullPluNo, strArray[4].ToString().Trim());
+                            dr["Label_Nr"] = GetLabelNo(strFullPluNo, strFields[4].Trim());
 
                             string strPart_a = string.Empty;
                             string strPart_b = string.Empty;
@@ -233,24 +233,24 @@ namespace MTParseFile
                             string strET = string.Empty;
 
                             //4 part_a
-                            if (strArray.Length > 6)
+                            if (strFields.Length > 6)
                             {
-                                strPart_a = strArray[6].ToString().Trim();
+                                strPart_a = strFields[6].Trim();
                             }
                             //4 part_b
-                            if (strArray.Length > 7)
+                            if (strFields.Length > 7)
                             {
-                                strPart_b = strArray[7].ToString().Trim();
+                                strPart_b = strFields[7].Trim();
                             }
                             //4 part_c
-                            if (strArray.Length > 8)
+                            if (strFields.Length > 8)
                             {
-                                strPart_c = strArray[8].ToString().Trim();
+                                strPart_c = strFields[8].Trim();
                             }
                             //4 part_d
-                            if (strArray.Length > 9)
+                            if (strFields.Length > 9)
                             {
-                                strPart_d = strArray[9].ToString().Trim();
+                                strPart_d = strFields[9].Trim();
                             }
                             // The font tags in this key match font_a to font_d below, so the text
                             // stored in extra_txt and the stored font numbers stay in step.
@@ -264,10 +264,10 @@ namespace MTParseFile
 
                             bool bExist = false;
                             //4 extra text代码
-                            string strETNo = GetETNo(dicET, ref bExist, strET, ref nMaxMaxETNo);
+                            string strETNo = GetETNo(dicET, ref bExist, strET, ref nMaxETNo);
                             dr["Extra_Text_Nr"] = strETNo;
-                            tempTable.Rows.Add(dr);
-                            tempTable.AcceptChanges();
+                            pluTable.Rows.Add(dr);
+                            pluTable.AcceptChanges();
 
                             // An extra text that was already stored, or first seen earlier in this
                             // run, adds no ET row. The ET table therefore holds each new text only
@@ -281,9 +281,9 @@ namespace MTParseFile
                             #endregion
 
                             //4 part_a
-                            dr = tempTable1.NewRow();
+                            dr = etTable.NewRow();
                             dr["nr"] = strETNo;
-                            dr["DepartmentNo"] = strArray[5].ToString().Trim();
+                            dr["DepartmentNo"] = strFields[5].Trim();
                             dr["DelFlag"] = 0;
                             dr["part_a"] = strPart_a;
                             //4 part_b
@@ -297,8 +297,8 @@ namespace MTParseFile
                             dr["font_c"] = 21;
                             dr["font_d"] = 21;
                             dr["extra_txt"] = strET;
-                            tempTable1.Rows.Add(dr);
-                            tempTable1.AcceptChanges();
+                            etTable.Rows.Add(dr);
+                            etTable.AcceptChanges();
 
                             ++nSucceed;
                         }
