@@ -71,19 +71,19 @@ namespace MTOutputAutoDown_PridaRix
             //操作表
             try
             {
-                // Despite the name, this collects column names, not table names. It is the union
+                // This collects column names, not table names. It is the union
                 // over all tables in the dataset, so "Contains" means the column exists in some
                 // table, not necessarily in the one being read. Any column tested below must
                 // therefore exist in every ET or PLU table that is processed. Otherwise dr[name]
                 // throws, the outer catch ends the run, and false is returned.
-                List<string> dataTableNames = new List<string>();
+                List<string> columnNames = new List<string>();
                 foreach (DataTable dt in dataSet.Tables)
                 {
                     foreach (DataColumn dc in dt.Columns)
                     {
-                        if (!dataTableNames.Contains(dc.ColumnName))
+                        if (!columnNames.Contains(dc.ColumnName))
                         {
-                            dataTableNames.Add(dc.ColumnName);
+                            columnNames.Add(dc.ColumnName);
                         }
                     }
                 }
@@ -118,15 +118,15 @@ namespace MTOutputAutoDown_PridaRix
                                 string nr = string.Empty;
                                 string departmentNo = string.Empty;
                                 string extratxt = string.Empty;
-                                if (dataTableNames.Contains("nr"))
+                                if (columnNames.Contains("nr"))
                                 {
                                     nr = dr["nr"].ToString();
                                 }
-                                if (dataTableNames.Contains("DepartmentNO"))
+                                if (columnNames.Contains("DepartmentNO"))
                                 {
                                     departmentNo = dr["DepartmentNO"].ToString();
                                 }
-                                if (dataTableNames.Contains("extra_txt"))
+                                if (columnNames.Contains("extra_txt"))
                                 {
                                     extratxt = dr["extra_txt"].ToString();
                                 }
@@ -139,16 +139,16 @@ namespace MTOutputAutoDown_PridaRix
                                 // The row is kept only if at least one column whose name contains
                                 // "part_" is non-empty. This check looks at the row's own table,
                                 // unlike the union list above.
-                                bool ETEmpty = true;
+                                bool partsEmpty = true;
                                 foreach (DataColumn dc in dataTable.Columns)
                                 {
                                     if (dc.ColumnName.Contains("part_") && dr[dc].ToString() != "")
                                     {
-                                        ETEmpty = false;
+                                        partsEmpty = false;
                                         break;
                                     }
                                 }
-                                if (ETEmpty)
+                                if (partsEmpty)
                                 {
                                     continue;
                                 }
@@ -169,19 +169,19 @@ namespace MTOutputAutoDown_PridaRix
                                 // Example: with EtMaxLength 100 and parts b, c and d all filled,
                                 // the joined text may hold at most 97 characters.
                                 int borderCount = 0;
-                                if (dataTableNames.Contains("part_a"))
+                                if (columnNames.Contains("part_a"))
                                 {
                                     part_a = dr["part_a"].ToString();
                                 }
-                                if (dataTableNames.Contains("part_b"))
+                                if (columnNames.Contains("part_b"))
                                 {
                                     part_b = dr["part_b"].ToString();
                                 }
-                                if (dataTableNames.Contains("part_c"))
+                                if (columnNames.Contains("part_c"))
                                 {
                                     part_c = dr["part_c"].ToString();
                                 }
-                                if (dataTableNames.Contains("part_d"))
+                                if (columnNames.Contains("part_d"))
                                 {
                                     part_d = dr["part_d"].ToString();
                                 }
@@ -230,7 +230,7 @@ namespace MTOutputAutoDown_PridaRix
                                 // part columns become empty, and absent font columns become "0",
                                 // so an import never keeps a value that is already stored.
                                 etrow["extra_txt"] = extratxt;
-                                if (dataTableNames.Contains("part_a"))
+                                if (columnNames.Contains("part_a"))
                                 {
                                     etrow["part_a"] = dr["part_a"].ToString();
                                 }
@@ -238,7 +238,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     etrow["part_a"] = string.Empty;
                                 }
-                                if (dataTableNames.Contains("part_b"))
+                                if (columnNames.Contains("part_b"))
                                 {
                                     etrow["part_b"] = dr["part_b"].ToString();
                                 }
@@ -246,7 +246,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     etrow["part_b"] = string.Empty;
                                 }
-                                if (dataTableNames.Contains("part_c"))
+                                if (columnNames.Contains("part_c"))
                                 {
                                     etrow["part_c"] = dr["part_c"].ToString();
                                 }
@@ -254,7 +254,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     etrow["part_c"] = string.Empty;
                                 }
-                                if (dataTableNames.Contains("part_d"))
+                                if (columnNames.Contains("part_d"))
                                 {
                                     etrow["part_d"] = dr["part_d"].ToString();
                                 }
@@ -262,7 +262,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     etrow["part_d"] = string.Empty;
                                 }
-                                if (dataTableNames.Contains("font_a"))
+                                if (columnNames.Contains("font_a"))
                                 {
                                     etrow["font_a"] = dr["font_a"].ToString();
                                 }
@@ -270,7 +270,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     etrow["font_a"] = "0";
                                 }
-                                if (dataTableNames.Contains("font_b"))
+                                if (columnNames.Contains("font_b"))
                                 {
                                     etrow["font_b"] = dr["font_b"].ToString();
                                 }
@@ -278,7 +278,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     etrow["font_b"] = "0";
                                 }
-                                if (dataTableNames.Contains("font_c"))
+                                if (columnNames.Contains("font_c"))
                                 {
                                     etrow["font_c"] = dr["font_c"].ToString();
                                 }
@@ -286,7 +286,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     etrow["font_c"] = "0";
                                 }
-                                if (dataTableNames.Contains("font_d"))
+                                if (columnNames.Contains("font_d"))
                                 {
                                     etrow["font_d"] = dr["font_d"].ToString();
                                 }
@@ -336,11 +336,11 @@ namespace MTOutputAutoDown_PridaRix
                             {
                                 string plu_nr = string.Empty;
                                 string departmentNo = string.Empty;
-                                if (dataTableNames.Contains("plu_nr"))
+                                if (columnNames.Contains("plu_nr"))
                                 {
                                     plu_nr = dr["plu_nr"].ToString();
                                 }
-                                if (dataTableNames.Contains("DepartmentNO"))
+                                if (columnNames.Contains("DepartmentNO"))
                                 {
                                     departmentNo = dr["DepartmentNO"].ToString();
                                 }
@@ -351,7 +351,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     continue;
                                 }
-                                if (dataTableNames.Contains("plu_nr"))
+                                if (columnNames.Contains("plu_nr"))
                                 {
                                     // Each range check below is inclusive at both ends. An empty
                                     // value is checked as 0, so an empty optional field always
@@ -359,114 +359,114 @@ namespace MTOutputAutoDown_PridaRix
                                     if (!IntFieldValidate(dr, "plu_nr", dr["plu_nr"].ToString(), 0, 99999999))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("EAN_Nr"))
+                                if (columnNames.Contains("EAN_Nr"))
                                 {
                                     // Only the length is limited to 13 characters. The content is
                                     // not checked for digits.
                                     if (!StringFieldValidate(dr, "EAN_Nr", dr["EAN_Nr"].ToString(), 13))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("Art_Bez"))
+                                if (columnNames.Contains("Art_Bez"))
                                 {
                                     if (!StringFieldValidate(dr, "Art_Bez", dr["Art_Bez"].ToString(), 40))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("Art_Bez2"))
+                                if (columnNames.Contains("Art_Bez2"))
                                 {
                                     if (!StringFieldValidate(dr, "Art_Bez2", dr["Art_Bez2"].ToString(), 40))
                                         continue;
                                 }
 
 
-                                if (dataTableNames.Contains("Wgr"))
+                                if (columnNames.Contains("Wgr"))
                                 {
                                     if (!IntFieldValidate(dr, "Wgr", dr["Wgr"].ToString(), 0, 99))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("VK_Preis"))
+                                if (columnNames.Contains("VK_Preis"))
                                 {
                                     // The upper bound depends on the culture's currency decimal
                                     // digits. See GetMaxPriceVal.
                                     if (!DoubleFieldValidate(dr, "VK_Preis", dr["VK_Preis"].ToString(), 0, maxPriceVal))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("VK_Preis2"))
+                                if (columnNames.Contains("VK_Preis2"))
                                 {
                                     if (!DoubleFieldValidate(dr, "VK_Preis2", dr["VK_Preis2"].ToString(), 0, maxPriceVal))
                                         continue;
                                 }
 
-                                if (dataTableNames.Contains("PriceRuleNr"))
+                                if (columnNames.Contains("PriceRuleNr"))
                                 {
                                     if (!IntFieldValidate(dr, "PriceRuleNr", dr["PriceRuleNr"].ToString(), 0, 10))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("stueck"))
+                                if (columnNames.Contains("stueck"))
                                 {
                                     if (!IntFieldValidate(dr, "stueck", dr["stueck"].ToString(), 0, 255))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("Tara_Nr"))
+                                if (columnNames.Contains("Tara_Nr"))
                                 {
                                     if (!IntFieldValidate(dr, "Tara_Nr", dr["Tara_Nr"].ToString(), 0, 16))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("ByCounts"))
+                                if (columnNames.Contains("ByCounts"))
                                 {
                                     if (!IntFieldValidate(dr, "ByCounts", dr["ByCounts"].ToString(), 0, 9999))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("Fest_Gew"))
+                                if (columnNames.Contains("Fest_Gew"))
                                 {
                                     if (!DoubleFieldValidate(dr, "Fest_Gew", dr["Fest_Gew"].ToString(), 0, 100000000000))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("Label_Nr"))
+                                if (columnNames.Contains("Label_Nr"))
                                 {
                                     if (!IntFieldValidate(dr, "Label_Nr", dr["Label_Nr"].ToString(), 0, 99))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("Label_Nr2"))
+                                if (columnNames.Contains("Label_Nr2"))
                                 {
                                     if (!IntFieldValidate(dr, "Label_Nr2", dr["Label_Nr2"].ToString(), 0, 99))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("Halt_Dat_Offset"))
+                                if (columnNames.Contains("Halt_Dat_Offset"))
                                 {
                                     if (!IntFieldValidate(dr, "Halt_Dat_Offset", dr["Halt_Dat_Offset"].ToString(), 0, 999))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("Verk_Dat_Offset"))
+                                if (columnNames.Contains("Verk_Dat_Offset"))
                                 {
                                     if (!IntFieldValidate(dr, "Verk_Dat_Offset", dr["Verk_Dat_Offset"].ToString(), 0, 999))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("PackOnPrintFlag"))
+                                if (columnNames.Contains("PackOnPrintFlag"))
                                 {
                                     if (!IntFieldValidate(dr, "PackOnPrintFlag", dr["PackOnPrintFlag"].ToString(), 0, 64))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("SellByPrintFlag"))
+                                if (columnNames.Contains("SellByPrintFlag"))
                                 {
                                     if (!IntFieldValidate(dr, "SellByPrintFlag", dr["SellByPrintFlag"].ToString(), 0, 64))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("BestBeforeFlag"))
+                                if (columnNames.Contains("BestBeforeFlag"))
                                 {
                                     if (!IntFieldValidate(dr, "BestBeforeFlag", dr["BestBeforeFlag"].ToString(), 0, 64))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("PriceOpenFlag"))
+                                if (columnNames.Contains("PriceOpenFlag"))
                                 {
                                     if (!IntFieldValidate(dr, "PriceOpenFlag", dr["PriceOpenFlag"].ToString(), 0, 1))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("DiscountFlag"))
+                                if (columnNames.Contains("DiscountFlag"))
                                 {
                                     if (!IntFieldValidate(dr, "DiscountFlag", dr["DiscountFlag"].ToString(), 0, 1))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("Extra_Text_Nr"))
+                                if (columnNames.Contains("Extra_Text_Nr"))
                                 {
                                     if (!IntFieldValidate(dr, "Extra_Text_Nr", dr["Extra_Text_Nr"].ToString(), 0, 999999999))
                                         continue;
@@ -474,49 +474,49 @@ namespace MTOutputAutoDown_PridaRix
                                 // DepartmentNO is already known to be non-empty at this point.
                                 // Here it must also be an integer from 0 to 255, and it is
                                 // concatenated into the lookup query.
-                                if (dataTableNames.Contains("DepartmentNO"))
+                                if (columnNames.Contains("DepartmentNO"))
                                 {
                                     if (!IntFieldValidate(dr, "DepartmentNO", dr["DepartmentNO"].ToString(), 0, 255))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("NF_Nr"))
+                                if (columnNames.Contains("NF_Nr"))
                                 {
                                     if (!IntFieldValidate(dr, "NF_Nr", dr["NF_Nr"].ToString(), 0, 999999))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("MWST_Nr"))
+                                if (columnNames.Contains("MWST_Nr"))
                                 {
                                     if (!IntFieldValidate(dr, "MWST_Nr", dr["MWST_Nr"].ToString(), 0, 999999))
                                         continue;
                                 }
                                 // An empty value is accepted here as false. Otherwise only text
                                 // that bool.TryParse accepts can pass.
-                                if (dataTableNames.Contains("pr_ue_schr"))
+                                if (columnNames.Contains("pr_ue_schr"))
                                 {
                                     if (!BoolFieldValidate(dr, "pr_ue_schr", dr["pr_ue_schr"].ToString()))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("rab_zul"))
+                                if (columnNames.Contains("rab_zul"))
                                 {
                                     if (!BoolFieldValidate(dr, "rab_zul", dr["rab_zul"].ToString()))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("SA_Nr"))
+                                if (columnNames.Contains("SA_Nr"))
                                 {
                                     if (!IntFieldValidate(dr, "SA_Nr", dr["SA_Nr"].ToString(), 0, 999999))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("SafeHandlingID"))
+                                if (columnNames.Contains("SafeHandlingID"))
                                 {
                                     if (!IntFieldValidate(dr, "SafeHandlingID", dr["SafeHandlingID"].ToString(), 0, 2000))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("StoreLogoID"))
+                                if (columnNames.Contains("StoreLogoID"))
                                 {
                                     if (!IntFieldValidate(dr, "StoreLogoID", dr["StoreLogoID"].ToString(), 0, 2000))
                                         continue;
                                 }
-                                if (dataTableNames.Contains("DelFlag"))
+                                if (columnNames.Contains("DelFlag"))
                                 {
                                     string delflag = dr["DelFlag"].ToString();
                                     // DelFlag must be exactly "0" or "1". Empty text or
@@ -553,7 +553,7 @@ namespace MTOutputAutoDown_PridaRix
                                 // Each column is either taken from the file or reset to a default,
                                 // so an update replaces every imported column on the stored
                                 // record.
-                                if (dataTableNames.Contains("plu_nr"))
+                                if (columnNames.Contains("plu_nr"))
                                 {
                                     pluRow["plu_nr"] = IntFieldValue(dr["plu_nr"].ToString());
                                 }
@@ -561,7 +561,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["plu_nr"] = 0;
                                 }
-                                if (dataTableNames.Contains("DepartmentNO"))
+                                if (columnNames.Contains("DepartmentNO"))
                                 {
                                     pluRow["DepartmentNO"] = IntFieldValue(dr["DepartmentNO"].ToString());
                                 }
@@ -569,7 +569,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["DepartmentNO"] = 0;
                                 }
-                                if (dataTableNames.Contains("EAN_Nr"))
+                                if (columnNames.Contains("EAN_Nr"))
                                 {
                                     pluRow["EAN_Nr"] = dr["EAN_Nr"].ToString();
                                 }
@@ -577,7 +577,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["EAN_Nr"] = string.Empty;
                                 }
-                                if (dataTableNames.Contains("Art_Bez"))
+                                if (columnNames.Contains("Art_Bez"))
                                 {
                                     pluRow["Art_Bez"] = dr["Art_Bez"].ToString();
                                 }
@@ -585,7 +585,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["Art_Bez"] = string.Empty;
                                 }
-                                if (dataTableNames.Contains("Art_Bez2"))
+                                if (columnNames.Contains("Art_Bez2"))
                                 {
                                     pluRow["Art_Bez2"] = dr["Art_Bez2"].ToString();
                                 }
@@ -593,7 +593,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["Art_Bez2"] = string.Empty;
                                 }
-                                if (dataTableNames.Contains("Wgr"))
+                                if (columnNames.Contains("Wgr"))
                                 {
                                     pluRow["Wgr"] = IntFieldValue(dr["Wgr"].ToString());
                                 }
@@ -601,7 +601,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["Wgr"] = 0;
                                 }
-                                if (dataTableNames.Contains("VK_Preis"))
+                                if (columnNames.Contains("VK_Preis"))
                                 {
                                     pluRow["VK_Preis"] = DoubleFieldValue(dr["VK_Preis"].ToString());
                                 }
@@ -610,7 +610,7 @@ namespace MTOutputAutoDown_PridaRix
                                     pluRow["VK_Preis"] = 0;
                                 }
 
-                                if (dataTableNames.Contains("VK_Preis2"))
+                                if (columnNames.Contains("VK_Preis2"))
                                 {
                                     pluRow["VK_Preis2"] = DoubleFieldValue(dr["VK_Preis2"].ToString());
                                 }
@@ -618,7 +618,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["VK_Preis2"] = 0;
                                 }
-                                if (dataTableNames.Contains("PriceRuleNr"))
+                                if (columnNames.Contains("PriceRuleNr"))
                                 {
                                     pluRow["PriceRuleNr"] = IntFieldValue(dr["PriceRuleNr"].ToString());
                                 }
@@ -626,7 +626,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["PriceRuleNr"] = 0;
                                 }
-                                if (dataTableNames.Contains("stueck"))
+                                if (columnNames.Contains("stueck"))
                                 {
                                     pluRow["stueck"] = ByteFieldValue(dr["stueck"].ToString());
                                 }
@@ -634,7 +634,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["stueck"] = 0;
                                 }
-                                if (dataTableNames.Contains("Tara_Nr"))
+                                if (columnNames.Contains("Tara_Nr"))
                                 {
                                     pluRow["Tara_Nr"] = IntFieldValue(dr["Tara_Nr"].ToString());
                                 }
@@ -642,7 +642,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["Tara_Nr"] = 0;
                                 }
-                                if (dataTableNames.Contains("ByCounts"))
+                                if (columnNames.Contains("ByCounts"))
                                 {
                                     pluRow["ByCounts"] = IntFieldValue(dr["ByCounts"].ToString());
                                 }
@@ -650,7 +650,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["ByCounts"] = 0;
                                 }
-                                if (dataTableNames.Contains("Fest_Gew"))
+                                if (columnNames.Contains("Fest_Gew"))
                                 {
                                     pluRow["Fest_Gew"] = DoubleFieldValue(dr["Fest_Gew"].ToString());
                                 }
@@ -658,7 +658,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["Fest_Gew"] = 0;
                                 }
-                                if (dataTableNames.Contains("Label_Nr"))
+                                if (columnNames.Contains("Label_Nr"))
                                 {
                                     pluRow["Label_Nr"] = IntFieldValue(dr["Label_Nr"].ToString());
                                 }
@@ -666,7 +666,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["Label_Nr"] = 0;
                                 }
-                                if (dataTableNames.Contains("Label_Nr2"))
+                                if (columnNames.Contains("Label_Nr2"))
                                 {
                                     pluRow["Label_Nr2"] = IntFieldValue(dr["Label_Nr2"].ToString());
                                 }
@@ -674,7 +674,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["Label_Nr2"] = 0;
                                 }
-                                if (dataTableNames.Contains("Halt_Dat_Offset"))
+                                if (columnNames.Contains("Halt_Dat_Offset"))
                                 {
                                     pluRow["Halt_Dat_Offset"] = IntFieldValue(dr["Halt_Dat_Offset"].ToString());
                                 }
@@ -682,7 +682,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["Halt_Dat_Offset"] = 0;
                                 }
-                                if (dataTableNames.Contains("Verk_Dat_Offset"))
+                                if (columnNames.Contains("Verk_Dat_Offset"))
                                 {
                                     pluRow["Verk_Dat_Offset"] = IntFieldValue(dr["Verk_Dat_Offset"].ToString());
                                 }
@@ -690,7 +690,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["Verk_Dat_Offset"] = 0;
                                 }
-                                if (dataTableNames.Contains("PackOnPrintFlag"))
+                                if (columnNames.Contains("PackOnPrintFlag"))
                                 {
                                     pluRow["PackOnPrintFlag"] = ByteFieldValue(dr["PackOnPrintFlag"].ToString());
                                 }
@@ -698,7 +698,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["PackOnPrintFlag"] = 0;
                                 }
-                                if (dataTableNames.Contains("SellByPrintFlag"))
+                                if (columnNames.Contains("SellByPrintFlag"))
                                 {
                                     pluRow["SellByPrintFlag"] = ByteFieldValue(dr["SellByPrintFlag"].ToString());
                                 }
@@ -706,7 +706,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["SellByPrintFlag"] = 0;
                                 }
-                                if (dataTableNames.Contains("BestBeforeFlag"))
+                                if (columnNames.Contains("BestBeforeFlag"))
                                 {
                                     pluRow["BestBeforeFlag"] = ByteFieldValue(dr["BestBeforeFlag"].ToString());
                                 }
@@ -714,7 +714,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["BestBeforeFlag"] = 0;
                                 }
-                                if (dataTableNames.Contains("PriceOpenFlag"))
+                                if (columnNames.Contains("PriceOpenFlag"))
                                 {
                                     pluRow["PriceOpenFlag"] = ByteFieldValue(dr["PriceOpenFlag"].ToString());
                                 }
@@ -722,7 +722,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["PriceOpenFlag"] = 0;
                                 }
-                                if (dataTableNames.Contains("DiscountFlag"))
+                                if (columnNames.Contains("DiscountFlag"))
                                 {
                                     pluRow["DiscountFlag"] = ByteFieldValue(dr["DiscountFlag"].ToString());
                                 }
@@ -730,7 +730,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["DiscountFlag"] = 0;
                                 }
-                                if (dataTableNames.Contains("Extra_Text_Nr"))
+                                if (columnNames.Contains("Extra_Text_Nr"))
                                 {
                                     pluRow["Extra_Text_Nr"] = IntFieldValue(dr["Extra_Text_Nr"].ToString());
                                 }
@@ -738,7 +738,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["Extra_Text_Nr"] = 0;
                                 }
-                                if (dataTableNames.Contains("NF_Nr"))
+                                if (columnNames.Contains("NF_Nr"))
                                 {
                                     pluRow["NF_Nr"] = IntFieldValue(dr["NF_Nr"].ToString());
                                 }
@@ -746,7 +746,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["NF_Nr"] = 0;
                                 }
-                                if (dataTableNames.Contains("MWST_Nr"))
+                                if (columnNames.Contains("MWST_Nr"))
                                 {
                                     pluRow["MWST_Nr"] = IntFieldValue(dr["MWST_Nr"].ToString());
                                 }
@@ -754,7 +754,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["MWST_Nr"] = 0;
                                 }
-                                if (dataTableNames.Contains("pr_ue_schr"))
+                                if (columnNames.Contains("pr_ue_schr"))
                                 {
                                     pluRow["pr_ue_schr"] = dr["pr_ue_schr"].ToString() != "" && bool.Parse(dr["pr_ue_schr"].ToString());
                                 }
@@ -764,7 +764,7 @@ namespace MTOutputAutoDown_PridaRix
                                     // type converts this value on assignment.
                                     pluRow["pr_ue_schr"] = "false";
                                 }
-                                if (dataTableNames.Contains("rab_zul"))
+                                if (columnNames.Contains("rab_zul"))
                                 {
                                     pluRow["rab_zul"] = dr["rab_zul"].ToString() != "" && bool.Parse(dr["rab_zul"].ToString());
                                 }
@@ -772,7 +772,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["rab_zul"] = "false";
                                 }
-                                if (dataTableNames.Contains("SA_Nr"))
+                                if (columnNames.Contains("SA_Nr"))
                                 {
                                     pluRow["SA_Nr"] = IntFieldValue(dr["SA_Nr"].ToString());
                                 }
@@ -780,7 +780,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["SA_Nr"] = 0;
                                 }
-                                if (dataTableNames.Contains("SafeHandlingID"))
+                                if (columnNames.Contains("SafeHandlingID"))
                                 {
                                     pluRow["SafeHandlingID"] = IntFieldValue(dr["SafeHandlingID"].ToString());
                                 }
@@ -788,7 +788,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["SafeHandlingID"] = 0;
                                 }
-                                if (dataTableNames.Contains("StoreLogoID"))
+                                if (columnNames.Contains("StoreLogoID"))
                                 {
                                     pluRow["StoreLogoID"] = IntFieldValue(dr["StoreLogoID"].ToString());
                                 }
@@ -796,7 +796,7 @@ namespace MTOutputAutoDown_PridaRix
                                 {
                                     pluRow["StoreLogoID"] = 0;
                                 }
-                                if (dataTableNames.Contains("DelFlag"))
+                                if (columnNames.Contains("DelFlag"))
                                 {
                                     pluRow["DelFlag"] = ByteFieldValue(dr["DelFlag"].ToString());
                                 }
@@ -1098,9 +1098,9 @@ namespace MTOutputAutoDown_PridaRix
 
         /// <summary>
         /// A CRLF pair counts as one character toward fieldLength, so "ab\r\ncd" has length 5.
-        /// LogLength is used only in the message.
+        /// logLength is used only in the message.
         /// </summary>
-        private bool ETStringFieldValidate(DataRow row, string fieldName, string fieldValue, int fieldLength, int LogLength)
+        private bool ETStringFieldValidate(DataRow row, string fieldName, string fieldValue, int fieldLength, int logLength)
         {
             if (fieldValue == null)
             {
@@ -1108,7 +1108,7 @@ namespace MTOutputAutoDown_PridaRix
             }
             if (fieldValue.Replace("\r\n", "\r").Length > fieldLength)
             {
-                Utility.WriteLog("Write database error " + row.Table.TableName + ", field:" + fieldName + " , content:" + GetRowValues(row) + " (" + fieldName + ": length>" + LogLength.ToString() + ")");
+                Utility.WriteLog("Write database error " + row.Table.TableName + ", field:" + fieldName + " , content:" + GetRowValues(row) + " (" + fieldName + ": length>" + logLength.ToString() + ")");
                 return false;
             }
             return true;
@@ -1211,12 +1211,10 @@ namespace MTOutputAutoDown_PridaRix
         /// </summary>
         private double GetMaxPriceVal()
         {
-            string filePath = Utility.BaseDir + "\\scale.ini";
             int iDecDigit = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits;
             // Exp(Log(10) * d) is 10 to the power d. With two currency digits this gives 9999999 /
             // 100 = 99999.99, and with zero digits the limit stays 9999999.
-            double dMaxPriceVal = 9999999 / Math.Floor(Math.Exp(Math.Log(((double)10)) * iDecDigit));
-            return dMaxPriceVal;
+            return 9999999 / Math.Floor(Math.Exp(Math.Log(10) * iDecDigit));
         }
 
     }
