@@ -46,7 +46,6 @@ namespace MTOutputFennoVel_VALVAVIK
             OleDbConnection connection = new OleDbConnection();
             int etFileId = 0;
             int pluFileId = 0;
-            string dBpath = Utility.BaseDir;
             string pluFile = MTAutoImportSetting.Setting.Config.ImportParam.PluFileName;
             string etFile = MTAutoImportSetting.Setting.Config.ImportParam.EtFileName;
             // This cap is not used below. The PLU loop calls GetMaxPriceVal again for each price
@@ -124,19 +123,19 @@ namespace MTOutputFennoVel_VALVAVIK
                             OleDbCommandBuilder etCommandBuilder = new OleDbCommandBuilder(etAdapter);
                             foreach (DataRow row in table.Rows)
                             {
-                                string nrTemp = string.Empty;
-                                string dCodeTemp = string.Empty;
-                                string txtTemp = string.Empty;
+                                string nr = string.Empty;
+                                string departmentNO = string.Empty;
+                                string extraTxt = string.Empty;
                                 if (fieldNames.Contains("nr"))
-                                    nrTemp = row["nr"].ToString();
+                                    nr = row["nr"].ToString();
                                 if (fieldNames.Contains("DepartmentNO"))
-                                    dCodeTemp = row["DepartmentNO"].ToString();
+                                    departmentNO = row["DepartmentNO"].ToString();
                                 if (fieldNames.Contains("extra_txt"))
-                                    txtTemp = row["extra_txt"].ToString();
+                                    extraTxt = row["extra_txt"].ToString();
 
                                 // A row needs a number, a department and a text. If any of them is
                                 // empty, the row is skipped without a log entry.
-                                if (nrTemp == "" || dCodeTemp == "" || txtTemp == "") continue;
+                                if (nr == "" || departmentNO == "" || extraTxt == "") continue;
 
                                 // A row whose part_ columns are all empty counts as an old style
                                 // text and is skipped without a log entry. One non-empty part_
@@ -158,11 +157,11 @@ namespace MTOutputFennoVel_VALVAVIK
                                 // The text number must be an integer from 0 to 999999, and the
                                 // department one from 0 to 255, as on a PLU row. An empty value
                                 // counts as 0 and passes.
-                                if (!IntFieldValidate(row, "nr", nrTemp, 0, 999999)) continue;
-                                if (!IntFieldValidate(row, "DepartmentNO", dCodeTemp, 0, 255)) continue;
+                                if (!IntFieldValidate(row, "nr", nr, 0, 999999)) continue;
+                                if (!IntFieldValidate(row, "DepartmentNO", departmentNO, 0, 255)) continue;
 
                                 string parta = string.Empty, partb = string.Empty, partc = string.Empty, partd = string.Empty;
-                                int rowCount = 0;
+                                int extraPartCount = 0;
                                 if (fieldNames.Contains("part_a"))
                                     parta = row["part_a"].ToString();
                                 if (fieldNames.Contains("part_b"))
@@ -175,9 +174,9 @@ namespace MTOutputFennoVel_VALVAVIK
                                 // part_a is not counted. Each further non-empty part takes one
                                 // character off the length budget, since it starts a new line on
                                 // the label.
-                                if (partb != "") rowCount++;
-                                if (partc != "") rowCount++;
-                                if (partd != "") rowCount++;
+                                if (partb != "") extraPartCount++;
+                                if (partc != "") extraPartCount++;
+                                if (partd != "") extraPartCount++;
 
                                 int maxLen = MTAutoImportSetting.Setting.Config.ImportParam.EtMaxLength;
 
@@ -185,7 +184,7 @@ namespace MTOutputFennoVel_VALVAVIK
                                 // extra line count, with CRLF counted as one character. The log
                                 // still reports the full EtMaxLength. For example, with
                                 // EtMaxLength 100 and part_b and part_c filled, the limit is 98.
-                                if (!ETStringFieldValidate(row, "extra_txt", parta + partb + partc + partd, maxLen - rowCount, maxLen))
+                                if (!ETStringFieldValidate(row, "extra_txt", parta + partb + partc + partd, maxLen - extraPartCount, maxLen))
                                     continue;
 
                                 // A new adapter is built for each row so that its command builder
@@ -194,8 +193,8 @@ namespace MTOutputFennoVel_VALVAVIK
                                 etAdapter = new OleDbDataAdapter(cmdText, connection);
                                 etCommandBuilder = new OleDbCommandBuilder(etAdapter);
                                 etAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@fileId", etFileId));
-                                etAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@nr", IntFieldValue(nrTemp)));
-                                etAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@departmentNo", IntFieldValue(dCodeTemp)));
+                                etAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@nr", IntFieldValue(nr)));
+                                etAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@departmentNo", IntFieldValue(departmentNO)));
 
                                 FennoVelDataSet fennoVelDataSet = new FennoVelDataSet();
                                 // FennoVelDataSet supplies the typed ET table that the adapter fills
@@ -208,10 +207,10 @@ namespace MTOutputFennoVel_VALVAVIK
                                 if (fennoVelDataSet.Tables["ET"].Rows.Count == 0)
                                 {
                                     dataRow = fennoVelDataSet.Tables["ET"].NewRow();
-                                    dataRow["nr"] = IntFieldValue(nrTemp);
+                                    dataRow["nr"] = IntFieldValue(nr);
                                     // DepartmentNo is stored as the raw text here, while the
                                     // lookup uses its integer value.
-                                    dataRow["DepartmentNo"] = dCodeTemp;
+                                    dataRow["DepartmentNo"] = departmentNO;
                                     dataRow["file_id"] = etFileId;
                                 }
                                 else
@@ -221,7 +220,7 @@ namespace MTOutputFennoVel_VALVAVIK
 
                                 // extra_txt is stored as given. Only the part_ fields were length
                                 // checked.
-                                dataRow["extra_txt"] = txtTemp;
+                                dataRow["extra_txt"] = extraTxt;
 
                                 // A part or font column missing from the import resets the stored
                                 // value to empty or "0". It does not keep the previous value.
@@ -306,16 +305,16 @@ namespace MTOutputFennoVel_VALVAVIK
 
                             foreach (DataRow row in table.Rows)
                             {
-                                string pluNrTemp = string.Empty;
-                                string dCodeTemp = string.Empty;
+                                string pluNr = string.Empty;
+                                string departmentNO = string.Empty;
                                 if (fieldNames.Contains("plu_nr"))
-                                    pluNrTemp = row["plu_nr"].ToString();
+                                    pluNr = row["plu_nr"].ToString();
                                 if (fieldNames.Contains("DepartmentNO"))
-                                    dCodeTemp = row["DepartmentNO"].ToString();
+                                    departmentNO = row["DepartmentNO"].ToString();
 
                                 // A product needs both plu_nr and DepartmentNO. Otherwise it is
                                 // skipped without a log entry.
-                                if (pluNrTemp == "" || dCodeTemp == "") continue;
+                                if (pluNr == "" || departmentNO == "") continue;
 
                                 // Each present column is range or length checked before any
                                 // database access. The first failure logs the row and skips it. An
@@ -360,8 +359,8 @@ namespace MTOutputFennoVel_VALVAVIK
                                 // is rejected too, without a log entry.
                                 if (fieldNames.Contains("DelFlag"))
                                 {
-                                    string strTemp = row["DelFlag"].ToString();
-                                    if (strTemp != "0" && strTemp != "1") continue;
+                                    string delFlag = row["DelFlag"].ToString();
+                                    if (delFlag != "0" && delFlag != "1") continue;
                                 }
 
                                 // A product is identified by plu_nr, group code and department
@@ -659,7 +658,7 @@ namespace MTOutputFennoVel_VALVAVIK
         /// </summary>
         private bool IsInteger(string s, out int result)
         {
-            bool retVal = true;
+            bool parsed = true;
             try
             {
                 result = IntFieldValue(s);
@@ -667,9 +666,9 @@ namespace MTOutputFennoVel_VALVAVIK
             catch
             {
                 result = 0;
-                retVal = false;
+                parsed = false;
             }
-            return retVal;
+            return parsed;
         }
 
         /// <summary>
@@ -678,7 +677,7 @@ namespace MTOutputFennoVel_VALVAVIK
         /// </summary>
         private bool IsNumeric(string s, out double result)
         {
-            bool retVal = true;
+            bool parsed = true;
             try
             {
                 result = DoubleFieldValue(s);
@@ -686,9 +685,9 @@ namespace MTOutputFennoVel_VALVAVIK
             catch (Exception)
             {
                 result = 0;
-                retVal = false;
+                parsed = false;
             }
-            return retVal;
+            return parsed;
         }
 
         /// <summary>
@@ -821,28 +820,28 @@ namespace MTOutputFennoVel_VALVAVIK
                     return;
                 }
                 fonta = Convert.ToInt32(match.Groups[1].Value);
-                eta = match.Groups[2].Value.TrimEnd(new char[] { '<' });
+                eta = match.Groups[2].Value.TrimEnd('<');
                 match = match.NextMatch();
                 if (match == null)
                 {
                     return;
                 }
                 fontb = Convert.ToInt32(match.Groups[1].Value);
-                etb = match.Groups[2].Value.TrimEnd(new char[] { '<' });
+                etb = match.Groups[2].Value.TrimEnd('<');
                 match = match.NextMatch();
                 if (match == null)
                 {
                     return;
                 }
                 fontc = Convert.ToInt32(match.Groups[1].Value);
-                etc = match.Groups[2].Value.TrimEnd(new char[] { '<' });
+                etc = match.Groups[2].Value.TrimEnd('<');
                 match = match.NextMatch();
                 if (match == null)
                 {
                     return;
                 }
                 fontd = Convert.ToInt32(match.Groups[1].Value);
-                etd = match.Groups[2].Value.TrimEnd(new char[] { '<' });
+                etd = match.Groups[2].Value.TrimEnd('<');
             }
             catch (Exception)
             {
