@@ -272,18 +272,18 @@ namespace MTOutputFennoVel_BrimeNex
                                 // The command builder derives insert and update commands from this
                                 // select. The adapter therefore needs a select over one table that
                                 // includes its key.
-                                OleDbCommandBuilder cb = new OleDbCommandBuilder(dataAdapter);                                
+                                OleDbCommandBuilder pluCommandBuilder = new OleDbCommandBuilder(dataAdapter);                                
 
-                                FennoVelDataSet ds = new FennoVelDataSet();
+                                FennoVelDataSet fennoVelDataSet = new FennoVelDataSet();
 
-                                dataAdapter.Fill(ds.Tables["PLU"]);
+                                dataAdapter.Fill(fennoVelDataSet.Tables["PLU"]);
                                 
                                 // Zero matching rows means insert; otherwise only the first match
                                 // is updated. The update branch writes fewer fields than the
                                 // insert, and DelFlag is set only on update.
-                                if(ds.Tables["PLU"].Rows.Count == 0)
+                                if(fennoVelDataSet.Tables["PLU"].Rows.Count == 0)
                                 {
-                                    DataRow newRow = ds.Tables["PLU"].NewRow();
+                                    DataRow newRow = fennoVelDataSet.Tables["PLU"].NewRow();
                                     newRow["plu_nr"] = IntFieldValue(dr["plu_nr"].ToString());
                                     newRow["Art_Bez"] = dr["Art_Bez"].ToString();                                    
                                     newRow["VK_Preis"] = DoubleFieldValue(dr["VK_Preis"].ToString());
@@ -295,7 +295,7 @@ namespace MTOutputFennoVel_BrimeNex
                                     newRow["PackOnPrintFlag"] = ByteFieldValue(dr["PackOnPrintFlag"].ToString());
                                     newRow["SellByPrintFlag"] = ByteFieldValue(dr["SellByPrintFlag"].ToString());
                                     newRow["iPluGrpCode"] = nPluGrpId;
-                                    ds.Tables["PLU"].Rows.Add(newRow);
+                                    fennoVelDataSet.Tables["PLU"].Rows.Add(newRow);
                                 }
                                 else
                                 {
@@ -304,7 +304,7 @@ namespace MTOutputFennoVel_BrimeNex
                                     {
                                         continue;
                                     }
-                                    DataRow updaterow = ds.Tables["PLU"].Rows[0];
+                                    DataRow updaterow = fennoVelDataSet.Tables["PLU"].Rows[0];
                                     updaterow["Art_Bez"] = dr["Art_Bez"].ToString();
                                     updaterow["VK_Preis"] = DoubleFieldValue(dr["VK_Preis"].ToString());
                                     updaterow["stueck"] = ByteFieldValue(dr["stueck"].ToString());
@@ -317,8 +317,8 @@ namespace MTOutputFennoVel_BrimeNex
                                     // AcceptChanges marks the row as saved only after Update
                                     // succeeds. On failure the row is logged with all its values
                                     // and skipped.
-                                    dataAdapter.Update(ds.Tables["PLU"]);
-                                    ds.Tables["PLU"].AcceptChanges();
+                                    dataAdapter.Update(fennoVelDataSet.Tables["PLU"]);
+                                    fennoVelDataSet.Tables["PLU"].AcceptChanges();
                                 }
                                 catch(System.Exception ex)
                                 {                                                                        
@@ -350,7 +350,7 @@ namespace MTOutputFennoVel_BrimeNex
                                 string nr = dr["nr"].ToString();
 
                                 //商店号
-                                string DepartmentNO = dr["DepartmentNO"].ToString();
+                                string departmentNO = dr["DepartmentNO"].ToString();
                                 
                                 //文本内容
                                 string extraTxt = dr["extra_txt"].ToString();
@@ -365,7 +365,7 @@ namespace MTOutputFennoVel_BrimeNex
                                     continue;
                                 }
 
-                                if(!IntFieldValidate(dr, "DepartmentNO", DepartmentNO, 0, 255))
+                                if(!IntFieldValidate(dr, "DepartmentNO", departmentNO, 0, 255))
                                 {
                                     continue;
                                 }
@@ -373,7 +373,7 @@ namespace MTOutputFennoVel_BrimeNex
                                 // The length limit is read from Config.ini for each row and
                                 // defaults to 500. The same value serves as both the limit and the
                                 // figure shown in the log.
-                                int LogIndex = int.Parse(Utility.ReadIniData("ET", "MaxLength","500", strExePath.Substring(0, strExePath.LastIndexOf('\\'))+@"\Config.ini"));
+                                int maxLength = int.Parse(Utility.ReadIniData("ET", "MaxLength","500", strExePath.Substring(0, strExePath.LastIndexOf('\\'))+@"\Config.ini"));
                                 string etTxta = string.Empty;
                                 string etTxtb = string.Empty;
                                 string etTxtc = string.Empty;
@@ -384,7 +384,7 @@ namespace MTOutputFennoVel_BrimeNex
                                 etTxtd = dr["part_d"].ToString();
                                 // The log for an over-long text records only the "nr" field, not
                                 // the whole row, so long texts are not repeated in the log.
-                                if(!ETStringFieldValidate(dr, "extra_txt", extraTxt, LogIndex, LogIndex))
+                                if(!ETStringFieldValidate(dr, "extra_txt", extraTxt, maxLength, maxLength))
                                 {                                    
                                     continue;
                                 }
@@ -398,21 +398,21 @@ namespace MTOutputFennoVel_BrimeNex
                                 OleDbDataAdapter dataAdapter = new OleDbDataAdapter(strSQL, dbConnection);
                                 dataAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@nr", IntFieldValue(nr)));
                                 dataAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@fileId", nEtGrpId));
-                                dataAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@departmentNo", IntFieldValue(DepartmentNO)));
-                                OleDbCommandBuilder cb = new OleDbCommandBuilder(dataAdapter);                                
+                                dataAdapter.SelectCommand.Parameters.Add(new OleDbParameter("@departmentNo", IntFieldValue(departmentNO)));
+                                OleDbCommandBuilder etCommandBuilder = new OleDbCommandBuilder(dataAdapter);                                
 
-                                FennoVelDataSet ds = new FennoVelDataSet();
-                                dataAdapter.Fill(ds.Tables["ET"]);
+                                FennoVelDataSet fennoVelDataSet = new FennoVelDataSet();
+                                dataAdapter.Fill(fennoVelDataSet.Tables["ET"]);
                                 
-                                if (ds.Tables["ET"].Rows.Count == 0)
+                                if (fennoVelDataSet.Tables["ET"].Rows.Count == 0)
                                    {                                        
-                                       DataRow newRow = ds.Tables["ET"].NewRow();
+                                       DataRow newRow = fennoVelDataSet.Tables["ET"].NewRow();
                                        newRow["nr"] = IntFieldValue(nr);
                                        newRow["extra_txt"] = extraTxt;
                                        // DepartmentNO is stored as the raw string here, while the
                                        // lookup above compares it as an integer. An empty value is
                                        // read as 0 in the lookup.
-                                       newRow["DepartmentNO"] = DepartmentNO;
+                                       newRow["DepartmentNO"] = departmentNO;
                                        newRow["part_a"] = etTxta;
                                        newRow["part_b"] = etTxtb;
                                        newRow["part_c"] = etTxtc;
@@ -422,11 +422,11 @@ namespace MTOutputFennoVel_BrimeNex
                                        newRow["font_c"] = IntFieldValue(dr["font_c"].ToString());
                                        newRow["font_d"] = IntFieldValue(dr["font_d"].ToString());                                       
                                        newRow["file_id"] = nEtGrpId.ToString();
-                                       ds.Tables["ET"].Rows.Add(newRow);
+                                       fennoVelDataSet.Tables["ET"].Rows.Add(newRow);
                                    }
                                    else
                                    {
-                                       DataRow updaterow = ds.Tables["ET"].Rows[0];
+                                       DataRow updaterow = fennoVelDataSet.Tables["ET"].Rows[0];
                                        updaterow["extra_txt"] = extraTxt;
                                        updaterow["part_a"] = etTxta;
                                        updaterow["part_b"] = etTxtb;
@@ -440,8 +440,8 @@ namespace MTOutputFennoVel_BrimeNex
                                 
                                 try
                                 {
-                                    dataAdapter.Update(ds.Tables["ET"]);
-                                    ds.Tables["ET"].AcceptChanges();
+                                    dataAdapter.Update(fennoVelDataSet.Tables["ET"]);
+                                    fennoVelDataSet.Tables["ET"].AcceptChanges();
                                 }
                                 catch(System.Exception ex)
                                 {
@@ -488,7 +488,7 @@ namespace MTOutputFennoVel_BrimeNex
         {
             string strSQL;
             OleDbCommand cmd;
-            OleDbDataReader data;
+            OleDbDataReader reader;
 
             // This stays 0 when the insert or lookup fails or when any exception is swallowed
             // below. Output treats 0 as failure and aborts the whole import.
@@ -499,15 +499,15 @@ namespace MTOutputFennoVel_BrimeNex
                 strSQL = "Select * from t_et_grp where cEtGrpName = @etFilename";
                 cmd = new OleDbCommand(strSQL, dbConnection);
                 cmd.Parameters.Add(new OleDbParameter("@etFilename", etFileName));
-                data = cmd.ExecuteReader();
-                if(data.HasRows)
+                reader = cmd.ExecuteReader();
+                if(reader.HasRows)
                 {                    
-                    data.Read();
+                    reader.Read();
                     
                     //文件存在
-                    etFileId = System.Convert.ToInt32(data["iEtGrpCode"]);
+                    etFileId = System.Convert.ToInt32(reader["iEtGrpCode"]);
                     
-                    data.Close();
+                    reader.Close();
                     //清除文件内容
                     strSQL = "Delete * from bpro_extra_txt_rec where file_id = @fileId";
                     cmd = new OleDbCommand(strSQL, dbConnection);
@@ -523,7 +523,7 @@ namespace MTOutputFennoVel_BrimeNex
                 }
                 else
                 {              
-                    data.Close();
+                    reader.Close();
                     //插入文件信息
                     strSQL = "Insert into t_et_grp(cEtGrpName,dCreateTime) values(@fileName,@createTime)";
                     cmd = new OleDbCommand(strSQL, dbConnection);
@@ -535,22 +535,22 @@ namespace MTOutputFennoVel_BrimeNex
                     strSQL = "Select * from t_et_grp where cEtGrpName = @etFilename";
                     cmd = new OleDbCommand(strSQL, dbConnection);
                     cmd.Parameters.Add(new OleDbParameter("@etFilename", etFileName));
-                    data = cmd.ExecuteReader();
+                    reader = cmd.ExecuteReader();
 
-                    if(!data.HasRows)
+                    if(!reader.HasRows)
                     {                        
-                        data.Close();
+                        reader.Close();
                         cmd.Dispose();
-                        data.Dispose();
+                        reader.Dispose();
                         return etFileId;
                     }
                     
-                    data.Read();
-                    etFileId = System.Convert.ToInt32(data["iEtGrpCode"]);                    
+                    reader.Read();
+                    etFileId = System.Convert.ToInt32(reader["iEtGrpCode"]);                    
 
-                    data.Close();
+                    reader.Close();
                     cmd.Dispose();
-                    data.Dispose();
+                    reader.Dispose();
                 }
             }
             catch(System.Exception)
@@ -569,7 +569,7 @@ namespace MTOutputFennoVel_BrimeNex
         {
             string strSQL;
             OleDbCommand cmd;            
-            OleDbDataReader data;
+            OleDbDataReader reader;
 
             // This stays 0 on any swallowed exception or when the re-read finds no row. Output
             // treats 0 as failure and aborts the whole import.
@@ -580,16 +580,16 @@ namespace MTOutputFennoVel_BrimeNex
                 strSQL = "Select * from t_plu_grp where cPluGrpName = @pluFilename";
                 cmd = new OleDbCommand(strSQL, dbConnection);
                 cmd.Parameters.Add(new OleDbParameter("@pluFilename", pluFileName));
-                data = cmd.ExecuteReader();
+                reader = cmd.ExecuteReader();
 
-                if(data.HasRows)
+                if(reader.HasRows)
                 {                    
-                    data.Read();
+                    reader.Read();
                     
                     //文件存在
-                    pluFileId = System.Convert.ToInt32(data["iPluGrpCode"]);
+                    pluFileId = System.Convert.ToInt32(reader["iPluGrpCode"]);
                     
-                    data.Close();
+                    reader.Close();
                     
                     //更新文件信息
                     strSQL = "Update t_plu_grp set dModifyTime = @modifyTime where iPluGrpCode=@fileId";
@@ -600,7 +600,7 @@ namespace MTOutputFennoVel_BrimeNex
                 }
                 else
                 {              
-                    data.Close();
+                    reader.Close();
                     //插入文件信息
                     strSQL = "Insert into t_plu_grp(cPluGrpName,dCreateTime) values(@fileName,@createTime)";
                     cmd = new OleDbCommand(strSQL, dbConnection);
@@ -612,22 +612,22 @@ namespace MTOutputFennoVel_BrimeNex
                     strSQL = "Select * from t_plu_grp where cPluGrpName = @pluFilename";
                     cmd = new OleDbCommand(strSQL, dbConnection);
                     cmd.Parameters.Add(new OleDbParameter("@pluFilename", pluFileName));
-                    data = cmd.ExecuteReader();
+                    reader = cmd.ExecuteReader();
 
-                    if(!data.HasRows)
+                    if(!reader.HasRows)
                     {                        
-                        data.Close();
+                        reader.Close();
                         cmd.Dispose();
-                        data.Dispose();
+                        reader.Dispose();
                         return pluFileId;
                     }
                     
-                    data.Read();
-                    pluFileId = System.Convert.ToInt32(data["iPluGrpCode"]);                    
+                    reader.Read();
+                    pluFileId = System.Convert.ToInt32(reader["iPluGrpCode"]);                    
 
-                    data.Close();
+                    reader.Close();
                     cmd.Dispose();
-                    data.Dispose();
+                    reader.Dispose();
                 }
             }
             catch(System.Exception)
@@ -695,9 +695,7 @@ namespace MTOutputFennoVel_BrimeNex
 
         private string GetRowValues(DataRow row, string name)
         {
-            string strValues = "";
-            strValues = row[name].ToString();
-            return strValues;
+            return row[name].ToString();
         }
 
         /// <summary>
@@ -832,35 +830,35 @@ namespace MTOutputFennoVel_BrimeNex
 
             try
             {
-                Regex re = new Regex(@"p font\=(0|[1-9][0-9]{0,1})\>(.{0,}?)(\<|$)", RegexOptions.Singleline | RegexOptions.IgnoreCase);
-                Match ma = re.Match(etTxt);
-                if(ma == null)
+                Regex regex = new Regex(@"p font\=(0|[1-9][0-9]{0,1})\>(.{0,}?)(\<|$)", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+                Match match = regex.Match(etTxt);
+                if(match == null)
                 {
                     return;
                 }
-                fonta = System.Convert.ToInt32(ma.Groups[1].Value);
-                eta = ma.Groups[2].Value.TrimEnd('<');
-                ma = ma.NextMatch();
-                if(ma == null)
+                fonta = System.Convert.ToInt32(match.Groups[1].Value);
+                eta = match.Groups[2].Value.TrimEnd('<');
+                match = match.NextMatch();
+                if(match == null)
                 {
                     return;
                 }
-                fontb = System.Convert.ToInt32(ma.Groups[1].Value);
-                etb = ma.Groups[2].Value.TrimEnd('<');
-                ma = ma.NextMatch();
-                if(ma == null)
+                fontb = System.Convert.ToInt32(match.Groups[1].Value);
+                etb = match.Groups[2].Value.TrimEnd('<');
+                match = match.NextMatch();
+                if(match == null)
                 {
                     return;
                 }
-                fontc = System.Convert.ToInt32(ma.Groups[1].Value);
-                etc = ma.Groups[2].Value.TrimEnd('<');
-                ma = ma.NextMatch();
-                if(ma == null)
+                fontc = System.Convert.ToInt32(match.Groups[1].Value);
+                etc = match.Groups[2].Value.TrimEnd('<');
+                match = match.NextMatch();
+                if(match == null)
                 {
                     return;
                 }
-                fontd = System.Convert.ToInt32(ma.Groups[1].Value);
-                etd = ma.Groups[2].Value.TrimEnd('<');
+                fontd = System.Convert.ToInt32(match.Groups[1].Value);
+                etd = match.Groups[2].Value.TrimEnd('<');
             }
             catch(System.Exception)
             {
@@ -957,19 +955,19 @@ namespace MTOutputFennoVel_BrimeNex
             // Config.ini is looked for in the parent of the folder holding the entry executable,
             // not in that folder itself.
             string strExePath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location).Replace('/', '\\');
-            int digits = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits;
-            int retDigits = 0;
+            int defaultDigits = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits;
+            int digits = 0;
 
             // The [Digits] entry in Config.ini overrides the current culture's currency decimal
             // digits. The culture value is passed as the default and is also used when the entry
             // reads back empty. A non-numeric entry makes int.Parse throw.
-            string digitsFromConfig = Utility.ReadIniData("Digits", "Digits", System.Convert.ToString(digits), strExePath.Substring(0, strExePath.LastIndexOf('\\'))+@"\Config.ini");
+            string digitsFromConfig = Utility.ReadIniData("Digits", "Digits", System.Convert.ToString(defaultDigits), strExePath.Substring(0, strExePath.LastIndexOf('\\'))+@"\Config.ini");
             if (string.IsNullOrEmpty(digitsFromConfig))
-                retDigits = digits;
+                digits = defaultDigits;
             else
-                retDigits = int.Parse(digitsFromConfig);
+                digits = int.Parse(digitsFromConfig);
 
-            return retDigits;
+            return digits;
         }
 
         #endregion
