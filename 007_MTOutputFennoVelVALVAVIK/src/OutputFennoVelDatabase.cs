@@ -719,8 +719,8 @@ namespace MTOutputFennoVel_VALVAVIK
             {
                 fieldValue = "false";
             }
-            bool tempValue = false;
-            return bool.TryParse(fieldValue, out tempValue);
+            bool result = false;
+            return bool.TryParse(fieldValue, out result);
         }
 
         /// <summary>
@@ -733,13 +733,13 @@ namespace MTOutputFennoVel_VALVAVIK
             {
                 fieldValue = "0";
             }
-            int tempValue = 0;
-            if (!IsInteger(fieldValue, out tempValue))
+            int result = 0;
+            if (!IsInteger(fieldValue, out result))
             {
                 Utility.WriteLog("Write database error," + row.Table.TableName + ", field:" + fieldName + " , content:" + GetRowValues(row));
                 return false;
             }
-            if (tempValue > maxValue || tempValue < minValue)
+            if (result > maxValue || result < minValue)
             {
                 Utility.WriteLog("Write database error " + row.Table.TableName + ", field:" + fieldName + " , content:" + GetRowValues(row) + " (" + minValue + "<" + fieldName + "<" + maxValue);
                 return false;
@@ -757,13 +757,13 @@ namespace MTOutputFennoVel_VALVAVIK
             {
                 fieldValue = "0";
             }
-            double tempValue = 0;
-            if (!IsNumeric(fieldValue, out tempValue))
+            double result = 0;
+            if (!IsNumeric(fieldValue, out result))
             {
                 Utility.WriteLog("Write database error," + row.Table.TableName + ", field:" + fieldName + " , content:" + GetRowValues(row));
                 return false;
             }
-            if (tempValue > maxValue || tempValue < minValue)
+            if (result > maxValue || result < minValue)
             {
                 Utility.WriteLog("Write database error " + row.Table.TableName + ", field:" + fieldName + " , content:" + GetRowValues(row) + " (" + minValue + "<" + fieldName + "<" + maxValue);
                 return false;
