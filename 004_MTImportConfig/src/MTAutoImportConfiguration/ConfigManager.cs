@@ -87,11 +87,10 @@ namespace MTAutoImportConfiguration
                 // 打开配置文件
                 Configuration config = ConfigurationManager.OpenMappedExeConfiguration( fileMap, ConfigurationUserLevel.None );
                 // 获取指定节点
-                ConfigurationSection configSection = config.GetSection( section );
                 // A missing section gives null here, and a section of another type fails the cast.
                 // Both end up as SectionNotExistException below.
-                ConfigSection<T> configSection2 = (ConfigSection<T>) configSection;
-                return configSection2.Configs;
+                ConfigSection<T> configSection = (ConfigSection<T>) config.GetSection( section );
+                return configSection.Configs;
             }
             catch ( ConfigurationErrorsException e )
             {
@@ -134,9 +133,8 @@ namespace MTAutoImportConfiguration
                 // 打开配置文件
                 Configuration config = ConfigurationManager.OpenMappedExeConfiguration( fileMap, ConfigurationUserLevel.None );
                 // 获取指定节点
-                ConfigurationSection configSection = config.GetSection( section );
-                ConfigSection<T> configSection2 = (ConfigSection<T>) configSection;
-                ConfigCollection<T> configCollection = configSection2.Configs;
+                ConfigSection<T> configSection = (ConfigSection<T>) config.GetSection( section );
+                ConfigCollection<T> configCollection = configSection.Configs;
                 // The element is looked up by key.
                 return configCollection[key];
             }

@@ -23,12 +23,10 @@ namespace MTImport
                     File.Delete(toFile);
                 }
 
-                string httpName = null;
-
                 WebClient webClient = new WebClient();
                 // CheckUrlName adjusts the base URL before the file name is appended.
-                httpName = CheckUrlName(fileEntity.ImportURL) + fileEntity.FileName;
-                webClient.DownloadFile(httpName, toFile);
+                string url = CheckUrlName(fileEntity.ImportURL) + fileEntity.FileName;
+                webClient.DownloadFile(url, toFile);
             }
             catch (Exception)
             {

@@ -22,24 +22,22 @@ namespace MTImportConfig
         {
             try
             {
-                Form configForm;
-                ConfigCollection<GeneralConfigElement> configDatas = ConfigManager<GeneralConfigElement>.ReadSection(Utility.ConfigFilePath, code);
+                ConfigCollection<GeneralConfigElement> section = ConfigManager<GeneralConfigElement>.ReadSection(Utility.ConfigFilePath, code);
                 // A missing key makes the indexer return null, and reading Value on it throws.
                 // That exception lands in the catch block below.
-                Assembly assembly = Assembly.Load(configDatas["ConfigFormAssembly"].Value);
-                configForm = (Form)assembly.CreateInstance(
-                    configDatas["ConfigForm"].Value,
+                Assembly assembly = Assembly.Load(section["ConfigFormAssembly"].Value);
+                return (Form)assembly.CreateInstance(
+                    section["ConfigForm"].Value,
                     false,
                     BindingFlags.CreateInstance,
                     null,
                     new object[] { code },
                     null,
                     null);
-                return configForm;
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
                 return null;
             }
         }
@@ -52,17 +50,15 @@ namespace MTImportConfig
         {
             try
             {
-                IImportConfig importConfig;
-                ConfigCollection<GeneralConfigElement> configDatas = ConfigManager<GeneralConfigElement>.ReadSection(Utility.ConfigFilePath, code);
-                importConfig = (IImportConfig)Assembly.Load(configDatas["ConfigAssembly"].Value).CreateInstance(
-                    configDatas["ConfigClassName"].Value,
+                ConfigCollection<GeneralConfigElement> section = ConfigManager<GeneralConfigElement>.ReadSection(Utility.ConfigFilePath, code);
+                return (IImportConfig)Assembly.Load(section["ConfigAssembly"].Value).CreateInstance(
+                    section["ConfigClassName"].Value,
                     false,
                     BindingFlags.CreateInstance,
                     null,
                     new object[] {code },
                     null,
                     null);
-                return importConfig;
             }
             catch (Exception)
             {

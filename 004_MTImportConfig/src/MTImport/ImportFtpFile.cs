@@ -17,13 +17,13 @@ namespace MTImport
                 //导入FTP模式获取数据源文件
                 ImportFileEntity entity = GetImportFileEntity();
                 string url = CheckUrlName( entity.ImportURL ) + entity.FileName;
-                FtpWebRequest reqFtp = (FtpWebRequest) WebRequest.Create( url );
-                reqFtp.Credentials = new NetworkCredential( entity.UserName, entity.Password );
+                FtpWebRequest request = (FtpWebRequest) WebRequest.Create( url );
+                request.Credentials = new NetworkCredential( entity.UserName, entity.Password );
                 if ( entity.EnableSsl )
                 {
-                    reqFtp.EnableSsl = true;
+                    request.EnableSsl = true;
                 }
-                using ( FtpWebResponse response = (FtpWebResponse) reqFtp.GetResponse() )
+                using ( FtpWebResponse response = (FtpWebResponse) request.GetResponse() )
                 {
                     Stream ftpStream = response.GetResponseStream();
 
