@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Data;
 using System.Threading;
-using MTAutoImportSetting = MTAutoImportManager.MTAutoImportSetting;
 using System.Windows.Forms;
 using BrasaLor;
 
@@ -15,7 +14,7 @@ namespace MTAutoImportManager
     public class ImportManagerForFile : AbstractImportManager
     {
         private string _code;
-        private MTAutoImportParams _Param;
+        private MTAutoImportParams _param;
 
         /// <summary>
         /// 构造函数
@@ -82,7 +81,7 @@ namespace MTAutoImportManager
             System.Threading.Thread.CurrentThread.CurrentCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
             System.Threading.Thread.CurrentThread.CurrentUICulture = System.Threading.Thread.CurrentThread.CurrentCulture;
             _code = Param.Code;
-            _Param = Param;
+            _param = Param;
             // BaseDir must be set before Setting.Init and before the log path is built, since both
             // depend on it.
             BrasaLor.Utility.BaseDir = Param.BaseDir;
@@ -90,11 +89,9 @@ namespace MTAutoImportManager
             
             try
             {
-                string xlsFilePath = null;
+                string logFilePath = BrasaLor.Utility.BaseDir + "\\MTAutoImport.log";
 
-                xlsFilePath = BrasaLor.Utility.BaseDir + "\\MTAutoImport.log";
-
-                File.Delete( xlsFilePath );
+                File.Delete( logFilePath );
             }
             catch( Exception )
             {
@@ -152,9 +149,9 @@ namespace MTAutoImportManager
             System.Threading.Thread.Sleep( 100 );
 
             //为了获取数据源文件，根据导入方式创建对象
-            string assemblyClass;
-            MTImport.IImport iImport;
-            bool ret;
+            string importClass;
+            MTImport.IImport importer;
+            bool fetched;
 
             //导入数据文件
 
@@ -166,12 +163,12 @@ namespace MTAutoImportManager
 
                 // The class name is built from FetchMethod; for example "Ftp" gives
                 // "MTImport.ImportFtpFile".
-                assemblyClass = "MTImport.Import" + importMethod + "File";
-                iImport = MTImport.ImportFactory.CreateInstance( MTAutoImportSetting.Setting.Config.ImportAssembly, assemblyClass, _code );
+                importClass = "MTImport.Import" + importMethod + "File";
+                importer = MTImport.ImportFactory.CreateInstance( MTAutoImportSetting.Setting.Config.ImportAssembly, importClass, _code );
 
-                ret = (bool)iImport.Import( "" );
+                fetched = (bool)importer.Import( "" );
 
-                if ( ret == true )
+                if ( fetched )
                 {
                     args.Percent += 20;
                     args.ProcessInfo = BrasaLor.MulUtilty.GetPrompt( "Str_GotFile" );
@@ -226,7 +223,7 @@ namespace MTAutoImportManager
             }
 
             //分析数据文件
-            MTParseFile.IParseFile iParse = MTParseFile.ParseFileFactory.CreateInstance( MTAutoImportSetting.Setting.Config.ParseAssembly, MTAutoImportSetting.Setting.Config.ParseMethod, _code );
+            MTParseFile.IParseFile parser = MTParseFile.ParseFileFactory.CreateInstance( MTAutoImportSetting.Setting.Config.ParseAssembly, MTAutoImportSetting.Setting.Config.ParseMethod, _code );
 
             args.Percent += 10;
             DataSet ds = new DataSet();
@@ -235,20 +232,20 @@ namespace MTAutoImportManager
             args.ErrorInfo = string.Empty;
             Notify( this, args );
 
-            MTAutoImportParsedInfo ae = new MTAutoImportParsedInfo();
+            MTAutoImportParsedInfo parsedInfo = new MTAutoImportParsedInfo();
             bool outputFailed = false;
             // The parser sets RepeatTimes; the loop keeps parsing and writing output until it
             // reports 0. Progress is reported only on that last pass, so earlier passes add
             // nothing to Percent.
-            while ( ae.RepeatTimes != 0 )
+            while ( parsedInfo.RepeatTimes != 0 )
             {
                 try
                 {
                     ds.Clear();
-                    ds = iParse.ParseFile( ae );
+                    ds = parser.ParseFile( parsedInfo );
                     if ( ds != null )
                     {
-                        if ( ae.RepeatTimes == 0 )
+                        if ( parsedInfo.RepeatTimes == 0 )
                         {
                             args.Percent += 20;
                             args.ProcessInfo = BrasaLor.MulUtilty.GetPrompt( "Str_ParseFileOK" );
@@ -257,14 +254,14 @@ namespace MTAutoImportManager
                     }
                     else
                     {
-                        if ( ae.RepeatTimes == 0 )
+                        if ( parsedInfo.RepeatTimes == 0 )
                         {
                             args.Percent += 20;
                             args.ProcessInfo = string.Empty;
                             args.ErrorInfo = BrasaLor.MulUtilty.GetPrompt( "Str_ParseFileErr" );
                         }
                     }
-                    if ( ae.RepeatTimes == 0 )
+                    if ( parsedInfo.RepeatTimes == 0 )
                     {
                         Notify( this, args );
                     }
@@ -280,7 +277,7 @@ namespace MTAutoImportManager
                     return;
                 }
 
-                if ( ae.RepeatTimes == 0 )
+                if ( parsedInfo.RepeatTimes == 0 )
                 {
                     args.Percent += 10;
                     args.ProcessInfo = string.Format( BrasaLor.MulUtilty.GetPrompt( "Str_ParseResult" ), "" );
@@ -292,16 +289,16 @@ namespace MTAutoImportManager
                 //导出数据
                 try
                 {
-                    MTOutput.IOutput iOutput = MTOutput.OutputFactory.CreateInstance( MTAutoImportSetting.Setting.Config.OutputAssembly, MTAutoImportSetting.Setting.Config.OutputMethod, _code );
+                    MTOutput.IOutput output = MTOutput.OutputFactory.CreateInstance( MTAutoImportSetting.Setting.Config.OutputAssembly, MTAutoImportSetting.Setting.Config.OutputMethod, _code );
 
                     // Output runs on every pass, not only the last one; a pass that fails keeps
                     // Result false and is reported on the last pass.
-                    bool ret1 = iOutput.Output( ds, ae.SucceedLines, ae.FailedLines, Parameters );
-                    outputFailed |= !ret1;
+                    bool written = output.Output( ds, parsedInfo.SucceedLines, parsedInfo.FailedLines, Parameters );
+                    outputFailed |= !written;
 
                     if ( !outputFailed )
                     {
-                        if ( ae.RepeatTimes == 0 )
+                        if ( parsedInfo.RepeatTimes == 0 )
                         {
                             args.Percent += 20;
                             args.ProcessInfo = BrasaLor.MulUtilty.GetPrompt( "Str_ParseResultOK" );
@@ -310,7 +307,7 @@ namespace MTAutoImportManager
                     }
                     else
                     {
-                        if ( ae.RepeatTimes == 0 )
+                        if ( parsedInfo.RepeatTimes == 0 )
                         {
                             args.Percent += 20;
                             args.ProcessInfo = string.Empty;
@@ -319,7 +316,7 @@ namespace MTAutoImportManager
                     }
 
                     this.Result = !outputFailed;
-                    if ( ae.RepeatTimes == 0 )
+                    if ( parsedInfo.RepeatTimes == 0 )
                     {
                         Notify( this, args );
                     }
@@ -349,14 +346,14 @@ namespace MTAutoImportManager
         {
             Result = false;
 
-            bool exist = false;
+            bool createdNew = false;
             // A named mutex that is held while the run lasts; if another holder already owns
             // "Single Object", createdNew is false and the run is refused, so only one import runs
             // at a time.
-            Mutex mu = new Mutex( true, "Single Object", out exist );
+            Mutex mutex = new Mutex( true, "Single Object", out createdNew );
             try
             {
-                if ( !exist )
+                if ( !createdNew )
                 {
                     ImportManagerEventArgs e = new ImportManagerEventArgs();
                     e.Percent = 100;
@@ -364,7 +361,7 @@ namespace MTAutoImportManager
                     e.ErrorInfo = BrasaLor.MulUtilty.GetPrompt( "Str_SingleRunning_Break" );
 
                     Notify( this, e );
-                    mu.Close();
+                    mutex.Close();
                     return Result;
                 }
 
@@ -381,12 +378,12 @@ namespace MTAutoImportManager
                 // Released before the handle is closed: under Mono an owned named mutex outlives
                 // its handle and would refuse every later run of this process. The refusal path
                 // owns nothing and only closes its handle.
-                mu.ReleaseMutex();
-                mu.Close();
+                mutex.ReleaseMutex();
+                mutex.Close();
             }
             catch ( Exception )
             {
-                mu.Close();
+                mutex.Close();
                 return false;
             }
 

@@ -31,11 +31,11 @@ namespace MTAutoImportManager
             set { _code = value; }
         }
 
-        private string _path = string.Empty;
+        private string _paramFilePath = string.Empty;
         public string ParamFilePath
         {
-            get { return _path; }
-            set { _path = value; }
+            get { return _paramFilePath; }
+            set { _paramFilePath = value; }
         }
 
         /// <summary>
