@@ -499,22 +499,22 @@ namespace MTImportConfig
             try
             {
                 String configPath = Utility.ConfigFilePath;
-                ConfigCollection<GeneralConfigElement> cc = ConfigManager<GeneralConfigElement>.ReadSection(configPath, _code);
+                ConfigCollection<GeneralConfigElement> section = ConfigManager<GeneralConfigElement>.ReadSection(configPath, _code);
 
-                _outputAssembly = cc["OutputAssembly"].Value;
-                _configFormAssembly = cc["ConfigFormAssembly"].Value;
-                _configForm = cc["ConfigForm"].Value;
-                _configAssembly = cc["ConfigAssembly"].Value;
-                _configClassName = cc["ConfigClassName"].Value;
-                _importManagerAssembly = cc["ImportManagerAssembly"].Value;
-                _importManagerClassName = cc["ImportManagerClassName"].Value;
-                _outputMethod = cc["OutputMethod"].Value;
-                _isDlgHide = Convert.ToBoolean(cc["IsDlgHide"].Value);
-                _isStartDelay = Convert.ToBoolean(cc["IsStartDelay"].Value);
-                _delayTime = Convert.ToInt32(cc["DelayTime"].Value);
+                _outputAssembly = section["OutputAssembly"].Value;
+                _configFormAssembly = section["ConfigFormAssembly"].Value;
+                _configForm = section["ConfigForm"].Value;
+                _configAssembly = section["ConfigAssembly"].Value;
+                _configClassName = section["ConfigClassName"].Value;
+                _importManagerAssembly = section["ImportManagerAssembly"].Value;
+                _importManagerClassName = section["ImportManagerClassName"].Value;
+                _outputMethod = section["OutputMethod"].Value;
+                _isDlgHide = Convert.ToBoolean(section["IsDlgHide"].Value);
+                _isStartDelay = Convert.ToBoolean(section["IsStartDelay"].Value);
+                _delayTime = Convert.ToInt32(section["DelayTime"].Value);
 
-                _parseMethod = cc["ParseMethod"].Value;
-                _parseAssembly = cc["ParseAssembly"].Value;
+                _parseMethod = section["ParseMethod"].Value;
+                _parseAssembly = section["ParseAssembly"].Value;
             }
             catch (Exception)
             {
@@ -526,14 +526,14 @@ namespace MTImportConfig
         /// <returns>加载成功否</returns>
         public bool LoadSettings()
         {
-            bool ret = false;
+            bool loaded = false;
             try
             {
                 _paramFieldListDS = new ParseParamDS();
                 _paramFieldListDS.ReadXml(_paramFile, XmlReadMode.InferSchema);
                 // Strips layout rows that have no translated caption before callers see the data.
                 DeleteNull();
-                ret = true;
+                loaded = true;
             }
             catch (Exception)
             {
@@ -543,11 +543,11 @@ namespace MTImportConfig
                     _paramFieldListDS = new ParseParamDS();
                     _paramFieldListDS.ReadXml(_paramFile, XmlReadMode.InferSchema);
                     DeleteNull();
-                    ret = true;
+                    loaded = true;
                 }
                 catch (Exception)
                 {
-                    ret = false;
+                    loaded = false;
                 }
             }
 
@@ -575,7 +575,7 @@ namespace MTImportConfig
             }
 
 
-            return ret;
+            return loaded;
         }
 
         /// <summary>
@@ -588,41 +588,41 @@ namespace MTImportConfig
 
                 //读取通用设置
                 String configPath = Utility.ConfigFilePath;
-                ConfigCollection<GeneralConfigElement> cc =
+                ConfigCollection<GeneralConfigElement> section =
                     ConfigManager<GeneralConfigElement>.ReadSection(configPath, _code);
 
 
-                _outputAssembly = cc["OutputAssembly"].Value;
-                _configFormAssembly = cc["ConfigFormAssembly"].Value;
-                _configForm = cc["ConfigForm"].Value;
-                _configAssembly = cc["ConfigAssembly"].Value;
-                _configClassName = cc["ConfigClassName"].Value;
-                _importManagerAssembly = cc["ImportManagerAssembly"].Value;
-                _importManagerClassName = cc["ImportManagerClassName"].Value;
-                _outputMethod = cc["OutputMethod"].Value;
-                _isDlgHide = Convert.ToBoolean(cc["IsDlgHide"].Value);
-                _isStartDelay = Convert.ToBoolean(cc["IsStartDelay"].Value);
-                _delayTime = Convert.ToInt32(cc["DelayTime"].Value);
+                _outputAssembly = section["OutputAssembly"].Value;
+                _configFormAssembly = section["ConfigFormAssembly"].Value;
+                _configForm = section["ConfigForm"].Value;
+                _configAssembly = section["ConfigAssembly"].Value;
+                _configClassName = section["ConfigClassName"].Value;
+                _importManagerAssembly = section["ImportManagerAssembly"].Value;
+                _importManagerClassName = section["ImportManagerClassName"].Value;
+                _outputMethod = section["OutputMethod"].Value;
+                _isDlgHide = Convert.ToBoolean(section["IsDlgHide"].Value);
+                _isStartDelay = Convert.ToBoolean(section["IsStartDelay"].Value);
+                _delayTime = Convert.ToInt32(section["DelayTime"].Value);
 
-                _parseMethod = cc["ParseMethod"].Value;
-                _parseAssembly = cc["ParseAssembly"].Value;
+                _parseMethod = section["ParseMethod"].Value;
+                _parseAssembly = section["ParseAssembly"].Value;
 
 
                 //读取个自模块的设置
-                cc = ConfigManager<GeneralConfigElement>.ReadSection(configPath, "File");
+                section = ConfigManager<GeneralConfigElement>.ReadSection(configPath, "File");
 
                 // The order matters: an exception on any key aborts the rest of the section, so a
                 // bad IsBackup leaves every later file setting at its previous value.
-                _isBackup = Convert.ToBoolean(cc["IsBackup"].Value);
-                _bakFolder = cc["BakFolder"].Value;
-                _paramFile = cc["ParamFile"].Value;
-                _excelDataStart = Convert.ToInt32(cc["ExcelDataStart"].Value);
-                _sheetIndex = Convert.ToInt32(cc["SheetIndex"].Value);
-                _csvDataStart = Convert.ToInt32(cc["CSVDataStart"].Value);
-                _seperator = cc["Seperator"].Value;
-                _useSeperator = Convert.ToBoolean(cc["UseSeperator"].Value);
+                _isBackup = Convert.ToBoolean(section["IsBackup"].Value);
+                _bakFolder = section["BakFolder"].Value;
+                _paramFile = section["ParamFile"].Value;
+                _excelDataStart = Convert.ToInt32(section["ExcelDataStart"].Value);
+                _sheetIndex = Convert.ToInt32(section["SheetIndex"].Value);
+                _csvDataStart = Convert.ToInt32(section["CSVDataStart"].Value);
+                _seperator = section["Seperator"].Value;
+                _useSeperator = Convert.ToBoolean(section["UseSeperator"].Value);
 
-                _importAssembly = cc["ImportAssembly"].Value;
+                _importAssembly = section["ImportAssembly"].Value;
 
             }
             catch (Exception)
@@ -657,7 +657,7 @@ namespace MTImportConfig
                     dr["Seperator"] = _seperator.ToString();
                     dr["UseSeperator"] = _useSeperator.ToString();
                     dr["ParseAssembly"] = _parseAssembly.ToString();
-                    dr["ParseMethod"] = "MTParseFile." + _parseMethod.ToString().Replace("MTParseFile.", "");
+                    dr["ParseMethod"] = "MTParseFile." + _parseMethod.Replace("MTParseFile.", "");
 
 
 
@@ -685,102 +685,102 @@ namespace MTImportConfig
             {
                 //保存通用设置
                 String configPath = Utility.ConfigFilePath;
-                GeneralConfigElement ce =
+                GeneralConfigElement element =
                     new GeneralConfigElement("ImportMethod", _importMethod);
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, element);
 
-                ce =
+                element =
                     new GeneralConfigElement("ConfigFormAssembly", _configFormAssembly);
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, element);
 
-                ce =
+                element =
                     new GeneralConfigElement("ConfigForm", _configForm);
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, element);
 
-                ce =
+                element =
                     new GeneralConfigElement("ConfigAssembly", _configAssembly);
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, element);
 
-                ce =
+                element =
                     new GeneralConfigElement("ConfigClassName", _configClassName);
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, element);
 
-                ce =
+                element =
                     new GeneralConfigElement("ImportManagerAssembly", _importManagerAssembly);
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, element);
 
-                ce =
+                element =
                     new GeneralConfigElement("ImportManagerClassName", _importManagerClassName);
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, element);
 
-                ce =
+                element =
                     new GeneralConfigElement("OutputAssembly", _outputAssembly);
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, element);
 
-                ce =
+                element =
                     new GeneralConfigElement("OutputMethod", _outputMethod);
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, element);
 
-                ce =
+                element =
                     new GeneralConfigElement("IsDlgHide", _isDlgHide.ToString());
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, element);
 
-                ce =
+                element =
                     new GeneralConfigElement("IsStartDelay", _isStartDelay.ToString());
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, element);
 
-                ce =
+                element =
                     new GeneralConfigElement("DelayTime", _delayTime.ToString());
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, element);
 
-                ce = new GeneralConfigElement("ParseAssembly", _parseAssembly);
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
+                element = new GeneralConfigElement("ParseAssembly", _parseAssembly);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, element);
 
                 // Removes the prefix before adding it back, so the stored value never ends up with
                 // a doubled prefix; the field keeps its own value.
-                ce = new GeneralConfigElement("ParseMethod", "MTParseFile." + _parseMethod.Replace("MTParseFile.", ""));
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, ce);
+                element = new GeneralConfigElement("ParseMethod", "MTParseFile." + _parseMethod.Replace("MTParseFile.", ""));
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, _code, element);
 
 
                 //保存个自模块的设置
-                ce =
+                element =
                     new GeneralConfigElement("ImportAssembly", _importAssembly);
                 // Module-specific keys go to the fixed "File" section, matching where
                 // LoadGeneralSettings reads them.
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", element);
 
 
-                ce =
+                element =
                     new GeneralConfigElement("IsBackup", _isBackup.ToString());
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", element);
 
-                ce =
+                element =
                     new GeneralConfigElement("BakFolder", _bakFolder);
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", element);
 
-                ce =
+                element =
                     new GeneralConfigElement("ParamFile", _paramFile);
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", element);
 
-                ce =
+                element =
                     new GeneralConfigElement("ExcelDataStart", _excelDataStart.ToString());
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", element);
 
-                ce =
+                element =
                     new GeneralConfigElement("SheetIndex", _sheetIndex.ToString());
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", element);
 
-                ce =
+                element =
                     new GeneralConfigElement("CSVDataStart", _csvDataStart.ToString());
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", element);
 
-                ce =
+                element =
                     new GeneralConfigElement("UseSeperator", _useSeperator.ToString());
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", element);
 
-                ce =
+                element =
                     new GeneralConfigElement("Seperator", _seperator);
-                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", ce);
+                ConfigManager<GeneralConfigElement>.WriteConfig(configPath, "File", element);
 
             }
             catch (Exception)
@@ -811,11 +811,11 @@ namespace MTImportConfig
                             deleteList.Add(dr);
                         }
                     }
-                    foreach (DataRow dele in deleteList)
+                    foreach (DataRow row in deleteList)
                     {
                         // Delete only marks rows that were loaded from XML, so WriteXml leaves
                         // them out, but they stay in Rows until AcceptChanges.
-                        dele.Delete();
+                        row.Delete();
                     }
                 }
             }
@@ -856,19 +856,19 @@ namespace MTImportConfig
         public FieldEntity GetFieldEntityFromFieldCaption(String fieldCaption)
         {
             FieldEntity fieldEntity = null;
-            foreach (DataTable tempDT in _fieldListDS.Tables)
+            foreach (DataTable table in _fieldListDS.Tables)
             {
-                foreach (DataRow tempDR in tempDT.Rows)
+                foreach (DataRow row in table.Rows)
                 {
-                    if (MulUtilty.GetPrompt("Field_" + tempDR["FieldName"].ToString()) == fieldCaption)
+                    if (MulUtilty.GetPrompt("Field_" + row["FieldName"].ToString()) == fieldCaption)
                     {
 
                         fieldEntity = new FieldEntity();
                         // FieldBelongs is split on commas; an empty cell gives a one-element array
                         // holding "".
-                        fieldEntity.FieldBelongs = tempDR["FieldBelongs"].ToString().Split(',');
-                        fieldEntity.FieldCaption = MulUtilty.GetPrompt("Field_" + tempDR["FieldName"].ToString());
-                        if (string.IsNullOrEmpty(tempDR["FieldLength"].ToString()))
+                        fieldEntity.FieldBelongs = row["FieldBelongs"].ToString().Split(',');
+                        fieldEntity.FieldCaption = MulUtilty.GetPrompt("Field_" + row["FieldName"].ToString());
+                        if (string.IsNullOrEmpty(row["FieldLength"].ToString()))
                         {
                             fieldEntity.FieldLength = 0;
                         }
@@ -876,10 +876,10 @@ namespace MTImportConfig
                         {
                             // Convert.ToInt16 throws on a length above 32767 or on a non-numeric
                             // length; there is no catch in this method.
-                            fieldEntity.FieldLength = Convert.ToInt16(tempDR["FieldLength"].ToString());
+                            fieldEntity.FieldLength = Convert.ToInt16(row["FieldLength"].ToString());
                         }
-                        fieldEntity.FieldName = tempDR["FieldName"].ToString();
-                        if (string.IsNullOrEmpty(tempDR["FieldRegular"].ToString()))
+                        fieldEntity.FieldName = row["FieldName"].ToString();
+                        if (string.IsNullOrEmpty(row["FieldRegular"].ToString()))
                         {
                             fieldEntity.FieldRegular = null;
                         }
@@ -889,21 +889,20 @@ namespace MTImportConfig
                             // only. CreateInstance returns null for an unknown type name, so
                             // FieldRegular can be null even when the cell is filled.
                             fieldEntity.FieldRegular = (IRegular)Assembly.Load("MTAutoImportManager").CreateInstance(
-                                tempDR["FieldRegular"].ToString());
+                                row["FieldRegular"].ToString());
                         }
-                        fieldEntity.FieldRegularDesc = tempDR["FieldRegularDesc"].ToString();
-                        fieldEntity.FieldType = tempDR["FieldType"].ToString();
-                        fieldEntity.FieldDefault = tempDR["FieldDefault"].ToString();
-                        if (string.IsNullOrEmpty(tempDR["FieldRelation"].ToString()))
+                        fieldEntity.FieldRegularDesc = row["FieldRegularDesc"].ToString();
+                        fieldEntity.FieldType = row["FieldType"].ToString();
+                        fieldEntity.FieldDefault = row["FieldDefault"].ToString();
+                        if (string.IsNullOrEmpty(row["FieldRelation"].ToString()))
                         {
                             fieldEntity.FieldRelation = null;
                         }
                         else
                         {
                             fieldEntity.FieldRelation = (IRelation)Assembly.Load("MTAutoImportManager").CreateInstance(
-                                tempDR["FieldRelation"].ToString());
+                                row["FieldRelation"].ToString());
                         }
-                        fieldEntity.FieldRegularDesc = tempDR["FieldRegularDesc"].ToString();
                         return fieldEntity;
                     }
                 }
@@ -919,46 +918,45 @@ namespace MTImportConfig
         public FieldEntity GetFieldEntityFromFieldName(String fieldName)
         {
             FieldEntity fieldEntity = null;
-            foreach (DataTable tempDT in _fieldListDS.Tables)
+            foreach (DataTable table in _fieldListDS.Tables)
             {
-                foreach (DataRow tempDR in tempDT.Rows)
+                foreach (DataRow row in table.Rows)
                 {
-                    if (tempDR["FieldName"].ToString() == fieldName)
+                    if (row["FieldName"].ToString() == fieldName)
                     {
                         fieldEntity = new FieldEntity();
-                        fieldEntity.FieldBelongs = tempDR["FieldBelongs"].ToString().Split(',');
-                        fieldEntity.FieldCaption = MulUtilty.GetPrompt("Field_" + tempDR["FieldName"].ToString());
-                        if (string.IsNullOrEmpty(tempDR["FieldLength"].ToString()))
+                        fieldEntity.FieldBelongs = row["FieldBelongs"].ToString().Split(',');
+                        fieldEntity.FieldCaption = MulUtilty.GetPrompt("Field_" + row["FieldName"].ToString());
+                        if (string.IsNullOrEmpty(row["FieldLength"].ToString()))
                         {
                             fieldEntity.FieldLength = 0;
                         }
                         else
                         {
-                            fieldEntity.FieldLength = Convert.ToInt16(tempDR["FieldLength"].ToString());
+                            fieldEntity.FieldLength = Convert.ToInt16(row["FieldLength"].ToString());
                         }
-                        fieldEntity.FieldName = tempDR["FieldName"].ToString();
-                        if (string.IsNullOrEmpty(tempDR["FieldRegular"].ToString()))
+                        fieldEntity.FieldName = row["FieldName"].ToString();
+                        if (string.IsNullOrEmpty(row["FieldRegular"].ToString()))
                         {
                             fieldEntity.FieldRegular = null;
                         }
                         else
                         {
                             fieldEntity.FieldRegular = (IRegular)Assembly.Load("MTAutoImportManager").CreateInstance(
-                                tempDR["FieldRegular"].ToString());
+                                row["FieldRegular"].ToString());
                         }
-                        fieldEntity.FieldRegularDesc = tempDR["FieldRegularDesc"].ToString();
-                        fieldEntity.FieldType = tempDR["FieldType"].ToString();
-                        fieldEntity.FieldDefault = tempDR["FieldDefault"].ToString();
-                        if (string.IsNullOrEmpty(tempDR["FieldRelation"].ToString()))
+                        fieldEntity.FieldRegularDesc = row["FieldRegularDesc"].ToString();
+                        fieldEntity.FieldType = row["FieldType"].ToString();
+                        fieldEntity.FieldDefault = row["FieldDefault"].ToString();
+                        if (string.IsNullOrEmpty(row["FieldRelation"].ToString()))
                         {
                             fieldEntity.FieldRelation = null;
                         }
                         else
                         {
                             fieldEntity.FieldRelation = (IRelation)Assembly.Load("MTAutoImportManager").CreateInstance(
-                                tempDR["FieldRelation"].ToString());
+                                row["FieldRelation"].ToString());
                         }
-                        fieldEntity.FieldRegularDesc = tempDR["FieldRegularDesc"].ToString();
                         return fieldEntity;
                     }
                 }
@@ -990,17 +988,17 @@ namespace MTImportConfig
         {
             try
             {
-                foreach (DataTable tempDT in _paramFieldListDS.Tables)
+                foreach (DataTable table in _paramFieldListDS.Tables)
                 {
-                    if (!tempDT.TableName.Equals("FileSetting"))
+                    if (!table.TableName.Equals("FileSetting"))
                     {
 
-                        tempDT.AcceptChanges();
-                        foreach (DataRow tempDR in tempDT.Rows)
+                        table.AcceptChanges();
+                        foreach (DataRow row in table.Rows)
                         {
-                            tempDR.Delete();
+                            row.Delete();
                         }
-                        tempDT.AcceptChanges();
+                        table.AcceptChanges();
                     }
                 }
                 return true;
@@ -1018,11 +1016,11 @@ namespace MTImportConfig
         public void GetFieldList()
         {
 
-            foreach (DataTable tempDT in _fieldListDS.Tables)
+            foreach (DataTable table in _fieldListDS.Tables)
             {
-                foreach (DataRow tempDR in tempDT.Rows)
+                foreach (DataRow row in table.Rows)
                 {
-                    _fieldList.Add(MulUtilty.GetPrompt("Field_" + tempDR["FieldName"].ToString()));
+                    _fieldList.Add(MulUtilty.GetPrompt("Field_" + row["FieldName"].ToString()));
                 }
             }
         }
@@ -1036,19 +1034,19 @@ namespace MTImportConfig
         {
             try
             {
-                IRegular ir = null;
-                foreach (DataTable tempDT in _fieldListDS.Tables)
+                IRegular regular = null;
+                foreach (DataTable table in _fieldListDS.Tables)
                 {
-                    foreach (DataRow tempDR in tempDT.Rows)
+                    foreach (DataRow row in table.Rows)
                     {
-                        if (MulUtilty.GetPrompt("Field_" + tempDR["FieldName"].ToString()) == fieldCaption)
+                        if (MulUtilty.GetPrompt("Field_" + row["FieldName"].ToString()) == fieldCaption)
                         {
-                            ir = (IRegular)Assembly.Load("MTAutoImportManager").CreateInstance(
-                                tempDR["FieldRegular"].ToString());
+                            regular = (IRegular)Assembly.Load("MTAutoImportManager").CreateInstance(
+                                row["FieldRegular"].ToString());
                         }
                     }
                 }
-                return ir;
+                return regular;
             }
             catch (Exception)
             {
@@ -1058,29 +1056,28 @@ namespace MTImportConfig
         /// <summary>
         /// The parameter is compared against FieldName, not against the caption. Returns null when
         /// no matching regular carries the attribute, and also on any error, including an empty
-        /// FieldRegular that makes ir null.
+        /// FieldRegular that makes regular null.
         /// </summary>
-        public Dictionary<string, Object> GetRegularAttribute(string fieldCaption, Type attributeType)
+        public Dictionary<string, Object> GetRegularAttribute(string fieldName, Type attributeType)
         {
-            Dictionary<string, Object> dic = null;
+            Dictionary<string, Object> attributes = null;
             try
             {
-                foreach (DataTable tempDT in _fieldListDS.Tables)
+                foreach (DataTable table in _fieldListDS.Tables)
                 {
-                    foreach (DataRow tempDR in tempDT.Rows)
+                    foreach (DataRow row in table.Rows)
                     {
-                        if (tempDR["FieldName"].ToString() == fieldCaption)
+                        if (row["FieldName"].ToString() == fieldName)
                         {
-                            dic = new Dictionary<string, object>();
-                            IRegular ir = (IRegular)Assembly.Load("MTAutoImportManager").CreateInstance(
-                                tempDR["FieldRegular"].ToString());
+                            attributes = new Dictionary<string, object>();
+                            IRegular regular = (IRegular)Assembly.Load("MTAutoImportManager").CreateInstance(
+                                row["FieldRegular"].ToString());
 
-                            Object[] attrs = ir.GetType().GetCustomAttributes(attributeType, false);
-                            if (attrs.Length > 0)
+                            Object[] customAttributes = regular.GetType().GetCustomAttributes(attributeType, false);
+                            if (customAttributes.Length > 0)
                             {
-                                PropertyInfo[] propertyAttrs;
-                                propertyAttrs = attrs[0].GetType().GetProperties();
-                                foreach (PropertyInfo property in propertyAttrs)
+                                PropertyInfo[] properties = customAttributes[0].GetType().GetProperties();
+                                foreach (PropertyInfo property in properties)
                                 {
                                     // TypeId is inherited from Attribute and is not one of the
                                     // attribute's own settings.
@@ -1089,8 +1086,8 @@ namespace MTImportConfig
                                         // Duplicate FieldName rows would add the same keys twice;
                                         // the resulting ArgumentException is caught and yields
                                         // null.
-                                        dic.Add(property.Name, Convert.ChangeType(property.GetValue(
-                                            attrs[0], null), property.PropertyType));
+                                        attributes.Add(property.Name, Convert.ChangeType(property.GetValue(
+                                            customAttributes[0], null), property.PropertyType));
                                     }
                                 }
                             }
@@ -1101,7 +1098,7 @@ namespace MTImportConfig
                         }
                     }
                 }
-                return dic;
+                return attributes;
             }
             catch (Exception)
             {
