@@ -5,7 +5,6 @@ namespace MTImportConfig.Regular
     using System.Globalization;
     using MTImportConfig.Regular.RegularAttribute;
     using BrasaLor;
-    using Excel;
 
     /// <summary>
     /// 转换时间格式。
@@ -48,8 +47,7 @@ namespace MTImportConfig.Regular
             // formatted, whatever the input.
             if (type.ToLower() != typeof(System.DateTime).ToString().ToLower())
             {
-                DateTime temp = DateTime.MinValue;
-                return temp.ToString("yyyy-MM-dd HH:mm:ss");
+                return DateTime.MinValue.ToString("yyyy-MM-dd HH:mm:ss");
             }
 
             string result;
@@ -57,15 +55,14 @@ namespace MTImportConfig.Regular
             {
                 // The value is parsed with en-US rules, so "03/04/2020" is read as month/day,
                 // giving 2020-03-04 00:00:00.
-                IFormatProvider ifp = new CultureInfo("en-US", true);
-                DateTime destdate = System.DateTime.Parse(fieldValue, ifp);
-                result = destdate.ToString("yyyy-MM-dd HH:mm:ss");
+                IFormatProvider culture = new CultureInfo("en-US", true);
+                DateTime date = System.DateTime.Parse(fieldValue, culture);
+                result = date.ToString("yyyy-MM-dd HH:mm:ss");
             }
             catch (Exception)
             {
                 // Unparseable input gives 0001-01-01 00:00:00 instead of an exception.
-                DateTime temp = DateTime.MinValue;
-                result = temp.ToString("yyyy-MM-dd HH:mm:ss");
+                result = DateTime.MinValue.ToString("yyyy-MM-dd HH:mm:ss");
             }
 
             return result;

@@ -68,10 +68,10 @@ namespace MTImportConfig.Regular
                 int decimalPoint = Convert.ToInt32(this._description);
                 // The configured position is the count of implied decimals: 1250 with "2" gives
                 // 12.5, with "0" gives 1250.
-                double x = integer / Math.Pow(10, decimalPoint);
+                double price = integer / Math.Pow(10, decimalPoint);
                 // Formatted with the current culture, so the decimal separator follows the machine
                 // settings.
-                return x.ToString();
+                return price.ToString();
             }
             catch (Exception ex)
             {

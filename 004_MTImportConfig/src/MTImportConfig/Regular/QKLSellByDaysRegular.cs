@@ -1,9 +1,7 @@
 namespace MTImportConfig.Regular
 {
     using System;
-    using System.CodeDom.Compiler;
     using System.Data;
-    using System.Data.SqlClient;
     using MTImportConfig.Regular.RegularAttribute;
     using BrasaLor;
 
@@ -53,8 +51,8 @@ namespace MTImportConfig.Regular
                 }
                 else if (Convert.ToInt16(fieldValue.Substring(2)) == 1)
                 {
-                    int data = Convert.ToInt32(fieldValue.Substring(0, 2)) * 30;
-                    return data.ToString();
+                    int days = Convert.ToInt32(fieldValue.Substring(0, 2)) * 30;
+                    return days.ToString();
                 }
             }
 
