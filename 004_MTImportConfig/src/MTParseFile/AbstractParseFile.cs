@@ -245,7 +245,7 @@ namespace MTParseFile
                 // strings, which still pass through their converters.
                 if (paramsFieldIndex < fieldValueCells.Length)
                 {
-                    fieldValue = fieldValueCells[paramsFieldIndex].ToString().Trim();
+                    fieldValue = fieldValueCells[paramsFieldIndex].Trim();
                 }
                 fieldRows = ExecueRegular(_paramsFieldList[paramsFieldIndex], fieldValue, fieldRows);
             }
@@ -307,8 +307,6 @@ namespace MTParseFile
         /// <returns></returns>
         private Dictionary<string, DataRow> ExecueRegular(FieldEntity fieldEntity, string fieldValue, Dictionary<string, DataRow> rowList)
         {
-            Dictionary<string, DataRow> drTrue = rowList;
-
             // Strips one matching pair of quotes: "\"abc\"" becomes "abc". A lone quote character
             // is kept as it is.
             if (fieldValue.Length > 1 && ((fieldValue.StartsWith("\"") && fieldValue.EndsWith("\"")) || (fieldValue.StartsWith("'") && fieldValue.EndsWith("'"))))
@@ -335,9 +333,9 @@ namespace MTParseFile
             {
                 // Each name in FieldBelongs must be a table of the target set, or the dictionary
                 // lookup throws.
-                drTrue[fieldBelongsItem][fieldEntity.FieldName] = formattedFieldValue;
+                rowList[fieldBelongsItem][fieldEntity.FieldName] = formattedFieldValue;
             }
-            return drTrue;
+            return rowList;
         }
         #endregion
 

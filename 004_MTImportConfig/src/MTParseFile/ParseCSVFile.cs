@@ -56,9 +56,8 @@ namespace MTParseFile
             // 400.
             long readLinesFrom = (parsedInfo.RepeatTimes - 1) * MTAutoImportSetting.Setting.Config.ImportParam.ParsedLinesOnce + 1;
             long readLinesTo = readLinesFrom + MTAutoImportSetting.Setting.Config.ImportParam.ParsedLinesOnce - 1;
-            bool bValid = true;
+            bool valid = true;
 
-            string paramFile = MTAutoImportSetting.Setting.Config.ParamFile;
             StreamReader sr = null;
 
             try
@@ -82,28 +81,28 @@ namespace MTParseFile
 
                 // CSVDataStart is the 1-based line where data begins. With a value of 3, two
                 // header lines are read and thrown away.
-                int readLines = MTAutoImportSetting.Setting.Config.CSVDataStart;
-                int readLinesPos = 1;
+                int dataStartLine = MTAutoImportSetting.Setting.Config.CSVDataStart;
+                int lineNumber = 1;
 
-                while (readLinesPos < readLines && !sr.EndOfStream)
+                while (lineNumber < dataStartLine && !sr.EndOfStream)
                 {
                     content = sr.ReadLine();
-                    readLinesPos++;
+                    lineNumber++;
                 }
 
-                string seperator = MTAutoImportSetting.Setting.Config.Seperator;
-                int readLinesTooo = 0;
+                string separator = MTAutoImportSetting.Setting.Config.Seperator;
+                int dataLine = 0;
 
                 while (!sr.EndOfStream)
                 {
-                    readLinesTooo++;
+                    dataLine++;
                     // Lines before the window are read only to move forward through the file. Each
                     // call reopens the file from the start.
-                    if (readLinesTooo < readLinesFrom)
+                    if (dataLine < readLinesFrom)
                     {
                         sr.ReadLine();
                     }
-                    else if (readLinesTooo > readLinesTo)
+                    else if (dataLine > readLinesTo)
                     {
                         // Breaks before reading the line, so that line stays unread. EndOfStream
                         // is then false and the batch counter moves on.
@@ -112,27 +111,27 @@ namespace MTParseFile
                     else
                     {
                         content = sr.ReadLine();
-                        string dataValue = content;
-                        // Empty lines still count toward readLinesTooo, so they use up a place in
+                        string rawLine = content;
+                        // Empty lines still count toward dataLine, so they use up a place in
                         // the window.
                         if (!string.IsNullOrEmpty(content))
                         {
-                            string[] value;
+                            string[] cells;
                             if (MTAutoImportSetting.Setting.Config.UseSeperator)
                             {
                                 // The configured separator may hold a literal backslash-t
                                 // sequence. It is turned into a real tab before splitting.
-                                seperator = seperator.Replace("\\t", "\t");
-                                value = content.Split(new string[1] { seperator }, StringSplitOptions.None);
+                                separator = separator.Replace("\\t", "\t");
+                                cells = content.Split(new string[1] { separator }, StringSplitOptions.None);
                                 // A row is valid only when it splits into exactly as many parts as
                                 // the template has fields.
-                                if (value.Length == ParamsFieldList.Length)
+                                if (cells.Length == ParamsFieldList.Length)
                                 {
-                                    bValid = true;
+                                    valid = true;
                                 }
                                 else
                                 {
-                                    bValid = false;
+                                    valid = false;
                                 }
                             }
                             else
@@ -140,17 +139,17 @@ namespace MTParseFile
                                 // Fixed-width mode cuts consecutive FieldLength slices. With
                                 // lengths 3 and 2, the line "ABCDE" gives "ABC" and "DE". A short
                                 // line gives empty trailing fields.
-                                value = new string[ParamsFieldList.Length];
+                                cells = new string[ParamsFieldList.Length];
                                 for (int i = 0; i < ParamsFieldList.Length; i++)
                                 {
                                     if (content.Length < ParamsFieldList[i].FieldLength)
                                     {
-                                        value[i] = content.Substring(0, content.Length);
+                                        cells[i] = content.Substring(0, content.Length);
                                         content = content.Remove(0, content.Length);
                                     }
                                     else
                                     {
-                                        value[i] = content.Substring(0, ParamsFieldList[i].FieldLength);
+                                        cells[i] = content.Substring(0, ParamsFieldList[i].FieldLength);
                                         content = content.Remove(0, ParamsFieldList[i].FieldLength);
                                     }
                                 }
@@ -159,18 +158,18 @@ namespace MTParseFile
                                 // invalid.
                                 if (string.IsNullOrEmpty(content))
                                 {
-                                    bValid = true;
+                                    valid = true;
                                 }
                                 else
                                 {
-                                    bValid = false;
+                                    valid = false;
                                 }
                             }
 
-                            if (!bValid)
+                            if (!valid)
                             {
                                 string failInfo = string.Format("Row number:{0}! Row data:{1}!The columns count of current row do not match the field count({2}) of parameter template,please check if any column contains wrong or redundant data!",
-                                    readLinesTooo.ToString(), dataValue, ParamsFieldList.Length.ToString());
+                                    dataLine.ToString(), rawLine, ParamsFieldList.Length.ToString());
                                 MTLogger.WriteLog(failInfo);
                                 Utility.WriteLog("Parse file error: " + failInfo);
                                 // A rejected row counts as failed, but ParsingFile is not called
@@ -181,7 +180,7 @@ namespace MTParseFile
                             {
                                 try
                                 {
-                                    ParseValue(value);
+                                    ParseValue(cells);
                                     successLines++;
                                     ParsingFile(successLines, failLines);
                                     Application.DoEvents();
@@ -277,42 +276,42 @@ namespace MTParseFile
                 // encoding.
                 sr = new StreamReader(fileName, Encoding.Default);
 
-                int readLines = MTAutoImportSetting.Setting.Config.CSVDataStart;
-                int readLinesPos = 1;
+                int dataStartLine = MTAutoImportSetting.Setting.Config.CSVDataStart;
+                int lineNumber = 1;
 
-                while (readLinesPos < readLines && !sr.EndOfStream)
+                while (lineNumber < dataStartLine && !sr.EndOfStream)
                 {
                     content = sr.ReadLine();
-                    readLinesPos++;
+                    lineNumber++;
                 }
 
-                string seperator = MTAutoImportSetting.Setting.Config.Seperator;
+                string separator = MTAutoImportSetting.Setting.Config.Seperator;
                 while (!sr.EndOfStream)
                 {
                     content = sr.ReadLine();
                     if (!string.IsNullOrEmpty(content))
                     {
-                        string[] value;
+                        string[] cells;
                         if (MTAutoImportSetting.Setting.Config.UseSeperator)
                         {
-                            seperator = seperator.Replace("\\t", "\t");
+                            separator = separator.Replace("\\t", "\t");
                             // No field-count check is made in this path. Any number of split parts
                             // is passed to ParseValue.
-                            value = content.Split(new string[1] { seperator }, StringSplitOptions.None);
+                            cells = content.Split(new string[1] { separator }, StringSplitOptions.None);
                         }
                         else
                         {
-                            value = new string[ParamsFieldList.Length];
+                            cells = new string[ParamsFieldList.Length];
                             for (int i = 0; i < ParamsFieldList.Length; i++)
                             {
                                 if (content.Length < ParamsFieldList[i].FieldLength)
                                 {
-                                    value[i] = content.Substring(0, content.Length);
+                                    cells[i] = content.Substring(0, content.Length);
                                     content = content.Remove(0, content.Length);
                                 }
                                 else
                                 {
-                                    value[i] = content.Substring(0, ParamsFieldList[i].FieldLength);
+                                    cells[i] = content.Substring(0, ParamsFieldList[i].FieldLength);
                                     content = content.Remove(0, ParamsFieldList[i].FieldLength);
                                 }
                             }
@@ -320,7 +319,7 @@ namespace MTParseFile
 
                         try
                         {
-                            ParseValue(value);
+                            ParseValue(cells);
                             successLines++;
                             ParsingFile(successLines, failLines);
                             Application.DoEvents();

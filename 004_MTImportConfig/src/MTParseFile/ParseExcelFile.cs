@@ -43,8 +43,6 @@ namespace MTParseFile
             long readLinesFrom = (parsedInfo.RepeatTimes - 1) * MTAutoImportSetting.Setting.Config.ImportParam.ParsedLinesOnce + 1;
             long readLinesTo = readLinesFrom + MTAutoImportSetting.Setting.Config.ImportParam.ParsedLinesOnce - 1;
 
-            string paramFile = MTAutoImportSetting.Setting.Config.ParamFile;
-
             string fileName = Utility.BaseDir + "\\Import.csv";
 
             if (null == DestDS)
@@ -58,7 +56,7 @@ namespace MTParseFile
             // the thread culture on every exit path.
             ApplicationClass xlApp = new ApplicationClass();
             // Saved so the culture can be put back after the en-US retry below changes it.
-            CultureInfo xlCultureInfo = System.Threading.Thread.CurrentThread.CurrentCulture;
+            CultureInfo callerCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
 
             try
             {
@@ -67,11 +65,11 @@ namespace MTParseFile
                 GenerateConfigFieldList();
                 GenerateParamsFieldList(MTAutoImportSetting.Setting.Config.ParamFieldListDS.Tables["FileFormat"]);
 
-                Workbook wBook = null;
+                Workbook workbook = null;
 
                 try
                 {
-                    wBook = xlApp.Workbooks.Open(fileName, Missing.Value, Missing.Value,
+                    workbook = xlApp.Workbooks.Open(fileName, Missing.Value, Missing.Value,
                         Missing.Value, Missing.Value, Missing.Value,
                         Missing.Value, Missing.Value, Missing.Value,
                         Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
@@ -81,7 +79,7 @@ namespace MTParseFile
                     // If the first open fails, the thread culture is switched to en-US and the
                     // open is tried once more. A second failure goes to the outer catch.
                     System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-                    wBook = xlApp.Workbooks.Open(fileName, Missing.Value, Missing.Value,
+                    workbook = xlApp.Workbooks.Open(fileName, Missing.Value, Missing.Value,
                         Missing.Value, Missing.Value, Missing.Value,
                         Missing.Value, Missing.Value, Missing.Value,
                         Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
@@ -91,19 +89,19 @@ namespace MTParseFile
 
                 Utility.WriteLog("Parse file read");
 
-                int iSheet = MTAutoImportSetting.Setting.Config.SheetIndex;
+                int sheetIndex = MTAutoImportSetting.Setting.Config.SheetIndex;
 
-                Worksheet wSheet;
+                Worksheet sheet;
 
                 // A sheet index of zero or less means the active sheet. Otherwise it is a 1-based
                 // worksheet index.
-                if (iSheet <= 0)
+                if (sheetIndex <= 0)
                 {
-                    wSheet = (Worksheet)wBook.ActiveSheet;
+                    sheet = (Worksheet)workbook.ActiveSheet;
                 }
                 else
                 {
-                    wSheet = (Worksheet)wBook.Worksheets[iSheet];
+                    sheet = (Worksheet)workbook.Worksheets[sheetIndex];
                 }
 
                 // 起始行数
@@ -112,9 +110,9 @@ namespace MTParseFile
                 int lineIndex = 0;
 
                 // Columns值;
-                int iColCount = wSheet.UsedRange.Columns.Count;
+                int columnCount = sheet.UsedRange.Columns.Count;
                 // Rows值;
-                int iRowCount = wSheet.UsedRange.Rows.Count;
+                int rowCount = sheet.UsedRange.Rows.Count;
 
                 if (parsedInfo.RepeatTimes > 1)
                 {
@@ -125,36 +123,36 @@ namespace MTParseFile
                 }
 
                 // 取值开始
-                while (row <= wSheet.UsedRange.Rows.Count)
+                while (row <= sheet.UsedRange.Rows.Count)
                 {
                     lineIndex++;
                     if (lineIndex >= readLinesFrom)
                     {
                         if (lineIndex <= readLinesTo)
                         {
-                            string dataValue = "";
+                            string rowText = "";
 
-                            String[] value = new String[wSheet.UsedRange.Columns.Count];
-                            for (int j = 0; j < wSheet.UsedRange.Columns.Count; j++)
+                            String[] cells = new String[sheet.UsedRange.Columns.Count];
+                            for (int j = 0; j < sheet.UsedRange.Columns.Count; j++)
                             {
                                 try
                                 {
                                     // An empty cell has a null Value2, so ToString throws. The
                                     // catch turns that cell into an empty string.
-                                    value[j] = ((Range)wSheet.Cells[row, j + 1]).Value2.ToString();//第row行第j+1列
+                                    cells[j] = ((Range)sheet.Cells[row, j + 1]).Value2.ToString();//第row行第j+1列
                                 }
                                 catch (Exception)
                                 {
-                                    value[j] = "";
+                                    cells[j] = "";
                                 }
 
-                                dataValue += (value[j].ToString() + ",");
+                                rowText += (cells[j] + ",");
                             }
 
                             // The row's columns run to its last value beyond the template's width,
                             // so empty cells of columns that other rows use do not count.
-                            int rowColCount = iColCount;
-                            while (rowColCount > ParamsFieldList.Length && value[rowColCount - 1] == "")
+                            int rowColCount = columnCount;
+                            while (rowColCount > ParamsFieldList.Length && cells[rowColCount - 1] == "")
                             {
                                 rowColCount--;
                             }
@@ -162,7 +160,7 @@ namespace MTParseFile
                             if (ParamsFieldList.Length != rowColCount)
                             {
                                 string failInfo = string.Format("Row number:{0}! Row data:{1}!The columns count({2}) of current row do not match the field count({3}) of parameter template,please check if any column contains wrong or redundant data!",
-                                    row.ToString(), dataValue, rowColCount.ToString(), ParamsFieldList.Length.ToString());
+                                    row.ToString(), rowText, rowColCount.ToString(), ParamsFieldList.Length.ToString());
                                 MTLogger.WriteLog(failInfo);
                                 Utility.WriteLog("Parse file error: " + failInfo);
                                 failLines++;
@@ -173,7 +171,7 @@ namespace MTParseFile
 
                             try
                             {
-                                ParseValue(value);
+                                ParseValue(cells);
                                 successLines++;
                                 ParsingFile(successLines, failLines);
                                 // Lets the UI thread handle progress updates while rows are
@@ -197,14 +195,14 @@ namespace MTParseFile
                     }
                 }
 
-                wBook.Close(Missing.Value, fileName, Missing.Value);
+                workbook.Close(Missing.Value, fileName, Missing.Value);
 
                 ParsedFile(successLines, failLines);
 
                 // If the loop ran past the last used row, the whole file is done and RepeatTimes
                 // is reset to 0. Otherwise the counter moves on so the next call reads the next
                 // batch.
-                if (row > iRowCount)
+                if (row > rowCount)
                 {
                     parsedInfo.RepeatTimes = 0;
                     Utility.WriteLog("Parse file OK : success " + successLines.ToString() + " error " + failLines.ToString());
@@ -244,7 +242,7 @@ namespace MTParseFile
             {
                 // Runs after both return paths. It restores the caller's culture and releases the
                 // Excel instance.
-                System.Threading.Thread.CurrentThread.CurrentCulture = xlCultureInfo;
+                System.Threading.Thread.CurrentThread.CurrentCulture = callerCulture;
                 xlApp.Quit();
                 xlApp = null;
                 GC.Collect();
@@ -277,7 +275,7 @@ namespace MTParseFile
             }
 
             ApplicationClass xlApp = new ApplicationClass();
-            CultureInfo xlCultureInfo = System.Threading.Thread.CurrentThread.CurrentCulture;
+            CultureInfo callerCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
 
             try
             {
@@ -286,11 +284,11 @@ namespace MTParseFile
                 GenerateConfigFieldList();
                 GenerateParamsFieldList(MTAutoImportSetting.Setting.Config.ParamFieldListDS.Tables["FileFormat"]);
 
-                Workbook wBook = null;
+                Workbook workbook = null;
 
                 try
                 {
-                    wBook = xlApp.Workbooks.Open(fileName, Missing.Value, Missing.Value,
+                    workbook = xlApp.Workbooks.Open(fileName, Missing.Value, Missing.Value,
                         Missing.Value, Missing.Value, Missing.Value,
                         Missing.Value, Missing.Value, Missing.Value,
                         Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
@@ -298,7 +296,7 @@ namespace MTParseFile
                 catch (Exception)
                 {
                     System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-                    wBook = xlApp.Workbooks.Open(fileName, Missing.Value, Missing.Value,
+                    workbook = xlApp.Workbooks.Open(fileName, Missing.Value, Missing.Value,
                         Missing.Value, Missing.Value, Missing.Value,
                         Missing.Value, Missing.Value, Missing.Value,
                         Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
@@ -308,17 +306,17 @@ namespace MTParseFile
 
                 Utility.WriteLog("Parse file read");
 
-                int iSheet = MTAutoImportSetting.Setting.Config.SheetIndex;
+                int sheetIndex = MTAutoImportSetting.Setting.Config.SheetIndex;
 
-                Worksheet wSheet;
+                Worksheet sheet;
 
-                if (iSheet <= 0)
+                if (sheetIndex <= 0)
                 {
-                    wSheet = (Worksheet)wBook.ActiveSheet;
+                    sheet = (Worksheet)workbook.ActiveSheet;
                 }
                 else
                 {
-                    wSheet = (Worksheet)wBook.Worksheets[iSheet];
+                    sheet = (Worksheet)workbook.Worksheets[sheetIndex];
                 }
 
                 // 起始行数
@@ -326,26 +324,26 @@ namespace MTParseFile
                 int row = dataStart;
 
                 // 取值开始
-                while (row <= wSheet.UsedRange.Rows.Count)
+                while (row <= sheet.UsedRange.Rows.Count)
                 {
                     // Unlike the batch variant, no column-count check is made here. Every row goes
                     // straight to ParseValue.
-                    String[] value = new String[wSheet.UsedRange.Columns.Count];
-                    for (int j = 0; j < wSheet.UsedRange.Columns.Count; j++)
+                    String[] cells = new String[sheet.UsedRange.Columns.Count];
+                    for (int j = 0; j < sheet.UsedRange.Columns.Count; j++)
                     {
                         try
                         {
-                            value[j] = ((Range)wSheet.Cells[row, j + 1]).Value2.ToString();//第row行第j+1列
+                            cells[j] = ((Range)sheet.Cells[row, j + 1]).Value2.ToString();//第row行第j+1列
                         }
                         catch (Exception)
                         {
-                            value[j] = "";
+                            cells[j] = "";
                         }
                     }
 
                     try
                     {
-                        ParseValue(value);
+                        ParseValue(cells);
                         successLines++;
                         ParsingFile(successLines, failLines);
                         System.Windows.Forms.Application.DoEvents();
@@ -361,7 +359,7 @@ namespace MTParseFile
                     row++;
                 }
 
-                wBook.Close(Missing.Value, fileName, Missing.Value);
+                workbook.Close(Missing.Value, fileName, Missing.Value);
                 Utility.WriteLog("Parse file OK : success " + successLines.ToString() + " error " + failLines.ToString());
                 ParsedFile(successLines, failLines);
                 xlApp.Quit();
@@ -376,7 +374,7 @@ namespace MTParseFile
             }
             finally
             {
-                System.Threading.Thread.CurrentThread.CurrentCulture = xlCultureInfo;
+                System.Threading.Thread.CurrentThread.CurrentCulture = callerCulture;
                 xlApp.Quit();
                 xlApp = null;
                 GC.Collect();

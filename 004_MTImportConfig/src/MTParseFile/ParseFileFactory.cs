@@ -14,10 +14,10 @@ namespace MTParseFile
         {
             try
             {
-                Assembly ass = Assembly.Load(assemblyName);
+                Assembly assembly = Assembly.Load(assemblyName);
                 // CreateInstance returns null when className isn't found, and the cast throws if
                 // the type doesn't implement IParseFile.
-                return (MTParseFile.IParseFile)ass.CreateInstance(className, false, BindingFlags.CreateInstance, null, new object[] { code }, null, null);
+                return (IParseFile)assembly.CreateInstance(className, false, BindingFlags.CreateInstance, null, new object[] { code }, null, null);
             }
             catch (Exception)
             {
@@ -31,8 +31,8 @@ namespace MTParseFile
         {
             try
             {
-                Assembly ass = Assembly.Load(assemblyName);
-                return (IParseFile)ass.CreateInstance(className, false, BindingFlags.CreateInstance, null, new object[] { param }, null, null);
+                Assembly assembly = Assembly.Load(assemblyName);
+                return (IParseFile)assembly.CreateInstance(className, false, BindingFlags.CreateInstance, null, new object[] { param }, null, null);
             }
             catch (Exception)
             {
