@@ -27,7 +27,7 @@ namespace MTOutput
                 return false;
             }
 
-            string fileName = Utility.BaseDir + "\\Export_";
+            string filePrefix = Utility.BaseDir + "\\Export_";
             bool append = dataSet == lastDataSet;
             lastDataSet = dataSet;
             // Only the PLU and ET files are removed up front; each table's file is recreated below
@@ -54,7 +54,7 @@ namespace MTOutput
                     if (dataTable.TableName.ToUpper() == "PLU" && Utility.HasPLU == false)
                         continue;
 
-                    using (FileStream fs = new FileStream(fileName + dataTable.TableName + ".csv", append ? FileMode.Append : FileMode.Create))
+                    using (FileStream fs = new FileStream(filePrefix + dataTable.TableName + ".csv", append ? FileMode.Append : FileMode.Create))
                     {
 
                         foreach (DataRow valueRow in dataTable.Rows)
@@ -105,10 +105,10 @@ namespace MTOutput
                             // Drops the trailing separator; a row that wrote no columns is skipped.
                             if (sb.Length == 0)
                                 continue;
-                            string blurb = sb.ToString().Remove(sb.ToString().Length - split.Length);
-                            blurb += "\n";
+                            string line = sb.ToString().Remove(sb.ToString().Length - split.Length);
+                            line += "\n";
                             // Rows end in a bare line feed and use the system ANSI code page.
-                            fs.Write(Encoding.Default.GetBytes(blurb), 0, Encoding.Default.GetByteCount(blurb));
+                            fs.Write(Encoding.Default.GetBytes(line), 0, Encoding.Default.GetByteCount(line));
                         }
                     }
                 }
