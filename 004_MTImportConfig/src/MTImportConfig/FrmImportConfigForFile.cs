@@ -22,8 +22,8 @@ namespace MTImportConfig
         ComboBox cboRegularDesc = new ComboBox();
 
 
-        string _Code;
-        MTAutoImportManager.MTAutoImportParams _Param;
+        string _code;
+        MTAutoImportManager.MTAutoImportParams _param;
         /// <summary>
         /// 手动调用或者程序调用初始化
         /// </summary>
@@ -33,7 +33,7 @@ namespace MTImportConfig
             this.InitializeComponent();
             // Setting.Init prepares the shared Setting.Config that this form reads and writes
             // throughout.
-            _Code = code;
+            _code = code;
 
             //初始化
             MTAutoImportManager.MTAutoImportSetting.Setting.Init(code);
@@ -46,9 +46,9 @@ namespace MTImportConfig
         public FrmImportConfigForFile(MTAutoImportManager.MTAutoImportParams Param)
         {
             this.InitializeComponent();
-            _Param = Param;
-            // The code comes from the scan parameters, so both constructors leave _Code set.
-            _Code = Param.Code;
+            _param = Param;
+            // The code comes from the scan parameters, so both constructors leave _code set.
+            _code = Param.Code;
 
             //初始化
             MTAutoImportManager.MTAutoImportSetting.Setting.Init(Param);
@@ -58,8 +58,8 @@ namespace MTImportConfig
         {
             // The title gets the Comments field from the version info of MTAutoImportManager.dll
             // in the base folder.
-            FileVersionInfo fv = FileVersionInfo.GetVersionInfo(Utility.BaseDir + "\\MTAutoImportManager.dll");
-            this.Text = this.Text + " " + fv.Comments;
+            FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(Utility.BaseDir + "\\MTAutoImportManager.dll");
+            this.Text = this.Text + " " + versionInfo.Comments;
 
             cboFieldList.Visible = false;
             // DropDownList means only list entries can be chosen, never free text.
@@ -97,21 +97,21 @@ namespace MTImportConfig
                 // FieldBelongs is joined with commas, and the trailing comma is removed: ["A","B"]
                 // becomes "A,B".
                 string belongs = "";
-                foreach (string bl in field.FieldBelongs)
+                foreach (string table in field.FieldBelongs)
                 {
-                    belongs += bl + ",";
+                    belongs += table + ",";
                 }
 
                 dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldBelongs"].Value = belongs.Remove(belongs.Length - 1);
                 dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldLength"].Value = field.FieldLength.ToString();
-                dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldName"].Value = field.FieldName.ToString();
+                dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldName"].Value = field.FieldName;
                 // Only the type name of the rule object is stored in the grid, not the object; a
                 // field without a rule or relation stores an empty name.
                 dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldRegular"].Value = field.FieldRegular == null ? "" : field.FieldRegular.GetType().ToString();
-                dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldRegularDesc"].Value = field.FieldRegularDesc.ToString();
-                dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldType"].Value = field.FieldType.ToString();
+                dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldRegularDesc"].Value = field.FieldRegularDesc;
+                dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldType"].Value = field.FieldType;
                 dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldRelation"].Value = field.FieldRelation == null ? "" : field.FieldRelation.GetType().ToString();
-                dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldDefault"].Value = field.FieldDefault.ToString();
+                dgvFileFormat.Rows[dgvRegularDesc.RowIndex].Cells["FieldDefault"].Value = field.FieldDefault;
 
 
                 if (dicRegularAttribute != null)
@@ -120,11 +120,11 @@ namespace MTImportConfig
                     dgvRegularDesc.ReadOnly = !Convert.ToBoolean(dicRegularAttribute["CanEdit"]);
                     if (dgvRegularDesc.ReadOnly)
                     {
-                        IRegular iRegular
+                        IRegular regular
                             = MTAutoImportManager.MTAutoImportSetting.Setting.Config.GetRegular(dgvFileFormat.CurrentCell.Value.ToString());
-                        if (iRegular != null)
+                        if (regular != null)
                         {
-                            dgvRegularDesc.Value = iRegular.Description;
+                            dgvRegularDesc.Value = regular.Description;
                         }
                     }
                 }
@@ -466,9 +466,9 @@ namespace MTImportConfig
                     {
 
                         Rectangle rec = dgvFileFormat.GetCellDisplayRectangle(currentCell.ColumnIndex, currentCell.RowIndex, true);
-                        string currentFieldName = dgvFileFormat[dgvFileFormat.Columns["FieldCaption"].Index, currentCell.RowIndex].Value.ToString();
+                        string currentFieldCaption = dgvFileFormat[dgvFileFormat.Columns["FieldCaption"].Index, currentCell.RowIndex].Value.ToString();
                         Dictionary<string, Object> dicRegularAttribute
-                            = MTAutoImportSetting.Setting.Config.GetRegularAttribute(currentFieldName, typeof(AttributeForDataGridView));
+                            = MTAutoImportSetting.Setting.Config.GetRegularAttribute(currentFieldCaption, typeof(AttributeForDataGridView));
 
                         if (dicRegularAttribute != null)
                         {
@@ -557,10 +557,10 @@ namespace MTImportConfig
             try
             {
                 DataGridView dgvFileFormat = currentCell.DataGridView;
-                string currentFieldName = dgvFileFormat[dgvFileFormat.Columns["FieldCaption"].Index, currentCell.RowIndex].Value.ToString();
-                MTImportConfig.Regular.IRegular iRegular = MTAutoImportSetting.Setting.Config.GetRegular(currentFieldName);
+                string currentFieldCaption = dgvFileFormat[dgvFileFormat.Columns["FieldCaption"].Index, currentCell.RowIndex].Value.ToString();
+                MTImportConfig.Regular.IRegular regular = MTAutoImportSetting.Setting.Config.GetRegular(currentFieldCaption);
 
-                if (iRegular == null)
+                if (regular == null)
                 {
                     return;
                 }
@@ -568,14 +568,14 @@ namespace MTImportConfig
                 // The tooltip of the row's rule goes on every cell in the row.
                 foreach (DataGridViewColumn col in dgvFileFormat.Columns)
                 {
-                    dgvFileFormat[col.Index, currentCell.RowIndex].ToolTipText = iRegular.ToolTip;
+                    dgvFileFormat[col.Index, currentCell.RowIndex].ToolTipText = regular.ToolTip;
                 }
 
-                string FieldName = dgvFileFormat[dgvFileFormat.Columns["FieldName"].Index, currentCell.RowIndex].Value.ToString();
+                string fieldName = dgvFileFormat[dgvFileFormat.Columns["FieldName"].Index, currentCell.RowIndex].Value.ToString();
 
                 // The hint key is built from the field name: FieldName "X" gives
                 // "Str_FieldX_Hint".
-                lblHint.Text = BrasaLor.MulUtilty.GetPrompt("Str_Field" + FieldName + "_Hint");
+                lblHint.Text = BrasaLor.MulUtilty.GetPrompt("Str_Field" + fieldName + "_Hint");
             }
             catch (Exception ex)
             { }
@@ -621,9 +621,9 @@ namespace MTImportConfig
                 {
                     try
                     {
-                        string startupPath = saveFileDialog1.FileName;
+                        string fileName = saveFileDialog1.FileName;
 
-                        if (MTAutoImportManager.MTAutoImportSetting.Setting.Config.SaveSettingsAs(startupPath))
+                        if (MTAutoImportManager.MTAutoImportSetting.Setting.Config.SaveSettingsAs(fileName))
                         {
                             MessageBox.Show(BrasaLor.MulUtilty.GetPrompt("Str_ParmMode_SaveOK"), Application.ProductName
                             , MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -653,12 +653,12 @@ namespace MTImportConfig
 
         private void grdFileFormat_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
         {
-            Rectangle trg = e.RowBounds;
-            Point center = trg.Location;
+            Rectangle bounds = e.RowBounds;
+            Point location = bounds.Location;
             // The 1-based row number is drawn right-aligned in the row header, 4 px narrower than
             // the header: RowIndex 0 shows "1".
             Rectangle rectangle
-                = new Rectangle(center.X, e.RowBounds.Location.Y, grdFileFormat.RowHeadersWidth - 4, e.RowBounds.Height);
+                = new Rectangle(location.X, e.RowBounds.Location.Y, grdFileFormat.RowHeadersWidth - 4, e.RowBounds.Height);
 
             TextRenderer.DrawText(
                 e.Graphics
@@ -806,25 +806,25 @@ namespace MTImportConfig
             // apart by the colour of their text.
             bool colourText = Type.GetType("Mono.Runtime") != null;
 
-            Color[] lcolor = new Color[] { Color.Red, Color.Orange, Color.Yellow, Color.Green, Color.Cyan };
+            Color[] colors = new Color[] { Color.Red, Color.Orange, Color.Yellow, Color.Green, Color.Cyan };
 
             int position = 0;
 
-            DataTable dttSoure = MTAutoImportSetting.Setting.Config.ParamFieldListDS.Tables["FileFormat"];
+            DataTable fileFormat = MTAutoImportSetting.Setting.Config.ParamFieldListDS.Tables["FileFormat"];
 
-            for (int i = 0; i < dttSoure.Rows.Count; i++)
+            for (int i = 0; i < fileFormat.Rows.Count; i++)
             {
-                if (dttSoure.Rows[i]["FieldCaption"].ToString() == "")
+                if (fileFormat.Rows[i]["FieldCaption"].ToString() == "")
                 {
                     continue;
                 }
                 // An empty FieldLength is written back as 0 into the shared FileFormat table, not
                 // just used locally.
-                if (dttSoure.Rows[i]["FieldLength"].ToString() == "")
+                if (fileFormat.Rows[i]["FieldLength"].ToString() == "")
                 {
-                    dttSoure.Rows[i]["FieldLength"] = 0;
+                    fileFormat.Rows[i]["FieldLength"] = 0;
                 }
-                int length = Convert.ToInt32(dttSoure.Rows[i]["FieldLength"]);
+                int length = Convert.ToInt32(fileFormat.Rows[i]["FieldLength"]);
 
                 if (length == 0)
                 {
@@ -843,10 +843,10 @@ namespace MTImportConfig
                 // The colour is picked by row index i, not by how many fields were coloured.
                 // Skipped rows still advance the cycle: row 0 and row 5 are red, and row 6 is
                 // orange.
-                txtSeperateText.SelectionBackColor = lcolor[i % 5];
+                txtSeperateText.SelectionBackColor = colors[i % colors.Length];
                 if (colourText)
                 {
-                    txtSeperateText.SelectionColor = lcolor[i % 5];
+                    txtSeperateText.SelectionColor = colors[i % colors.Length];
                 }
 
                 position += length;
@@ -865,21 +865,21 @@ namespace MTImportConfig
 
             // Every row whose FieldName is VK_Preis copies its FieldRegularDesc into every
             // VK_Preis2 row. The copy only goes in that direction.
-            foreach (DataGridViewRow r1 in grdFileFormat.Rows)
+            foreach (DataGridViewRow priceRow in grdFileFormat.Rows)
             {
-                if (r1.Cells["FieldName"].Value.ToString() != "VK_Preis")
+                if (priceRow.Cells["FieldName"].Value.ToString() != "VK_Preis")
                 {
                     continue;
                 }
 
-                foreach (DataGridViewRow r2 in grdFileFormat.Rows)
+                foreach (DataGridViewRow price2Row in grdFileFormat.Rows)
                 {
-                    if (r2.Cells["FieldName"].Value.ToString() != "VK_Preis2")
+                    if (price2Row.Cells["FieldName"].Value.ToString() != "VK_Preis2")
                     {
                         continue;
                     }
 
-                    r2.Cells["FieldRegularDesc"].Value = r1.Cells["FieldRegularDesc"].Value;
+                    price2Row.Cells["FieldRegularDesc"].Value = priceRow.Cells["FieldRegularDesc"].Value;
                 }
             }
         }
