@@ -31,8 +31,7 @@ namespace MTAutoImportConfiguration
         /// </summary>
         protected override Object GetElementKey(ConfigurationElement element)
         {
-            T configEle = (T)element;
-            return configEle.ElementKey;
+            return ((T)element).ElementKey;
         }
 
 

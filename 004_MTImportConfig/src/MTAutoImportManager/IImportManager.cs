@@ -42,7 +42,7 @@ namespace MTAutoImportManager
 	/// Lets a worker thread marshal progress updates onto the UI thread through Control.Invoke,
 	/// since Windows Forms controls may only be touched by their owning thread.
 	/// </summary>
-	public delegate void UpdateUIControlDelegate(Control obj, ImportManagerEventArgs e);   //从主线程中更新UI的组件的委托
+	public delegate void UpdateUIControlDelegate(Control control, ImportManagerEventArgs e);   //从主线程中更新UI的组件的委托
 		
 
 }
