@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 
 using MTStdDataExchange.Entity;
-using gvCapDllW;
 
 namespace GarsaVik.MT_CMD_A021
 {

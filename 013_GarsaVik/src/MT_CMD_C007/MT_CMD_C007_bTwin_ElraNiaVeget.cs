@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using gvCapDllW;
 using MTStdDataExchange.Entity;
 
 namespace GarsaVik.MT_CMD_C007

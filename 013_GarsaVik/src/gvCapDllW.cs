@@ -1,4 +1,0 @@
-// Three converters import this namespace and use nothing of it.
-namespace gvCapDllW
-{
-}
