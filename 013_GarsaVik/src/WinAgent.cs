@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using MTStdDataExchange.Entity;
-using MTStdDataExchange.Util;
 using GarsaVik.Communication;
 using System.Runtime.InteropServices;
 using log4net.Appender;

@@ -4,7 +4,6 @@ using System.Text;
 using MTStdDataExchange.Entity;
 using MTStdDataExchange.DataExport;
 using MTStdDataExchange.DataImport;
-using MTStdDataExchange.Utility;
 using System.Globalization;
 
 namespace GarsaVik.MT_CMD_C007
