@@ -80,7 +80,7 @@ namespace GarsaVik.MT_CMD_A002
 
         public override MT_CMD_A002 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A002> transferParam)
         {
-            transferParam.FinishChar     = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 4;
 
             byte[] buffer;

@@ -54,7 +54,7 @@ namespace GarsaVik.MT_CMD_A003
 
         public override MT_CMD_A003 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A003> transferParam)
         {
-            transferParam.FinishChar     = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 564;
 
             byte[] buffer;
@@ -146,7 +146,7 @@ namespace GarsaVik.MT_CMD_A003
 
         public override MT_CMD_A003 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A003> transferParam)
         {
-            transferParam.FinishChar = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             // Reads are parsed one 142-byte record at a time, giving one ReceiptType per block.
             transferParam.DataLength = 142;
 

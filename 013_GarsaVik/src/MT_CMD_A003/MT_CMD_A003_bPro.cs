@@ -64,7 +64,7 @@ namespace GarsaVik.MT_CMD_A003
 
         public override MT_CMD_A003 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A003> transferParam)
         {
-            transferParam.FinishChar = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             // Only one 406-byte block is read back, and the reply is always reported as finished
             // after it, so a read returns one receipt type only.
             transferParam.DataLength = 406;

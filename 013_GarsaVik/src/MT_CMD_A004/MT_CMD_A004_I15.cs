@@ -55,7 +55,7 @@ namespace GarsaVik.MT_CMD_A004
 
         public override MT_CMD_A004 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A004> transferParam)
         {
-            transferParam.FinishChar = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 8;
 
             byte[] buffer;

@@ -35,7 +35,7 @@ namespace GarsaVik.MT_CMD_A005
 
         public override MT_CMD_A005 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A005> transferParam)
         {
-            transferParam.FinishChar = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 200;
 
             byte[] buffer;

@@ -96,7 +96,7 @@ namespace GarsaVik.MT_CMD_A009
         {
             // DataLength tells VerifyData how many payload bytes one scale reply holds: the
             // 54-byte record as it was written.
-            transferParam.FinishChar = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 54;
 
             byte[] db;

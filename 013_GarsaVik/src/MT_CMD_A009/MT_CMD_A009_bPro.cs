@@ -75,7 +75,7 @@ namespace GarsaVik.MT_CMD_A009
         /// <returns></returns>
         public override MT_CMD_A009 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A009> transferParam)
         {
-            transferParam.FinishChar = unchecked((short)0xC000);
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 95;
 
             byte[] temp;

@@ -59,7 +59,7 @@ namespace GarsaVik.MT_CMD_A010
         {
             // Each reply is checked as a 6-byte record; VerifyData reports Finished when the end
             // marker arrives instead of a record.
-            transferParam.FinishChar = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 6;
             byte[] tempbuf;
             VerifyResult res = VerifyData(scaledata, size, out tempbuf, ref transferParam);

@@ -53,7 +53,7 @@ namespace GarsaVik.MT_CMD_A010
         /// <returns></returns>
         public override MT_CMD_A010 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A010> transferParam)
         {
-            transferParam.FinishChar = unchecked((short)0xC000);
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 8;
 
             byte[] temp;

@@ -41,7 +41,7 @@ namespace GarsaVik.MT_CMD_A012
 
         public override MT_CMD_A012 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A012> transferParam)
         {
-            transferParam.FinishChar     = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 22;
 
             byte[] buffer;

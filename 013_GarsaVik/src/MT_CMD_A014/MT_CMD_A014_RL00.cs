@@ -40,7 +40,7 @@ namespace GarsaVik.MT_CMD_A014
         /// </summary>
         public override MT_CMD_A014 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A014> transferParam)
         {
-            transferParam.FinishChar = unchecked((short)0xC000);
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 20;
             byte[] trimdata;
             VerifyResult result = VerifyData(scaledata, size, out trimdata, ref transferParam);

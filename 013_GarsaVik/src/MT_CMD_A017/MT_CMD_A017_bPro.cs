@@ -66,7 +66,7 @@ namespace GarsaVik.MT_CMD_A017
         /// <returns>標準格式物件</returns>
         public override MT_CMD_A017 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A017> transferParam)
         {
-            transferParam.FinishChar = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             // Each report record is 168 bytes: a 12-byte header and three 52-byte item blocks.
             transferParam.DataLength = 168;
             byte[] tempbuf;

@@ -37,7 +37,7 @@ namespace GarsaVik.MT_CMD_A022
 
         public override MT_CMD_A022 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A022> transferParam)
         {
-            transferParam.FinishChar = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 44;
 
             byte[] db;

@@ -55,7 +55,7 @@ namespace GarsaVik.MT_CMD_A034
 
         public override MT_CMD_A034 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A034> transferParam)
         {
-            transferParam.FinishChar = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             // The reply carries at least the 11-byte record written. Mode and TicketNumber are not decoded back.
             transferParam.DataLength = 11;
 

@@ -82,7 +82,7 @@ namespace GarsaVik.MT_CMD_A034
         /// <returns></returns>
         public override MT_CMD_A034 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A034> transferParam)
         {
-            transferParam.FinishChar = unchecked((short)0xC000);
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 20;
 
             byte[] temp;

@@ -52,7 +52,7 @@ namespace GarsaVik.MT_CMD_A036
         /// <returns>標準格式物件</returns>
         public override MT_CMD_A036 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A036> transferParam)
         {
-            transferParam.FinishChar = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             // Each reply is checked as one 44-byte record.
             transferParam.DataLength = 44;
             byte[] tempbuf;

@@ -50,7 +50,7 @@ namespace GarsaVik.MT_CMD_C003
         /// </summary>
         public override MT_CMD_C003 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_C003> transferParam)
         {
-            transferParam.FinishChar = unchecked((short)0xC000);
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 62;
             byte[] trimdata;
             VerifyResult result = VerifyData(scaledata, size, out trimdata, ref transferParam);

@@ -60,7 +60,7 @@ namespace GarsaVik.MT_CMD_C007
         {
             //FA 8D 00 D2 04 00 5C 8F F6 00 20 C8 00 00 00 00 00 00 DF 5D 00 00 41 30 30 30 30 30 30 30 30 30 30 30 30 30 30 33 30 31 33 31 30 30 30 30 30 30 30 33 09 D5 33 03 D5 AB 33 05 01
 
-            transferParam.FinishChar = unchecked((int)0xFFFFC000);
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 34;
             byte[] orinalData = null;
             VerifyResult retVal = this.VerifyData(scaledata, size, out orinalData, ref transferParam);

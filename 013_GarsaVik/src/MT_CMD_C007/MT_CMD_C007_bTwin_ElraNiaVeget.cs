@@ -46,7 +46,7 @@ namespace GarsaVik.MT_CMD_C007
         public override MTStdDataExchange.Entity.MT_CMD_C007 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MTStdDataExchange.Entity.MT_CMD_C007> transferParam)
         {
             // A record starting with this marker ends the read; VerifyData reports it as Finished.
-            transferParam.FinishChar = unchecked((short)0xC000);
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 36;
             byte[] bytScaleData;
             VerifyResult verifyResult = VerifyData(scaledata, size, out bytScaleData, ref transferParam);
@@ -97,7 +97,7 @@ namespace GarsaVik.MT_CMD_C007
 
         public override bool WriteConvertData(byte[] scaledata, int size, ref MTStdDataExchange.Entity.MT_CMD_C007 recvData, ref TransferDataParams<MTStdDataExchange.Entity.MT_CMD_C007> transferParam)
         {
-            transferParam.FinishChar = unchecked((short)0xC000);
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 36;
             byte[] bytScaleData;
             VerifyResult verifyResult = VerifyData(scaledata, size, out bytScaleData, ref transferParam);

@@ -49,7 +49,7 @@ namespace GarsaVik.MT_CMD_C013
         /// <returns>標準格式物件</returns>
         public override MT_CMD_C013 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_C013> transferParam)
         {
-            transferParam.FinishChar = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             // The reply record is 58 bytes long.
             transferParam.DataLength = 58;
             byte[] tempbuf;

@@ -106,7 +106,7 @@ namespace GarsaVik.MT_CMD_VALVAVIK
         public override MT_CMD_VALVAVIK ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_VALVAVIK> transferParam)
         {
             // Each reply is checked as one 68-byte record, ended by the finish marker.
-            transferParam.FinishChar = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 68;
             byte[] tempbuf;
             VerifyResult res = VerifyData(scaledata, size, out tempbuf, ref transferParam);

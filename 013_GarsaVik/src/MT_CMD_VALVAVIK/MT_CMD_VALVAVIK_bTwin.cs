@@ -105,7 +105,7 @@ namespace GarsaVik.MT_CMD_VALVAVIK
         /// <returns></returns>
         public override MT_CMD_VALVAVIK ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_VALVAVIK> transferParam)
         {
-            transferParam.FinishChar = unchecked((short)0xC000);
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 73;
 
             byte[] temp;
