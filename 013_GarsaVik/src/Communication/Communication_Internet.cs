@@ -46,14 +46,14 @@ namespace GarsaVik.Communication
                 // A blocking send that times out after 3 s. It returns false if fewer bytes than
                 // requested were sent.
                 int nSend = _socket.Send(sendbuf, sendsize, SocketFlags.None);
-                string command = "";
+                string hex = "";
                 // Every byte is hex-dumped to the debug log, even when debug logging is off.
                 for (int i = 0; i < sendsize; i++)
                 {
-                    command += sendbuf[i].ToString("X2") + " ";
+                    hex += sendbuf[i].ToString("X2") + " ";
                 }
 
-                MTLogger.WriteLog(prefix + " Send Data = " + command, LogLevel.Debug);
+                MTLogger.WriteLog(prefix + " Send Data = " + hex, LogLevel.Debug);
                 return sendsize == nSend;
             }
             catch (Exception ex)
@@ -125,10 +125,10 @@ namespace GarsaVik.Communication
         {
             try
             {
-                Socket t = asyncresult.AsyncState as Socket;
+                Socket socket = asyncresult.AsyncState as Socket;
 
-                if (t.Connected)
-                    t.EndConnect(asyncresult);
+                if (socket.Connected)
+                    socket.EndConnect(asyncresult);
             }
             catch (Exception)
             {
@@ -176,12 +176,12 @@ namespace GarsaVik.Communication
             try
             {
                 recvsize = _socket.Receive(recvbuf);
-                string command = "";
+                string hex = "";
                 for (int i = 0; i < recvsize; i++)
                 {
-                    command += recvbuf[i].ToString("X2") + " ";
+                    hex += recvbuf[i].ToString("X2") + " ";
                 }
-                MTLogger.WriteLog(prefix + "Receive Data = " + command, LogLevel.Debug);
+                MTLogger.WriteLog(prefix + "Receive Data = " + hex, LogLevel.Debug);
                 return true;
             }
             catch (Exception ex)

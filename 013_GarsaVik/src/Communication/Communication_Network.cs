@@ -48,11 +48,11 @@ namespace GarsaVik.Communication
         public override bool SendData(byte[] sendbuf, int sendsize)
         {
             // ScaleInfo must already be set by Open, otherwise building this log prefix throws.
-            string errorId = "Scale (" + this.ScaleInfo.DeviceID + ") ";
+            string prefix = "Scale (" + this.ScaleInfo.DeviceID + ") ";
 
             if (m_socket == null)
             {
-                MTLogger.WriteLog(errorId + "SendData Error", LogLevel.Error);
+                MTLogger.WriteLog(prefix + "SendData Error", LogLevel.Error);
                 return false;
             }
 
@@ -60,23 +60,23 @@ namespace GarsaVik.Communication
             {
                 // A single Send call is made; a partial send is reported as failure, not retried.
                 int sentsize = m_socket.Send(sendbuf, sendsize, SocketFlags.None);
-                string tempStr = "";
+                string hex = "";
                 // Every sent byte is logged as hex, which can be costly for large buffers.
                 for (int i = 0; i < sendsize; i++)
                 {
-                    tempStr += sendbuf[i].ToString("X2") + " ";
+                    hex += sendbuf[i].ToString("X2") + " ";
                 }
-                MTLogger.WriteLog(errorId + " Send Data = " + tempStr, LogLevel.Debug);
+                MTLogger.WriteLog(prefix + " Send Data = " + hex, LogLevel.Debug);
                 return (sendsize == sentsize);
             }
             catch (ObjectDisposedException)
             {
-                MTLogger.WriteLog(errorId + "SendData Error Socket Null", LogLevel.Error);
+                MTLogger.WriteLog(prefix + "SendData Error Socket Null", LogLevel.Error);
                 return false;
             }
             catch (Exception ex)
             {
-                MTLogger.WriteLog(errorId + "SendData Error", ex, LogLevel.Error);
+                MTLogger.WriteLog(prefix + "SendData Error", ex, LogLevel.Error);
                 return false;
             }
         }
@@ -87,12 +87,12 @@ namespace GarsaVik.Communication
         /// <returns>是否成功</returns>
         public override bool Open(MTStdScaleInfo scaleInfo)
         {
-            string errorId = "Scale (" + scaleInfo.DeviceID + ") ";
+            string prefix = "Scale (" + scaleInfo.DeviceID + ") ";
             this.ScaleInfo = scaleInfo;
             try
             {
                 int count = 0;
-                while (count < 3)
+                while (count < RepeatTime)
                 {
                     // A new socket is made on each attempt because a closed socket cannot
                     // reconnect.
@@ -108,29 +108,29 @@ namespace GarsaVik.Communication
                         if (m_socket.Connected)
                         {
                             Connected = true;
-                            MTLogger.WriteLog(errorId + "Connected", LogLevel.Debug);
+                            MTLogger.WriteLog(prefix + "Connected", LogLevel.Debug);
                             return true;
                         }
                         count++;
                         // With three failures, the longest wait is about 3 × (3 s timeout + 3 s
                         // pause) = 18 s.
-                        Thread.Sleep(3000);
+                        Thread.Sleep(SleepTime);
                     }
                     else
                     {
                         m_socket.Close();
                         count++;
-                        Thread.Sleep(3000);
+                        Thread.Sleep(SleepTime);
                     }
                 }
                 m_socket.Close();
-                MTLogger.WriteLog(errorId + "Connect Error", LogLevel.Error);
+                MTLogger.WriteLog(prefix + "Connect Error", LogLevel.Error);
                 Connected = false;
                 return false;
             }
             catch (Exception ex)
             {
-                MTLogger.WriteLog(errorId + "Connect Error", ex, LogLevel.Error);
+                MTLogger.WriteLog(prefix + "Connect Error", ex, LogLevel.Error);
                 Connected = false;
                 return false;
             }
@@ -165,17 +165,17 @@ namespace GarsaVik.Communication
         /// <returns>是否成功</returns>
         public override bool Close()
         {
-            string errorId = "Scale (" + this.ScaleInfo.DeviceID + ") ";
+            string prefix = "Scale (" + this.ScaleInfo.DeviceID + ") ";
             try
             {
                 m_socket.Close();
-                MTLogger.WriteLog(errorId + "Closed", LogLevel.Debug);
+                MTLogger.WriteLog(prefix + "Closed", LogLevel.Debug);
                 Connected = false;
                 return true;
             }
             catch (Exception ex)
             {
-                MTLogger.WriteLog(errorId + "Close Error", ex, LogLevel.Error);
+                MTLogger.WriteLog(prefix + "Close Error", ex, LogLevel.Error);
                 return false;
             }
         }
@@ -187,7 +187,7 @@ namespace GarsaVik.Communication
         /// <returns>是否成功</returns>
         public override bool RecvData(out byte[] recvbuf, out int recvsize)
         {
-            string errorId = "Scale (" + this.ScaleInfo.DeviceID + ") ";
+            string prefix = "Scale (" + this.ScaleInfo.DeviceID + ") ";
 
             // One Receive fills at most 2048 bytes; a record split across reads must be joined by
             // the caller.
@@ -196,7 +196,7 @@ namespace GarsaVik.Communication
 
             if (m_socket == null)
             {
-                MTLogger.WriteLog(errorId + "Receive Error", LogLevel.Error);
+                MTLogger.WriteLog(prefix + "Receive Error", LogLevel.Error);
                 return false;
             }
 
@@ -205,23 +205,23 @@ namespace GarsaVik.Communication
                 // A return of 0 means the peer closed the connection, yet this path still returns
                 // true.
                 recvsize = m_socket.Receive(recvbuf);
-                string tempStr = "";
+                string hex = "";
 
                 for (int i = 0; i < recvsize; i++)
                 {
-                    tempStr += recvbuf[i].ToString("X2") + " ";
+                    hex += recvbuf[i].ToString("X2") + " ";
                 }
-                MTLogger.WriteLog(errorId + "Receive Data = " + tempStr, LogLevel.Debug);
+                MTLogger.WriteLog(prefix + "Receive Data = " + hex, LogLevel.Debug);
                 return true;
             }
             catch (ObjectDisposedException)
             {
-                MTLogger.WriteLog(errorId + "Receive Error Socket Null", LogLevel.Error);
+                MTLogger.WriteLog(prefix + "Receive Error Socket Null", LogLevel.Error);
                 return false;
             }
             catch (Exception ex)
             {
-                MTLogger.WriteLog(errorId + "Receive Data Error", ex, LogLevel.Error);
+                MTLogger.WriteLog(prefix + "Receive Data Error", ex, LogLevel.Error);
                 return false;
             }
         }
