@@ -198,7 +198,7 @@ namespace GarsaVik
             //建立資料傳輸處理類別名稱
             string strClassName = command.CommandText + "_" +
                 ScaleAgentSettings.Instance.ScaleTypeList[
-                    (ScaleTypeEnum)Enum.Parse(typeof(ScaleTypeEnum), ScaleInfo.ScaleType.ToString())];
+                    ScaleInfo.ScaleType];
 
             //wrap 指定電子秤型號
             if (scaleInfo.CODName != "" && scaleInfo.CODName.ToLower() != "std")
@@ -217,7 +217,7 @@ namespace GarsaVik
                 // earlier name has no namespace, so this branch is always taken.
                 strClassName = "GarsaVik." + command.CommandText + "." + command.CommandText + "_" +
                     ScaleAgentSettings.Instance.ScaleTypeList[
-                        (ScaleTypeEnum)Enum.Parse(typeof(ScaleTypeEnum), ScaleInfo.ScaleType.ToString())];
+                        ScaleInfo.ScaleType];
             }
 
             // The name is matched ignoring case. The converter must have a public (scaleInfo,
@@ -650,7 +650,7 @@ namespace GarsaVik
                 return false;
             }
 
-            List<T> errlist = new List<T>();
+            List<T> readList = new List<T>();
 
             T[] scaleData = GetScaleData();
             if (scaleData == null)
@@ -752,14 +752,14 @@ namespace GarsaVik
                             break;
                         }
 
-                        T recv_obj = default(T);
+                        T received = default(T);
 
                         try
                         {
                             MTLogger.WriteLog(_logScale + "Read Data Convert", LogLevel.Debug);
 
                             //將傳輸回來的資料進行conver to obj
-                            recv_obj = _convertData.ConvertData(recvdata, recvsize, ref transferParam);
+                            received = _convertData.ConvertData(recvdata, recvsize, ref transferParam);
                         }
                         catch (Exception err)
                         {
@@ -772,7 +772,7 @@ namespace GarsaVik
                         }
 
                         //空資料時判斷是否已讀取完畢
-                        if (recv_obj == null)
+                        if (received == null)
                         {
                             MTLogger.WriteLog(_logScale + "Read Data Null", LogLevel.Debug);
 
@@ -783,7 +783,7 @@ namespace GarsaVik
                                 {
                                     // Records the converter has buffered but not yet emitted are
                                     // still written to the output.
-                                    errlist.AddRange(transferParam.BuffList);
+                                    readList.AddRange(transferParam.BuffList);
                                 }
 
                                 RaiseTransferData(0, success, failed);
@@ -809,7 +809,7 @@ namespace GarsaVik
                         }
 
                         //讀取資料時檢查
-                        if (!_convertData.DataProcess(recv_obj, ref transferParam))
+                        if (!_convertData.DataProcess(received, ref transferParam))
                         {
                             // False from DataProcess means the record is not saved and the next
                             // read starts.
@@ -817,12 +817,12 @@ namespace GarsaVik
                         }
 
                         MTLogger.WriteLog(_logScale + "Save Read Data", LogLevel.Debug);
-                        errlist.Add(transferParam.RecvData);
+                        readList.Add(transferParam.RecvData);
 
                         // The output file is rewritten with everything collected so far after
                         // every record. Data that has already been exported is then safe before it
                         // is deleted from the scale.
-                        outfile.Items = errlist.ToArray();
+                        outfile.Items = readList.ToArray();
                         int ret = MTStdDataExport.Export(
                             Command.CommandText,
                             ScaleAgentSettings.Instance.OutputDirectory + Command.MTDataGuid + ".xml",
@@ -837,7 +837,7 @@ namespace GarsaVik
                             // Records are removed from the scale only after the export succeeded,
                             // so a record is never deleted without being saved. Delete failures
                             // are ignored.
-                            foreach (byte[] del_data in delList)
+                            foreach (byte[] deleteRequest in delList)
                             {
                                 //根據秤、指令取得command code
                                 command = ScaleAgentSettings.Instance.GetCommand(
@@ -846,18 +846,18 @@ namespace GarsaVik
                                     "delete",
                                     ScaleInfo.ScaleType.ToString());
 
-                                byte[] sData2;
+                                byte[] deleteFrame;
 
                                 //組合為ScaleAgent用之指令
                                 if (_convertData.AssemblyData(
-                                    del_data,   //格式轉換後資料
+                                    deleteRequest,   //格式轉換後資料
                                     1,
                                     _convertData.GetControl(ControlTypeEnum.DeleteData),//對應control碼
                                     command,    //對應command code
-                                    out sData2))        //傳輸資料
+                                    out deleteFrame))        //傳輸資料
                                 {
                                     if (!Transfer(
-                                        sData2,          //欲傳送之資料
+                                        deleteFrame,          //欲傳送之資料
                                         out recvdata,   //回傳之資料
                                         out recvsize))  //回傳資料長度
                                     {
@@ -895,9 +895,9 @@ namespace GarsaVik
             }
 
             //output list
-            if (errlist.Count > 0)
+            if (readList.Count > 0)
             {
-                outfile.Items = errlist.ToArray();
+                outfile.Items = readList.ToArray();
                 int ret = MTStdDataExport.Export(
                     Command.CommandText,
                     ScaleAgentSettings.Instance.OutputDirectory + Command.MTDataGuid + ".xml",
@@ -997,10 +997,10 @@ namespace GarsaVik
                     splitTime = false;
 
                     //assembly waited convert data
-                    byte[] assem = new byte[convertList.Count * convertList[0].Length];
+                    byte[] batch = new byte[convertList.Count * convertList[0].Length];
                     for (int j = 0; j < convertList.Count; j++)
                     {
-                        convertList[j].CopyTo(assem, j * convertList[j].Length);
+                        convertList[j].CopyTo(batch, j * convertList[j].Length);
                     }
 
                     //根據秤、指令取得command code
@@ -1015,7 +1015,7 @@ namespace GarsaVik
                     byte[] sData;
                     //組合為ScaleAgent用之指令
                     if (!_convertData.AssemblyData(
-                        assem,
+                        batch,
                         (ushort)convertList.Count,
                         _convertData.GetControl(Command.Control),   //對應control碼
                         command,     //對應command code
@@ -1051,10 +1051,10 @@ namespace GarsaVik
                             break;
                         }
 
-                        T errdata = default(T);
+                        T written = default(T);
                         // False means a bad or unreadable reply. A reply the converter has marked
                         // Finished ends the batch as failed, and any other false reply is retried.
-                        if (!_convertData.WriteConvertData(recvdata, recvsize, ref errdata, ref transferParam))
+                        if (!_convertData.WriteConvertData(recvdata, recvsize, ref written, ref transferParam))
                         {
                             if (transferParam.Finished)
                             {
@@ -1067,14 +1067,14 @@ namespace GarsaVik
                         }
                         else
                         {
-                            // A true return with null errdata means no record is added to the
+                            // A true return that leaves written null means no record is added to the
                             // success list.
-                            if (errdata == null)
+                            if (written == null)
                             {
                                 break;
                             }
 
-                            AddSueecssList(errdata);
+                            AddSuccessList(written);
                             break;
                         }
                     }
@@ -1111,15 +1111,15 @@ namespace GarsaVik
             //Error list >0   output error list
             if (_errdataList.Count > 0)
             {
-                MT_CMD_Data<T> error_list = new MT_CMD_Data<T>();
-                error_list.Items = _errdataList.ToArray();
+                MT_CMD_Data<T> errorList = new MT_CMD_Data<T>();
+                errorList.Items = _errdataList.ToArray();
 
                 // As in ReadData, a file that cannot be written is an OutputError, so the input
                 // is not dropped as if its unsent records were saved.
                 if (MTStdDataExport.Export(
                     Command.CommandText,
                     ScaleAgentSettings.Instance.OutputDirectory + Command.MTDataGuid + ".xml",
-                    error_list) != 0)
+                    errorList) != 0)
                 {
                     MTLogger.WriteLog(_logScale + "Output File Error", LogLevel.Debug);
                     RaiseTransferError(ErrorCodeEnum.OutputError);
@@ -1128,13 +1128,13 @@ namespace GarsaVik
             }
             else if (_successdataList.Count > 0)
             {
-                MT_CMD_Data<T> success_list = new MT_CMD_Data<T>();
-                success_list.Items = _successdataList.ToArray();
+                MT_CMD_Data<T> successList = new MT_CMD_Data<T>();
+                successList.Items = _successdataList.ToArray();
 
                 MTStdDataExport.Export(
                     Command.CommandText,
                     ScaleAgentSettings.Instance.OutputDirectory + Command.MTDataGuid + ".xml",
-                    success_list);
+                    successList);
             }
 
             RaiseTransferComplete(scaleData.Length, success, failed);
@@ -1142,7 +1142,7 @@ namespace GarsaVik
             return true;
         }
 
-        private void AddSueecssList(T data)
+        private void AddSuccessList(T data)
         {
             _successdataList.Add(data);
         }
