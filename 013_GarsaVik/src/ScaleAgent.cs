@@ -236,10 +236,10 @@ namespace GarsaVik
         /// <summary>
         /// 主要的线程执行函数
         /// </summary>
-        /// <param name="Transferer"></param>
+        /// <param name="sender"></param>
         /// <param name="scaleInfo">操作的秤</param>
         /// <param name="command">当前的指令</param>
-        private void thread_ScalePrepareData(TransferThread Transferer, MTStdScaleInfo scaleInfo, MTStdCommand command)
+        private void thread_ScalePrepareData(TransferThread sender, MTStdScaleInfo scaleInfo, MTStdCommand command)
         {
             if (_frmProgress != null)
             {

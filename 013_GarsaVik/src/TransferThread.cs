@@ -23,7 +23,7 @@ namespace GarsaVik
         /// <summary>
         /// 当任务开始传输数据(发送一条数据的时候)
         /// </summary>
-        public delegate void OnScaleTransferData(TransferThread Transferer, MTStdScaleInfo scaleInfo, MTStdCommand command, int total, int successed, int failed);
+        public delegate void OnScaleTransferData(TransferThread sender, MTStdScaleInfo scaleInfo, MTStdCommand command, int total, int successed, int failed);
         /// <summary>
         /// 当任务开始传输数据(发送一条数据的时候)
         /// </summary>
@@ -33,7 +33,7 @@ namespace GarsaVik
         /// <summary>
         /// 当任务准备命令数据的时候
         /// </summary>
-        public delegate void OnScalePrepareData(TransferThread Transferer, MTStdScaleInfo scaleInfo, MTStdCommand command);
+        public delegate void OnScalePrepareData(TransferThread sender, MTStdScaleInfo scaleInfo, MTStdCommand command);
         /// <summary>
         /// 当任务准备命令数据的时候
         /// </summary>
@@ -43,7 +43,7 @@ namespace GarsaVik
         /// <summary>
         /// 当传输完成
         /// </summary>
-        public delegate void OnScaleTransferComplete(TransferThread Transferer, MTStdScaleInfo scaleInfo, MTStdCommand command, int total, int successed, int failed);
+        public delegate void OnScaleTransferComplete(TransferThread sender, MTStdScaleInfo scaleInfo, MTStdCommand command, int total, int successed, int failed);
         /// <summary>
         /// 当传输完成
         /// </summary>
@@ -52,7 +52,7 @@ namespace GarsaVik
         /// <summary>
         /// 当任务出现异常
         /// </summary>
-        public delegate void OnScaleTransferError(TransferThread Transferer, MTStdScaleInfo scaleInfo, MTStdCommand command, ErrorCodeEnum errorcode);
+        public delegate void OnScaleTransferError(TransferThread sender, MTStdScaleInfo scaleInfo, MTStdCommand command, ErrorCodeEnum errorcode);
         /// <summary>
         /// 当任务出现异常
         /// </summary>
@@ -62,7 +62,7 @@ namespace GarsaVik
         /// <summary>
         /// 准备数据的时候，开始传输线程
         /// </summary>
-        public delegate void OnPrepareData(TransferThread Transferer, MTStdScaleInfo scaleInfo);
+        public delegate void OnPrepareData(TransferThread sender, MTStdScaleInfo scaleInfo);
         /// <summary>
         /// 准备数据的时候，开始传输线程
         /// </summary>
@@ -72,7 +72,7 @@ namespace GarsaVik
         /// <summary>
         /// 传输完成
         /// </summary>
-        public delegate void OnTransferComplete(TransferThread Transferer, MTStdScaleInfo scaleInfo);
+        public delegate void OnTransferComplete(TransferThread sender, MTStdScaleInfo scaleInfo);
         /// <summary>
         /// 传输完成
         /// </summary>
@@ -83,7 +83,7 @@ namespace GarsaVik
         /// <summary>
         /// 任务出现异常
         /// </summary>
-        public delegate void OnTransferError(TransferThread Transferer, MTStdScaleInfo scaleInfo, ErrorCodeEnum errorcode);
+        public delegate void OnTransferError(TransferThread sender, MTStdScaleInfo scaleInfo, ErrorCodeEnum errorcode);
         /// <summary>
         /// 任务出现异常
         /// </summary>
@@ -304,9 +304,9 @@ namespace GarsaVik
                 //如果输入文件和输出文件的名字中有相同的，就会导致已经生成或者更新了的命令文件
                 //在传输之前被删除的现象，这样就会导致命令文件从命令文件夹因为传输
                 //而被删除的现象
-                foreach (string _commandID in this.commandList.Keys)
+                foreach (string commandID in this.commandList.Keys)
                 {
-                    commandNewList.Add(this.commandList[_commandID]);
+                    commandNewList.Add(this.commandList[commandID]);
                 }
 
                 if (commandNewList.Count > 0)
@@ -350,7 +350,7 @@ namespace GarsaVik
                 MTLogger.WriteLog(_logScale + "Scale Type = " + _scaleInfo.ScaleType.ToString(), LogLevel.Debug);
 
                 //判断衡器是否在支持的衡器列表里面
-                if (!ScaleAgentSettings.Instance.ScaleTypeList.ContainsKey((ScaleTypeEnum)Enum.Parse(typeof(ScaleTypeEnum), _scaleInfo.ScaleType.ToString())))
+                if (!ScaleAgentSettings.Instance.ScaleTypeList.ContainsKey(_scaleInfo.ScaleType))
                 {
                     _comm.Close();
                     _comm = null;
@@ -376,7 +376,7 @@ namespace GarsaVik
                     // The entity type is found by the name in CommandText, so the text must match
                     // a class in MTStdDataExchange.Entity. An unknown name throws, and the
                     // exception is swallowed below, which skips that command.
-                    Type specType = generic.MakeGenericType(System.Reflection.Assembly.Load("MTStdDataExchange").CreateInstance("MTStdDataExchange.Entity." + command.CommandText).GetType());
+                    Type specType = generic.MakeGenericType(Assembly.Load("MTStdDataExchange").CreateInstance("MTStdDataExchange.Entity." + command.CommandText).GetType());
                     ITransferScaleData transferData = Activator.CreateInstance(specType, _scaleInfo, command, _comm) as ITransferScaleData;
                     if (transferData == null)
                     {
@@ -402,13 +402,13 @@ namespace GarsaVik
             try
             {
                 List<MTStdCommand> commandNewList = new List<MTStdCommand>();
-                foreach (string _commandID in this.commandList.Keys)
+                foreach (string commandID in this.commandList.Keys)
                 {
                     // Only commands whose result file <MTDataGuid>.xml exists after transfer stay
                     // in the scale's output list.
-                    if (File.Exists(ScaleAgentSettings.Instance.OutputDirectory + commandList[_commandID].MTDataGuid + ".xml"))
+                    if (File.Exists(ScaleAgentSettings.Instance.OutputDirectory + commandList[commandID].MTDataGuid + ".xml"))
                     {
-                        commandNewList.Add(this.commandList[_commandID]);
+                        commandNewList.Add(this.commandList[commandID]);
                     }
                 }
 
@@ -508,14 +508,14 @@ namespace GarsaVik
         /// </summary>
         private ScaleTypeEnum CheckScaleType(byte[] recvbuf, int bufsize, ScaleTypeEnum scaleType)
         {
-            ScaleTypeEnum scaletype = scaleType;
+            ScaleTypeEnum result = scaleType;
             try
             {
                 // The length check uses the buffer's own length so a shorter array than the
                 // reported size is never indexed.
-                if (recvbuf.Length < bufsize) return scaletype;
+                if (recvbuf.Length < bufsize) return result;
 
-                if (recvbuf[0] != 0x66) return scaletype;
+                if (recvbuf[0] != 0x66) return result;
 
                 int shift = 0;
                 // This skips any leading bytes up to the first 0x02. The index is tested before
@@ -527,19 +527,19 @@ namespace GarsaVik
 
                 // Fifteen bytes past the start marker are required before the type word at offset
                 // 10 is read.
-                if (recvbuf.Length - shift < 15) return scaletype;
+                if (recvbuf.Length - shift < 15) return result;
 
-                ushort typeval = BitConverter.ToUInt16(recvbuf, 10 + shift);
-                if (typeval == 0) return scaletype;
+                ushort control = BitConverter.ToUInt16(recvbuf, 10 + shift);
+                if (control == 0) return result;
 
-                // Bits 4 to 11 hold the model code. For example, typeval 0x0123 gives (0x0123 &
+                // Bits 4 to 11 hold the model code. For example, control 0x0123 gives (0x0123 &
                 // 0x0FF0) >> 4 = 0x12 = 18.
-                ushort tmptype = (ushort)((typeval & 0x00000FF0) >> 4);
+                ushort typeCode = (ushort)((control & 0x00000FF0) >> 4);
 
                 // A code that is not in ScaleTypeEnum leaves the previous type unchanged.
-                if (Enum.IsDefined(typeof(ScaleTypeEnum), tmptype))
+                if (Enum.IsDefined(typeof(ScaleTypeEnum), typeCode))
                 {
-                    scaletype = (ScaleTypeEnum)Enum.Parse(typeof(ScaleTypeEnum), tmptype.ToString());
+                    result = (ScaleTypeEnum)typeCode;
                 }
             }
             catch (Exception ex)
@@ -547,14 +547,14 @@ namespace GarsaVik
                 MTLogger.WriteLog(_logScale + "Check Scale Type Error", ex, LogLevel.Error);
             }
 
-            return scaletype;
+            return result;
         }
 
 
         /// <summary>
         /// 执行ScaleTransferData事件
         /// </summary>
-        private void RaiseScaleTransferData(TransferThread Transferer, MTStdScaleInfo scaleInfo, MTStdCommand command, int total, int successed, int failed)
+        private void RaiseScaleTransferData(TransferThread sender, MTStdScaleInfo scaleInfo, MTStdCommand command, int total, int successed, int failed)
         {
             // All Raise methods lock the same instance, so handlers from the worker and other
             // callers never run at once for one scale.
@@ -563,7 +563,7 @@ namespace GarsaVik
                 string msg = "Scale (" + scaleInfo.DeviceID + ") Command = " + command.CommandID + " Total = " + total.ToString()
                     + " Succeed = " + successed.ToString() + " Failed = " + failed.ToString();
                 MTLogger.WriteLog(msg, LogLevel.Debug);
-                if (ScaleTransferData != null) ScaleTransferData(Transferer, scaleInfo, command, total, successed, failed);
+                if (ScaleTransferData != null) ScaleTransferData(sender, scaleInfo, command, total, successed, failed);
                 Thread.Sleep(1);
             }
         }
@@ -571,13 +571,13 @@ namespace GarsaVik
         /// <summary>
         /// 执行ScalePrepareData事件
         /// </summary>
-        private void RaiseScalePrepareData(TransferThread Transferer, MTStdScaleInfo scaleInfo, MTStdCommand command)
+        private void RaiseScalePrepareData(TransferThread sender, MTStdScaleInfo scaleInfo, MTStdCommand command)
         {
             lock (this)
             {
                 string msg = "Scale (" + scaleInfo.DeviceID + ") Command = " + command.CommandID + " PrepareData";
                 MTLogger.WriteLog(msg, LogLevel.Info);
-                if (ScalePrepareData != null) ScalePrepareData(Transferer, scaleInfo, command);
+                if (ScalePrepareData != null) ScalePrepareData(sender, scaleInfo, command);
                 Thread.Sleep(1);
             }
         }
@@ -585,14 +585,14 @@ namespace GarsaVik
         /// <summary>
         /// 执行ScaleTransferComplete事件
         /// </summary>
-        private void RaiseScaleTransferComplete(TransferThread Transferer, MTStdScaleInfo scaleInfo, MTStdCommand command, int total, int successed, int failed)
+        private void RaiseScaleTransferComplete(TransferThread sender, MTStdScaleInfo scaleInfo, MTStdCommand command, int total, int successed, int failed)
         {
             lock (this)
             {
                 string msg = "Scale (" + scaleInfo.DeviceID + ") Command = " + command.CommandID + " Transfer Complete,Total = " + total.ToString()
                     + " Succeed = " + successed.ToString() + ",Failed = " + failed.ToString();
                 MTLogger.WriteLog(msg, LogLevel.Info);
-                if (ScaleTransferComplete != null) ScaleTransferComplete(Transferer, scaleInfo, command, total, successed, failed);
+                if (ScaleTransferComplete != null) ScaleTransferComplete(sender, scaleInfo, command, total, successed, failed);
                 Thread.Sleep(1);
             }
         }
@@ -600,13 +600,13 @@ namespace GarsaVik
         /// <summary>
         /// 执行ScaleTransferError事件
         /// </summary>
-        private void RaiseScaleTransferError(TransferThread Transferer, MTStdScaleInfo scaleInfo, MTStdCommand command, ErrorCodeEnum errorcode)
+        private void RaiseScaleTransferError(TransferThread sender, MTStdScaleInfo scaleInfo, MTStdCommand command, ErrorCodeEnum errorcode)
         {
             lock (this)
             {
                 string msg = "Scale (" + scaleInfo.DeviceID + ") Command = " + command.CommandID + " Error=" + errorcode.ToString();
                 MTLogger.WriteLog(msg, LogLevel.Info);
-                if (ScaleTransferError != null) ScaleTransferError(Transferer, scaleInfo, command, errorcode);
+                if (ScaleTransferError != null) ScaleTransferError(sender, scaleInfo, command, errorcode);
                 Thread.Sleep(1);
             }
         }
@@ -615,13 +615,13 @@ namespace GarsaVik
         /// <summary>
         /// 执行PrepareData事件
         /// </summary>
-        private void RaisePrepareData(TransferThread Transferer, MTStdScaleInfo scaleInfo)
+        private void RaisePrepareData(TransferThread sender, MTStdScaleInfo scaleInfo)
         {
             lock (this)
             {
                 string msg = "Scale (" + scaleInfo.DeviceID + ") PrepareData";
                 MTLogger.WriteLog(msg, LogLevel.Info);
-                if (PrepareData != null) PrepareData(Transferer, scaleInfo);
+                if (PrepareData != null) PrepareData(sender, scaleInfo);
                 Thread.Sleep(1);
             }
         }
@@ -629,13 +629,13 @@ namespace GarsaVik
         /// <summary>
         /// 执行TransferComplete事件
         /// </summary>
-        private void RaiseTransferComplete(TransferThread Transferer, MTStdScaleInfo scaleInfo)
+        private void RaiseTransferComplete(TransferThread sender, MTStdScaleInfo scaleInfo)
         {
             lock (this)
             {
                 string msg = "Scale (" + scaleInfo.DeviceID + ") Transfer Complete";
                 MTLogger.WriteLog(msg, LogLevel.Info);
-                if (TransferComplete != null) TransferComplete(Transferer, scaleInfo);
+                if (TransferComplete != null) TransferComplete(sender, scaleInfo);
                 Thread.Sleep(1);
             }
         }
@@ -643,7 +643,7 @@ namespace GarsaVik
         /// <summary>
         /// 执行TransferError事件
         /// </summary>
-        private void RaiseTransferError(TransferThread Transferer, MTStdScaleInfo scaleInfo, ErrorCodeEnum errorcode)
+        private void RaiseTransferError(TransferThread sender, MTStdScaleInfo scaleInfo, ErrorCodeEnum errorcode)
         {
             lock (this)
             {
@@ -676,7 +676,7 @@ namespace GarsaVik
 
                 string msg = "Scale (" + scaleInfo.DeviceID + ") Error=" + errorcode.ToString();
                 MTLogger.WriteLog(msg, LogLevel.Info);
-                if (TransferError != null) TransferError(Transferer, scaleInfo, errorcode);
+                if (TransferError != null) TransferError(sender, scaleInfo, errorcode);
                 Thread.Sleep(1);
             }
         }
