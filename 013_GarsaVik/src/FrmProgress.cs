@@ -28,8 +28,8 @@ namespace GarsaVik
                 // and blocks the caller until the row is added.
                 if (lvProgress.InvokeRequired)
                 {
-                    OnListInvoke stuff = new OnListInvoke(AddScale);
-                    this.Invoke(stuff, scaleInfo, command);
+                    OnListInvoke callback = new OnListInvoke(AddScale);
+                    this.Invoke(callback, scaleInfo, command);
                 }
                 else
                 {
@@ -64,8 +64,8 @@ namespace GarsaVik
             {
                 if (lvProgress.InvokeRequired)
                 {
-                    OnScalePrepareInvoke stuff = new OnScalePrepareInvoke(ScalePrepare);
-                    this.Invoke(stuff, deviceID, command);
+                    OnScalePrepareInvoke callback = new OnScalePrepareInvoke(ScalePrepare);
+                    this.Invoke(callback, deviceID, command);
                 }
                 else
                 {
@@ -97,8 +97,8 @@ namespace GarsaVik
             {
                 if (lvProgress.InvokeRequired)
                 {
-                    OnScaleProgressInvoke stuff = new OnScaleProgressInvoke(ScaleProgress);
-                    this.Invoke(stuff, deviceID,command, total, successed, failed);
+                    OnScaleProgressInvoke callback = new OnScaleProgressInvoke(ScaleProgress);
+                    this.Invoke(callback, deviceID,command, total, successed, failed);
                 }
                 else
                 {
@@ -110,12 +110,12 @@ namespace GarsaVik
                             {
                                 item.SubItems[4].Text = successed.ToString();
                                 item.SubItems[5].Text = failed.ToString();
-                                double pecent = 0;
+                                double percent = 0;
                                 if (total != 0)
                                 {
-                                    pecent = (Convert.ToDouble(successed + failed)) / (Convert.ToDouble(total)) * 100;
+                                    percent = (Convert.ToDouble(successed + failed)) / (Convert.ToDouble(total)) * 100;
                                 }
-                                item.SubItems[6].Text = pecent.ToString("00") + "%";
+                                item.SubItems[6].Text = percent.ToString("00") + "%";
                             }
                         }
                     }
@@ -135,8 +135,8 @@ namespace GarsaVik
             {
                 if (lvProgress.InvokeRequired)
                 {
-                    OnScaleTransferCompleteInvoke stuff = new OnScaleTransferCompleteInvoke(ScaleTransferComplete);
-                    this.Invoke(stuff,deviceID,command,total,successed,failed);
+                    OnScaleTransferCompleteInvoke callback = new OnScaleTransferCompleteInvoke(ScaleTransferComplete);
+                    this.Invoke(callback,deviceID,command,total,successed,failed);
                 }
                 else
                 {
@@ -165,8 +165,8 @@ namespace GarsaVik
             {
                 if (lvProgress.InvokeRequired)
                 {
-                    OnScaleTransferErrorInvoke stuff = new OnScaleTransferErrorInvoke(ScaleTransferError);
-                    this.Invoke(stuff,deviceID,command,errorcode);
+                    OnScaleTransferErrorInvoke callback = new OnScaleTransferErrorInvoke(ScaleTransferError);
+                    this.Invoke(callback,deviceID,command,errorcode);
                 }
                 else
                 {
@@ -197,8 +197,8 @@ namespace GarsaVik
             {
                 if (lvProgress.InvokeRequired)
                 {
-                    OnTransferCompleteInvoke stuff = new OnTransferCompleteInvoke(TransferComplete);
-                    this.Invoke(stuff);
+                    OnTransferCompleteInvoke callback = new OnTransferCompleteInvoke(TransferComplete);
+                    this.Invoke(callback);
                 }
                 else
                 {

@@ -628,17 +628,17 @@ namespace GarsaVik
 
                 foreach (MTStdScaleInfo scaleInfo in scaleList)
                 {
-                    TransferThread writeData = new TransferThread(scaleInfo);
-                    writeData.PrepareData += new TransferThread.OnPrepareData(thread_PrepareData);
-                    writeData.TransferComplete += new TransferThread.OnTransferComplete(thread_TransferComplete);
-                    writeData.TransferError += new TransferThread.OnTransferError(thread_TransferError);
-                    writeData.ScalePrepareData += new TransferThread.OnScalePrepareData(thread_ScalePrepareData);
-                    writeData.ScaleTransferData += new TransferThread.OnScaleTransferData(thread_ScaleTransferData);
-                    writeData.ScaleTransferComplete += new TransferThread.OnScaleTransferComplete(thread_ScaleTransferComplete);
-                    writeData.ScaleTransferError += new TransferThread.OnScaleTransferError(thread_ScaleTransferError);
+                    TransferThread worker = new TransferThread(scaleInfo);
+                    worker.PrepareData += new TransferThread.OnPrepareData(thread_PrepareData);
+                    worker.TransferComplete += new TransferThread.OnTransferComplete(thread_TransferComplete);
+                    worker.TransferError += new TransferThread.OnTransferError(thread_TransferError);
+                    worker.ScalePrepareData += new TransferThread.OnScalePrepareData(thread_ScalePrepareData);
+                    worker.ScaleTransferData += new TransferThread.OnScaleTransferData(thread_ScaleTransferData);
+                    worker.ScaleTransferComplete += new TransferThread.OnScaleTransferComplete(thread_ScaleTransferComplete);
+                    worker.ScaleTransferError += new TransferThread.OnScaleTransferError(thread_ScaleTransferError);
 
-                    _threadList.Add(writeData);
-                    writeData.Execute();
+                    _threadList.Add(worker);
+                    worker.Execute();
                 }
 
                 if (_frmProgress != null)
