@@ -26,31 +26,31 @@ namespace GarsaVik.MT_CMD_A009
         /// </summary>
         public override byte[] ConvertData(MT_CMD_A009 scaledata, ref TransferDataParams<MT_CMD_A009> transferParam)
         {
-            byte[] recvData = new byte[95];
+            byte[] sendbuf = new byte[95];
 
             if (scaledata == null)
-                return recvData;
+                return sendbuf;
 
-            BitConverter.GetBytes(scaledata.SpecialNo).CopyTo(recvData, 0);
+            BitConverter.GetBytes(scaledata.SpecialNo).CopyTo(sendbuf, 0);
             int len = scaledata.SpecialText.Length < 20 ? scaledata.SpecialText.Length : 20;
-            Encoding.Default.GetBytes(scaledata.SpecialText.Substring(0, len)).CopyTo(recvData, 4);
+            Encoding.Default.GetBytes(scaledata.SpecialText.Substring(0, len)).CopyTo(sendbuf, 4);
             
-            recvData[44] = Convert.ToByte(scaledata.StartDateTime.Day);
-            recvData[45] = Convert.ToByte(scaledata.StartDateTime.Month);
+            sendbuf[44] = Convert.ToByte(scaledata.StartDateTime.Day);
+            sendbuf[45] = Convert.ToByte(scaledata.StartDateTime.Month);
             // The year is stored as two digits, so 2024 gives "24" and byte 24.
-            recvData[46] = Convert.ToByte(scaledata.StartDateTime.ToString("yy"));
-            recvData[47] = Convert.ToByte(scaledata.StartDateTime.Hour);
-            recvData[48] = Convert.ToByte(scaledata.StartDateTime.Minute);
+            sendbuf[46] = Convert.ToByte(scaledata.StartDateTime.ToString("yy"));
+            sendbuf[47] = Convert.ToByte(scaledata.StartDateTime.Hour);
+            sendbuf[48] = Convert.ToByte(scaledata.StartDateTime.Minute);
 
-            recvData[49] = Convert.ToByte(scaledata.EndDateTime.Day);
-            recvData[50] = Convert.ToByte(scaledata.EndDateTime.Month);
-            recvData[51] = Convert.ToByte(scaledata.EndDateTime.ToString("yy"));
-            recvData[52] = Convert.ToByte(scaledata.EndDateTime.Hour);
-            recvData[53] = Convert.ToByte(scaledata.EndDateTime.Minute);
+            sendbuf[49] = Convert.ToByte(scaledata.EndDateTime.Day);
+            sendbuf[50] = Convert.ToByte(scaledata.EndDateTime.Month);
+            sendbuf[51] = Convert.ToByte(scaledata.EndDateTime.ToString("yy"));
+            sendbuf[52] = Convert.ToByte(scaledata.EndDateTime.Hour);
+            sendbuf[53] = Convert.ToByte(scaledata.EndDateTime.Minute);
 
-            recvData[54] = Encoding.Default.GetBytes(scaledata.Status + "\0")[0];
+            sendbuf[54] = Encoding.Default.GetBytes(scaledata.Status + "\0")[0];
 
-            return recvData;
+            return sendbuf;
         }
 
         public override MT_CMD_A009 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A009> transferParam)

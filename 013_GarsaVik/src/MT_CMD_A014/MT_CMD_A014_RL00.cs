@@ -21,17 +21,17 @@ namespace GarsaVik.MT_CMD_A014
         /// </summary>
         public override byte[] ConvertData(MT_CMD_A014 scaledata, ref TransferDataParams<MT_CMD_A014> transferParam)
         {
-            byte[] recvData = new byte[20];
+            byte[] sendbuf = new byte[20];
 
             if (scaledata == null)
-                return recvData;
+                return sendbuf;
 
-            recvData[0] = BitConverter.GetBytes(scaledata.Barcodeno)[0];
-            recvData[1] = BitConverter.GetBytes(scaledata.Barcodetype)[0];
+            sendbuf[0] = BitConverter.GetBytes(scaledata.Barcodeno)[0];
+            sendbuf[1] = BitConverter.GetBytes(scaledata.Barcodetype)[0];
             int len = scaledata.Barcodeformat.Length < 18 ? scaledata.Barcodeformat.Length : 18;
-            Encoding.Default.GetBytes(scaledata.Barcodeformat.Substring(0, len)).CopyTo(recvData, 2);
+            Encoding.Default.GetBytes(scaledata.Barcodeformat.Substring(0, len)).CopyTo(sendbuf, 2);
 
-            return recvData;
+            return sendbuf;
         }
 
         /// <summary>

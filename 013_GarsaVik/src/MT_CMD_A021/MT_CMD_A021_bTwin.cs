@@ -18,16 +18,16 @@ namespace GarsaVik.MT_CMD_A021
 
         public override byte[] ConvertData(MTStdDataExchange.Entity.MT_CMD_A021 scaledata, ref TransferDataParams<MTStdDataExchange.Entity.MT_CMD_A021> transferParam)
         {
-            byte[] barytDADA2 = new byte[2];
+            byte[] sendbuf = new byte[2];
 
             if (scaledata == null)
             {
-                return barytDADA2;
+                return sendbuf;
             }
             // ScaleNo is cast to short, so values outside the 16 bit range wrap.
-            BitConverter.GetBytes((short)scaledata.ScaleNo).CopyTo(barytDADA2, 0);
+            BitConverter.GetBytes((short)scaledata.ScaleNo).CopyTo(sendbuf, 0);
 
-            return barytDADA2;
+            return sendbuf;
         }
     }
 }

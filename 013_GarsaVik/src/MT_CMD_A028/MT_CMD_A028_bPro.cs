@@ -20,37 +20,37 @@ namespace GarsaVik.MT_CMD_A028
 
         public override byte[] ConvertData(MTStdDataExchange.Entity.MT_CMD_A028 scaledata, ref TransferDataParams<MTStdDataExchange.Entity.MT_CMD_A028> transferParam)
         {
-            byte[] barytDADA2 = new byte[84];
+            byte[] sendbuf = new byte[84];
             transferParam.MaxDataCount = 1;
             if (scaledata == null)
             {
-                return barytDADA2;
+                return sendbuf;
             }
-            BitConverter.GetBytes(scaledata.TraceNo).CopyTo(barytDADA2, 0);
+            BitConverter.GetBytes(scaledata.TraceNo).CopyTo(sendbuf, 0);
             // At most 40 characters, so the text fills offsets 4 to 83 and no more.
             int len = scaledata.TraceText.Length < 40 ? scaledata.TraceText.Length : 40;
-            Encoding.Unicode.GetBytes(scaledata.TraceText.Substring(0, len)).CopyTo(barytDADA2, 4);
-            return barytDADA2;
+            Encoding.Unicode.GetBytes(scaledata.TraceText.Substring(0, len)).CopyTo(sendbuf, 4);
+            return sendbuf;
         }
 
         public override byte[] Delete(MTStdDataExchange.Entity.MT_CMD_A028 scaledata, int from, int to)
         {
             // The delete request holds the trace number followed by the from and to range, 4 bytes
             // each.
-            byte[] barytDADA2 = new byte[12];
-            BitConverter.GetBytes(scaledata.TraceNo).CopyTo(barytDADA2, 0);
-            BitConverter.GetBytes(from).CopyTo(barytDADA2, 4);
-            BitConverter.GetBytes(to).CopyTo(barytDADA2, 8);
+            byte[] sendbuf = new byte[12];
+            BitConverter.GetBytes(scaledata.TraceNo).CopyTo(sendbuf, 0);
+            BitConverter.GetBytes(from).CopyTo(sendbuf, 4);
+            BitConverter.GetBytes(to).CopyTo(sendbuf, 8);
 
-            return barytDADA2;
+            return sendbuf;
         }
 
         public override byte[] DeleteAll()
         {
-            byte[] barytDADA2 = new byte[12];
-            barytDADA2.Initialize();
+            byte[] sendbuf = new byte[12];
+            sendbuf.Initialize();
 
-            return barytDADA2;
+            return sendbuf;
         }
     }
 }

@@ -22,18 +22,18 @@ namespace GarsaVik.MT_CMD_A032
         /// </summary>
         public override byte[] ConvertData(MT_CMD_A032 scaledata, ref TransferDataParams<MT_CMD_A032> transferParam)
         {
-            byte[] recvData = new byte[40];
+            byte[] sendbuf = new byte[40];
 
             if (scaledata == null)
-                return recvData;
+                return sendbuf;
 
-            Encoding.Default.GetBytes(scaledata.ManagerPassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(recvData, 0);
-            Encoding.Default.GetBytes(scaledata.ScalePassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(recvData, 8);
-            Encoding.Default.GetBytes(scaledata.CodePassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(recvData, 16);
-            Encoding.Default.GetBytes(scaledata.PricePassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(recvData, 24);
-            Encoding.Default.GetBytes(scaledata.DiscountPassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(recvData, 32);
+            Encoding.Default.GetBytes(scaledata.ManagerPassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(sendbuf, 0);
+            Encoding.Default.GetBytes(scaledata.ScalePassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(sendbuf, 8);
+            Encoding.Default.GetBytes(scaledata.CodePassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(sendbuf, 16);
+            Encoding.Default.GetBytes(scaledata.PricePassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(sendbuf, 24);
+            Encoding.Default.GetBytes(scaledata.DiscountPassword.PadRight(8, '\0').Substring(0, 8)).CopyTo(sendbuf, 32);
 
-            return recvData;
+            return sendbuf;
         }
 
         /// <summary>

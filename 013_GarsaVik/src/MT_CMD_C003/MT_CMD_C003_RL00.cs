@@ -23,24 +23,24 @@ namespace GarsaVik.MT_CMD_C003
         /// </summary>
         public override byte[] ConvertData(MT_CMD_C003 scaledata, ref TransferDataParams<MT_CMD_C003> transferParam)
         {
-            byte[] recvData = new byte[62];
+            byte[] sendbuf = new byte[62];
 
             if (scaledata == null)
-                return recvData;
+                return sendbuf;
 
             //店号
-            BitConverter.GetBytes(scaledata.ShopNo).CopyTo(recvData, 0);
+            BitConverter.GetBytes(scaledata.ShopNo).CopyTo(sendbuf, 0);
             
             //IC卡号
             int len = scaledata.ICCardNo.Length < 18 ? scaledata.ICCardNo.Length : 18;
-            Encoding.Default.GetBytes(scaledata.ICCardNo.Substring(0, len)).CopyTo(recvData, 4);
+            Encoding.Default.GetBytes(scaledata.ICCardNo.Substring(0, len)).CopyTo(sendbuf, 4);
             
             //店名
             len = scaledata.ShopName.Length < 40 ? scaledata.ShopName.Length : 40;
             while (Encoding.Default.GetByteCount(scaledata.ShopName.Substring(0, len)) > 40) len--;
-            Encoding.Default.GetBytes(scaledata.ShopName.Substring(0, len)).CopyTo(recvData, 22);
+            Encoding.Default.GetBytes(scaledata.ShopName.Substring(0, len)).CopyTo(sendbuf, 22);
 
-            return recvData;
+            return sendbuf;
         }
 
         /// <summary>

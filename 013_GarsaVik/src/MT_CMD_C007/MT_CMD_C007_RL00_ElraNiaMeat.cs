@@ -62,8 +62,8 @@ namespace GarsaVik.MT_CMD_C007
 
             transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 34;
-            byte[] orinalData = null;
-            VerifyResult retVal = this.VerifyData(scaledata, size, out orinalData, ref transferParam);
+            byte[] payload = null;
+            VerifyResult retVal = this.VerifyData(scaledata, size, out payload, ref transferParam);
             if (retVal == VerifyResult.Finished)
             {
                 transferParam.NextData = null;
@@ -77,14 +77,14 @@ namespace GarsaVik.MT_CMD_C007
             }
             MTStdDataExchange.Entity.MT_CMD_C007 retData = new MTStdDataExchange.Entity.MT_CMD_C007();
             //1
-            retData.ID = BitConverter.ToInt16(orinalData, 0);
+            retData.ID = BitConverter.ToInt16(payload, 0);
             //2
-            retData.TraceNo = (Encoding.Default.GetString(orinalData, 6, 20)).Trim(new char[1] { '\0' });
+            retData.TraceNo = (Encoding.Default.GetString(payload, 6, 20)).Trim(new char[1] { '\0' });
             //3
             IFormatProvider frmt = new System.Globalization.CultureInfo("zh-CN", false);
             // This rebuilds the year from the two bytes; for example, 20 and 23 give 2023. An
             // invalid date becomes DateTime.MinValue instead of failing.
-            string date = (orinalData[26] * 100 + orinalData[27]).ToString() + "-" + orinalData[28] + "-" + orinalData[29];
+            string date = (payload[26] * 100 + payload[27]).ToString() + "-" + payload[28] + "-" + payload[29];
             date += " 00:00:00";
             DateTime tmpDateTime;
             if (!DateTime.TryParse(date, frmt, DateTimeStyles.None, out tmpDateTime))
@@ -93,9 +93,9 @@ namespace GarsaVik.MT_CMD_C007
             }
             retData.GenerateTime = tmpDateTime;
             //4
-            retData.Weight = Utility.TransWeight(BitConverter.ToInt32(orinalData, 2), (double)1);
+            retData.Weight = Utility.TransWeight(BitConverter.ToInt32(payload, 2), (double)1);
             //5
-            retData.SaleWeight = Utility.TransWeight(BitConverter.ToInt32(orinalData, 30), (double)1);
+            retData.SaleWeight = Utility.TransWeight(BitConverter.ToInt32(payload, 30), (double)1);
             // The next request asks for the following ID, so records are read one after another in
             // ID order.
             transferParam.NextData = new MTStdDataExchange.Entity.MT_CMD_C007();

@@ -18,29 +18,29 @@ namespace GarsaVik.MT_CMD_C007
 
         public override byte[] ConvertData(MTStdDataExchange.Entity.MT_CMD_C007 scaledata, ref TransferDataParams<MTStdDataExchange.Entity.MT_CMD_C007> transferParam)
         {
-            byte[] barytDADA2 = new byte[36];
+            byte[] sendbuf = new byte[36];
             transferParam.MaxDataCount = 1;
             if (scaledata == null)
             {
-                return barytDADA2;
+                return sendbuf;
             }
             // The first int packs PluNo above an 8 bit ID, e.g. PluNo 5, ID 3 gives 5*256+3 =
             // 1283; GetTraceCode splits it the same way.
-            BitConverter.GetBytes((scaledata.PluNo << 8) + scaledata.ID).CopyTo(barytDADA2, 0);
+            BitConverter.GetBytes((scaledata.PluNo << 8) + scaledata.ID).CopyTo(sendbuf, 0);
             // The trace number is cut to 20 bytes so it fits in offsets 8 to 27; multibyte
             // characters in Encoding.Default can still need more.
             int len = scaledata.TraceNo.Length < 20 ? scaledata.TraceNo.Length : 20;
-            Encoding.Default.GetBytes(scaledata.TraceNo.Substring(0, len)).CopyTo(barytDADA2, 8);
+            Encoding.Default.GetBytes(scaledata.TraceNo.Substring(0, len)).CopyTo(sendbuf, 8);
             // The year is stored as two bytes, e.g. 2024 gives 20 and 24.
-            barytDADA2[28] = (byte)(scaledata.GenerateTime.Year / 100);
-            barytDADA2[29] = (byte)(scaledata.GenerateTime.Year % 100);
-            barytDADA2[30] = (byte)scaledata.GenerateTime.Month;
-            barytDADA2[31] = (byte)scaledata.GenerateTime.Day;
+            sendbuf[28] = (byte)(scaledata.GenerateTime.Year / 100);
+            sendbuf[29] = (byte)(scaledata.GenerateTime.Year % 100);
+            sendbuf[30] = (byte)scaledata.GenerateTime.Month;
+            sendbuf[31] = (byte)scaledata.GenerateTime.Day;
             // Weights are scaled by Utility.TransWeight with factor 10 and stored as 32 bit values
             // at offsets 4 and 32.
-            BitConverter.GetBytes((uint)Utility.TransWeight(Convert.ToDouble(scaledata.Weight), 10L)).CopyTo(barytDADA2, 4);
-            BitConverter.GetBytes((uint)Utility.TransWeight(Convert.ToDouble(scaledata.SaleWeight), 10L)).CopyTo(barytDADA2, 32);
-            return barytDADA2;
+            BitConverter.GetBytes((uint)Utility.TransWeight(Convert.ToDouble(scaledata.Weight), 10L)).CopyTo(sendbuf, 4);
+            BitConverter.GetBytes((uint)Utility.TransWeight(Convert.ToDouble(scaledata.SaleWeight), 10L)).CopyTo(sendbuf, 32);
+            return sendbuf;
         }
 
         public override MTStdDataExchange.Entity.MT_CMD_C007 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MTStdDataExchange.Entity.MT_CMD_C007> transferParam)
@@ -84,15 +84,15 @@ namespace GarsaVik.MT_CMD_C007
 
         public override byte[] DeleteAll()
         {
-            byte[] barytDADA2 = new byte[12];
+            byte[] sendbuf = new byte[12];
             try
             {
-                barytDADA2.Initialize();
+                sendbuf.Initialize();
             }
             catch (Exception)
             {
             }
-            return barytDADA2;
+            return sendbuf;
         }
 
         public override bool WriteConvertData(byte[] scaledata, int size, ref MTStdDataExchange.Entity.MT_CMD_C007 recvData, ref TransferDataParams<MTStdDataExchange.Entity.MT_CMD_C007> transferParam)

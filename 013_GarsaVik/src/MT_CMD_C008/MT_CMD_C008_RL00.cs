@@ -22,21 +22,21 @@ namespace GarsaVik.MT_CMD_C008
         /// </summary>
         public override byte[] ConvertData(MT_CMD_C008 scaledata, ref TransferDataParams<MT_CMD_C008> transferParam)
         {
-            byte[] recvData = new byte[8];
+            byte[] sendbuf = new byte[8];
 
             transferParam.MaxDataCount = 8;
 
             if (scaledata == null)
-                return recvData;
+                return sendbuf;
 
             //菜单代码 默认为1
-            BitConverter.GetBytes((short)1).CopyTo(recvData, 0);
+            BitConverter.GetBytes((short)1).CopyTo(sendbuf, 0);
             
             //店号
             int len = scaledata.ShopNo.Length < 6 ? scaledata.ShopNo.Length : 6;
-            Encoding.Default.GetBytes(scaledata.ShopNo.Substring(0, len)).CopyTo(recvData, 2);
+            Encoding.Default.GetBytes(scaledata.ShopNo.Substring(0, len)).CopyTo(sendbuf, 2);
 
-            return recvData;
+            return sendbuf;
         }
     }
 
