@@ -158,8 +158,8 @@ namespace GarsaVik.MT_CMD_A002
             byte[] sSendBuf = new byte[12];
             BitConverter.GetBytes(scaledata.ETNo).CopyTo(sSendBuf, 0);
             // from and to take bytes 4-7 and 8-11.
-            BitConverter.GetBytes((int)from).CopyTo(sSendBuf, 4);
-            BitConverter.GetBytes((int)to).CopyTo(sSendBuf, 8);
+            BitConverter.GetBytes(from).CopyTo(sSendBuf, 4);
+            BitConverter.GetBytes(to).CopyTo(sSendBuf, 8);
             return sSendBuf;
         }
 

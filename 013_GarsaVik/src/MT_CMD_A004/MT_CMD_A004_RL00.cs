@@ -50,8 +50,8 @@ namespace GarsaVik.MT_CMD_A004
                     bytes[i] = Convert.ToByte(temp.Substring(i, 1));
                 }
                 // Bytes 6 and 7 always hold these fixed values.
-                bytes[6] = (byte)0x84;
-                bytes[7] = (byte)0xFC;
+                bytes[6] = 0x84;
+                bytes[7] = 0xFC;
             }
             else
             {

@@ -65,7 +65,7 @@ namespace GarsaVik.MT_CMD_A009
                 transferParam.Finished = true;
                 return null;
             }
-            else if (result != default(VerifyResult))
+            else if (result != VerifyResult.OK)
             {
                 transferParam.Finished = false;
                 return null;

@@ -62,9 +62,8 @@ namespace GarsaVik.MT_CMD_A009
             // 2024 becomes 24. A year of 2000 or earlier is sent as 0.
             command[43] = BitConverter.GetBytes((Int16)start.Month)[0];
             command[44] = BitConverter.GetBytes((Int16)start.Day)[0];
-            DateTime t1 = scaledata.StartDateTime;
-            command[45] = BitConverter.GetBytes((Int16)t1.Hour)[0];
-            command[46] = BitConverter.GetBytes((Int16)t1.Minute)[0];
+            command[45] = BitConverter.GetBytes((Int16)start.Hour)[0];
+            command[46] = BitConverter.GetBytes((Int16)start.Minute)[0];
 
             //特价结束日期
             DateTime end = scaledata.EndDateTime;
@@ -76,9 +75,8 @@ namespace GarsaVik.MT_CMD_A009
                 command[47] = 0;
             command[48] = BitConverter.GetBytes((Int16)end.Month)[0];
             command[49] = BitConverter.GetBytes((Int16)end.Day)[0];
-            DateTime t2 = scaledata.EndDateTime;
-            command[50] = BitConverter.GetBytes((Int16)t2.Hour)[0];
-            command[51] = BitConverter.GetBytes((Int16)t2.Minute)[0];
+            command[50] = BitConverter.GetBytes((Int16)end.Hour)[0];
+            command[51] = BitConverter.GetBytes((Int16)end.Minute)[0];
             //特价状态            
             command[52] = Encoding.Default.GetBytes(scaledata.Status + "\0")[0];
 

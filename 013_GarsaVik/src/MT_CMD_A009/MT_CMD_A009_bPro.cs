@@ -51,14 +51,12 @@ namespace GarsaVik.MT_CMD_A009
             bytes[84] = (tempdt.Year > 2000) ? BitConverter.GetBytes(tempdt.Year - 2000)[0] : (byte)0;
             bytes[85] = BitConverter.GetBytes(tempdt.Month)[0];
             bytes[86] = BitConverter.GetBytes(tempdt.Day)[0];
-            tempdt = scaledata.StartDateTime;
             bytes[87] = BitConverter.GetBytes(tempdt.Hour)[0];
             bytes[88] = BitConverter.GetBytes(tempdt.Minute)[0];
             tempdt = scaledata.EndDateTime;
             bytes[89] = (tempdt.Year > 2000) ? BitConverter.GetBytes(tempdt.Year - 2000)[0] : (byte)0;
             bytes[90] = BitConverter.GetBytes(tempdt.Month)[0];
             bytes[91] = BitConverter.GetBytes(tempdt.Day)[0];
-            tempdt = scaledata.EndDateTime;
             bytes[92] = BitConverter.GetBytes(tempdt.Hour)[0];
             bytes[93] = BitConverter.GetBytes(tempdt.Minute)[0];
             bytes[94] = Encoding.Default.GetBytes(scaledata.Status + "\0")[0];

@@ -79,7 +79,7 @@ namespace GarsaVik.MT_CMD_A010
 
             LF_Data.TareNo = BitConverter.ToInt16(tempbuf, 0);
             // The weight is read back as a signed 32-bit value, while it is sent as unsigned.
-            LF_Data.TareWeight = (double)Utility.TransWeight(BitConverter.ToInt32(tempbuf, 2), 1);
+            LF_Data.TareWeight = Utility.TransWeight(BitConverter.ToInt32(tempbuf, 2), 1);
 
             // Reading walks the tares in order: the next request asks for the tare after the one
             // just decoded.

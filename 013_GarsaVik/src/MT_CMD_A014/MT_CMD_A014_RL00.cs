@@ -50,7 +50,7 @@ namespace GarsaVik.MT_CMD_A014
                 transferParam.Finished = true;
                 return null;
             }
-            else if (result != default(VerifyResult))
+            else if (result != VerifyResult.OK)
             {
                 transferParam.Finished = false;
                 return null;

@@ -60,7 +60,7 @@ namespace GarsaVik.MT_CMD_C003
                 transferParam.Finished = true;
                 return null;
             }
-            else if (result != default(VerifyResult))
+            else if (result != VerifyResult.OK)
             {
                 transferParam.Finished = false;
                 return null;

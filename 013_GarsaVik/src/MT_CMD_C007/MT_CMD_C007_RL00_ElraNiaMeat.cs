@@ -38,7 +38,7 @@ namespace GarsaVik.MT_CMD_C007
             //1
             System.BitConverter.GetBytes((short)scaledata.ID).CopyTo(buffer, 0);
             //2
-            System.BitConverter.GetBytes((uint)Utility.TransWeight((double)scaledata.Weight, 1)).CopyTo(buffer, 2);
+            System.BitConverter.GetBytes((uint)Utility.TransWeight(scaledata.Weight, 1)).CopyTo(buffer, 2);
             //3
             int len = scaledata.TraceNo.Length < 20 ? scaledata.TraceNo.Length : 20;
             // At most 20 characters are taken. With the system ANSI code page, multi-byte
@@ -52,7 +52,7 @@ namespace GarsaVik.MT_CMD_C007
             //6
             buffer[29] = (byte)scaledata.GenerateTime.Day;
             //7
-            System.BitConverter.GetBytes((uint)Utility.TransWeight((double)scaledata.SaleWeight, 1)).CopyTo(buffer, 30);
+            System.BitConverter.GetBytes((uint)Utility.TransWeight(scaledata.SaleWeight, 1)).CopyTo(buffer, 30);
 
             return buffer;
         }

@@ -55,9 +55,9 @@ namespace GarsaVik.MT_CMD_C007
                 Encoding.Default.GetBytes(scaledata.AbattoirNo.Substring(0, length).PadLeft(6, '0')).CopyTo(bytes, 14);
                 // Weights go through Utility.TransWeight with factor 10 and are written as
                 // unsigned 32-bit values.
-                BitConverter.GetBytes((UInt32)Utility.TransWeight((double)scaledata.Weight, 10)).CopyTo(bytes, 24);
+                BitConverter.GetBytes((UInt32)Utility.TransWeight(scaledata.Weight, 10)).CopyTo(bytes, 24);
 
-                BitConverter.GetBytes((UInt32)Utility.TransWeight((double)scaledata.SaleWeight, 10)).CopyTo(bytes, 28);
+                BitConverter.GetBytes((UInt32)Utility.TransWeight(scaledata.SaleWeight, 10)).CopyTo(bytes, 28);
             }
             catch (Exception)
             {

@@ -133,8 +133,8 @@ namespace GarsaVik.MT_CMD_C007
                 genDate = DateTime.MinValue;
             }
             recvData.GenerateTime = genDate;
-            recvData.Weight = Utility.TransWeight((long)BitConverter.ToInt32(data, 4), 10d);
-            recvData.SaleWeight = Utility.TransWeight((long)BitConverter.ToInt32(data, 32), 10d);
+            recvData.Weight = Utility.TransWeight(BitConverter.ToInt32(data, 4), 10d);
+            recvData.SaleWeight = Utility.TransWeight(BitConverter.ToInt32(data, 32), 10d);
             return recvData;
         }
     }

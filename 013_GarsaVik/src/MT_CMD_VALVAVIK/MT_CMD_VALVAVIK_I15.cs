@@ -75,7 +75,7 @@ namespace GarsaVik.MT_CMD_VALVAVIK
 
             BitConverter.GetBytes((short)scaledata.SpecialMsgNo).CopyTo(sendbuf, 52);
 
-            BitConverter.GetBytes((uint)Utility.TransWeight((double)scaledata.FixWeight, 1)).CopyTo(sendbuf, 54);
+            BitConverter.GetBytes((uint)Utility.TransWeight(scaledata.FixWeight, 1)).CopyTo(sendbuf, 54);
 
             BitConverter.GetBytes((ushort)scaledata.GroupNo).CopyTo(sendbuf, 58);
 

@@ -67,7 +67,7 @@ namespace GarsaVik.MT_CMD_VALVAVIK
                 }
             }
 
-            BitConverter.GetBytes((UInt32)Utility.TransWeight((double)scaledata.FixWeight, 10)).CopyTo(bytes, 56);
+            BitConverter.GetBytes((UInt32)Utility.TransWeight(scaledata.FixWeight, 10)).CopyTo(bytes, 56);
 
             BitConverter.GetBytes((UInt16)scaledata.ByCount).CopyTo(bytes, 60);
 
