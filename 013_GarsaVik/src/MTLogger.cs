@@ -25,7 +25,7 @@ namespace GarsaVik
                 StackFrame sf = st.GetFrame(1);
                 if (sf != null)
                 {
-                    logger = st.GetFrame(1).GetMethod().DeclaringType.FullName;
+                    logger = sf.GetMethod().DeclaringType.FullName;
                 }
             }
             catch (Exception)
@@ -43,7 +43,7 @@ namespace GarsaVik
                 StackFrame sf = st.GetFrame(1);
                 if (sf != null)
                 {
-                    logger = st.GetFrame(1).GetMethod().DeclaringType.FullName;
+                    logger = sf.GetMethod().DeclaringType.FullName;
                 }
             }
             catch (Exception)
@@ -71,7 +71,7 @@ namespace GarsaVik
                 StackFrame sf = st.GetFrame(1);
                 if (sf != null)
                 {
-                    logger = st.GetFrame(1).GetMethod().DeclaringType.FullName;
+                    logger = sf.GetMethod().DeclaringType.FullName;
                 }
             }
             catch (Exception)
@@ -89,7 +89,7 @@ namespace GarsaVik
                 StackFrame sf = st.GetFrame(1);
                 if (sf != null)
                 {
-                    logger = st.GetFrame(1).GetMethod().DeclaringType.FullName;
+                    logger = sf.GetMethod().DeclaringType.FullName;
                 }
             }
             catch (Exception)

@@ -115,7 +115,7 @@ namespace GarsaVik.MT_CMD_A002
                             // keeps only its field ID.
                             if (ETPointer[i] > 0)
                             {
-                                dataRet.ET[i].ETFont = (ETFontSizeEnum)(int)buffer[ETPointer[i] + 1];
+                                dataRet.ET[i].ETFont = (ETFontSizeEnum)buffer[ETPointer[i] + 1];
                                 if (i == 3)
                                 {
                                     dataRet.ET[i].ETText = Encoding.Default.GetString(buffer, ETPointer[i] + 2, (buffer.Length - ETPointer[i] - 2)).Trim(new char[] { '\0' });  // Last data

@@ -164,7 +164,7 @@ namespace GarsaVik.MT_CMD_A003
                         // Unknown font codes keep the LARGE default.
                         if (Enum.IsDefined(typeof(FontSizeEnum), (int)buffer[3]))
                         {
-                            dataRet.ReceiptContent[0].FontSize = (FontSizeEnum)(int)buffer[3];
+                            dataRet.ReceiptContent[0].FontSize = (FontSizeEnum)buffer[3];
                         }
                         dataRet.ReceiptContent[0].Layout = LayoutEnum.JAPANESE;
                         transferParam.NextData = null;

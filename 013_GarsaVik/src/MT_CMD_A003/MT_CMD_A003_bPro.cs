@@ -89,7 +89,7 @@ namespace GarsaVik.MT_CMD_A003
             ret.ReceiptID = 1;
             ret.ReceiptContent = new ReceiptType[1];
             ret.ReceiptContent[0] = new ReceiptType();
-            ret.ReceiptContent[0].TypeID = (int)command[0];
+            ret.ReceiptContent[0].TypeID = command[0];
             ret.ReceiptContent[0].Text = Encoding.Unicode.GetString(command, 2, 400).Trim('\0');
             // Unknown font-size and layout bytes are ignored, which leaves the enum defaults in
             // place.

@@ -93,9 +93,9 @@ namespace GarsaVik.MT_CMD_C007
             }
             retData.GenerateTime = tmpDateTime;
             //4
-            retData.Weight = Utility.TransWeight(BitConverter.ToInt32(payload, 2), (double)1);
+            retData.Weight = Utility.TransWeight(BitConverter.ToInt32(payload, 2), 1);
             //5
-            retData.SaleWeight = Utility.TransWeight(BitConverter.ToInt32(payload, 30), (double)1);
+            retData.SaleWeight = Utility.TransWeight(BitConverter.ToInt32(payload, 30), 1);
             // The next request asks for the following ID, so records are read one after another in
             // ID order.
             transferParam.NextData = new MTStdDataExchange.Entity.MT_CMD_C007();

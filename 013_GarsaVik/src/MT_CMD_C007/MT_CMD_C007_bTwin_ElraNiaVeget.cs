@@ -38,8 +38,8 @@ namespace GarsaVik.MT_CMD_C007
             sendbuf[31] = (byte)scaledata.GenerateTime.Day;
             // Weights are scaled by Utility.TransWeight with factor 10 and stored as 32 bit values
             // at offsets 4 and 32.
-            BitConverter.GetBytes((uint)Utility.TransWeight(Convert.ToDouble(scaledata.Weight), 10L)).CopyTo(sendbuf, 4);
-            BitConverter.GetBytes((uint)Utility.TransWeight(Convert.ToDouble(scaledata.SaleWeight), 10L)).CopyTo(sendbuf, 32);
+            BitConverter.GetBytes((uint)Utility.TransWeight(scaledata.Weight, 10L)).CopyTo(sendbuf, 4);
+            BitConverter.GetBytes((uint)Utility.TransWeight(scaledata.SaleWeight, 10L)).CopyTo(sendbuf, 32);
             return sendbuf;
         }
 
