@@ -534,7 +534,7 @@ namespace GarsaVik
 
                 // Bits 4 to 11 hold the model code. For example, control 0x0123 gives (0x0123 &
                 // 0x0FF0) >> 4 = 0x12 = 18.
-                ushort typeCode = (ushort)((control & 0x00000FF0) >> 4);
+                ushort typeCode = (ushort)((control & (int)ResponseEnum.MASK_CTRL_SCALE_TYPE) >> 4);
 
                 // A code that is not in ScaleTypeEnum leaves the previous type unchanged.
                 if (Enum.IsDefined(typeof(ScaleTypeEnum), typeCode))
