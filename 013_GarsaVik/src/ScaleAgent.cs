@@ -236,10 +236,10 @@ namespace GarsaVik
         /// <summary>
         /// 主要的线程执行函数
         /// </summary>
-        /// <param name="Transferer"></param>
+        /// <param name="sender"></param>
         /// <param name="scaleInfo">操作的秤</param>
         /// <param name="command">当前的指令</param>
-        private void thread_ScalePrepareData(TransferThread Transferer, MTStdScaleInfo scaleInfo, MTStdCommand command)
+        private void thread_ScalePrepareData(TransferThread sender, MTStdScaleInfo scaleInfo, MTStdCommand command)
         {
             if (_frmProgress != null)
             {
@@ -628,17 +628,17 @@ namespace GarsaVik
 
                 foreach (MTStdScaleInfo scaleInfo in scaleList)
                 {
-                    TransferThread writeData = new TransferThread(scaleInfo);
-                    writeData.PrepareData += new TransferThread.OnPrepareData(thread_PrepareData);
-                    writeData.TransferComplete += new TransferThread.OnTransferComplete(thread_TransferComplete);
-                    writeData.TransferError += new TransferThread.OnTransferError(thread_TransferError);
-                    writeData.ScalePrepareData += new TransferThread.OnScalePrepareData(thread_ScalePrepareData);
-                    writeData.ScaleTransferData += new TransferThread.OnScaleTransferData(thread_ScaleTransferData);
-                    writeData.ScaleTransferComplete += new TransferThread.OnScaleTransferComplete(thread_ScaleTransferComplete);
-                    writeData.ScaleTransferError += new TransferThread.OnScaleTransferError(thread_ScaleTransferError);
+                    TransferThread worker = new TransferThread(scaleInfo);
+                    worker.PrepareData += new TransferThread.OnPrepareData(thread_PrepareData);
+                    worker.TransferComplete += new TransferThread.OnTransferComplete(thread_TransferComplete);
+                    worker.TransferError += new TransferThread.OnTransferError(thread_TransferError);
+                    worker.ScalePrepareData += new TransferThread.OnScalePrepareData(thread_ScalePrepareData);
+                    worker.ScaleTransferData += new TransferThread.OnScaleTransferData(thread_ScaleTransferData);
+                    worker.ScaleTransferComplete += new TransferThread.OnScaleTransferComplete(thread_ScaleTransferComplete);
+                    worker.ScaleTransferError += new TransferThread.OnScaleTransferError(thread_ScaleTransferError);
 
-                    _threadList.Add(writeData);
-                    writeData.Execute();
+                    _threadList.Add(worker);
+                    worker.Execute();
                 }
 
                 if (_frmProgress != null)

@@ -80,7 +80,7 @@ namespace GarsaVik.MT_CMD_A002
 
         public override MT_CMD_A002 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A002> transferParam)
         {
-            transferParam.FinishChar     = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 4;
 
             byte[] buffer;
@@ -115,7 +115,7 @@ namespace GarsaVik.MT_CMD_A002
                             // keeps only its field ID.
                             if (ETPointer[i] > 0)
                             {
-                                dataRet.ET[i].ETFont = (ETFontSizeEnum)(int)buffer[ETPointer[i] + 1];
+                                dataRet.ET[i].ETFont = (ETFontSizeEnum)buffer[ETPointer[i] + 1];
                                 if (i == 3)
                                 {
                                     dataRet.ET[i].ETText = Encoding.Default.GetString(buffer, ETPointer[i] + 2, (buffer.Length - ETPointer[i] - 2)).Trim(new char[] { '\0' });  // Last data
@@ -158,8 +158,8 @@ namespace GarsaVik.MT_CMD_A002
             byte[] sSendBuf = new byte[12];
             BitConverter.GetBytes(scaledata.ETNo).CopyTo(sSendBuf, 0);
             // from and to take bytes 4-7 and 8-11.
-            BitConverter.GetBytes((int)from).CopyTo(sSendBuf, 4);
-            BitConverter.GetBytes((int)to).CopyTo(sSendBuf, 8);
+            BitConverter.GetBytes(from).CopyTo(sSendBuf, 4);
+            BitConverter.GetBytes(to).CopyTo(sSendBuf, 8);
             return sSendBuf;
         }
 

@@ -54,7 +54,7 @@ namespace GarsaVik.MT_CMD_A003
 
         public override MT_CMD_A003 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A003> transferParam)
         {
-            transferParam.FinishChar     = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 564;
 
             byte[] buffer;
@@ -146,7 +146,7 @@ namespace GarsaVik.MT_CMD_A003
 
         public override MT_CMD_A003 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A003> transferParam)
         {
-            transferParam.FinishChar = -16384;
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             // Reads are parsed one 142-byte record at a time, giving one ReceiptType per block.
             transferParam.DataLength = 142;
 
@@ -164,7 +164,7 @@ namespace GarsaVik.MT_CMD_A003
                         // Unknown font codes keep the LARGE default.
                         if (Enum.IsDefined(typeof(FontSizeEnum), (int)buffer[3]))
                         {
-                            dataRet.ReceiptContent[0].FontSize = (FontSizeEnum)(int)buffer[3];
+                            dataRet.ReceiptContent[0].FontSize = (FontSizeEnum)buffer[3];
                         }
                         dataRet.ReceiptContent[0].Layout = LayoutEnum.JAPANESE;
                         transferParam.NextData = null;

@@ -50,8 +50,8 @@ namespace GarsaVik.MT_CMD_A004
                     bytes[i] = Convert.ToByte(temp.Substring(i, 1));
                 }
                 // Bytes 6 and 7 always hold these fixed values.
-                bytes[6] = (byte)0x84;
-                bytes[7] = (byte)0xFC;
+                bytes[6] = 0x84;
+                bytes[7] = 0xFC;
             }
             else
             {
@@ -71,7 +71,7 @@ namespace GarsaVik.MT_CMD_A004
         /// <returns></returns>
         public override MT_CMD_A004 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_A004> transferParam)
         {
-            transferParam.FinishChar = unchecked((short)0xC000);
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 8;
 
             byte[] temp;

@@ -4,7 +4,6 @@ using System.Text;
 using MTStdDataExchange.Entity;
 using MTStdDataExchange.DataExport;
 using MTStdDataExchange.DataImport;
-using MTStdDataExchange.Utility;
 using System.Globalization;
 
 namespace GarsaVik.MT_CMD_C007
@@ -39,7 +38,7 @@ namespace GarsaVik.MT_CMD_C007
             //1
             System.BitConverter.GetBytes((short)scaledata.ID).CopyTo(buffer, 0);
             //2
-            System.BitConverter.GetBytes((uint)Utility.TransWeight((double)scaledata.Weight, 1)).CopyTo(buffer, 2);
+            System.BitConverter.GetBytes((uint)Utility.TransWeight(scaledata.Weight, 1)).CopyTo(buffer, 2);
             //3
             int len = scaledata.TraceNo.Length < 20 ? scaledata.TraceNo.Length : 20;
             // At most 20 characters are taken. With the system ANSI code page, multi-byte
@@ -53,7 +52,7 @@ namespace GarsaVik.MT_CMD_C007
             //6
             buffer[29] = (byte)scaledata.GenerateTime.Day;
             //7
-            System.BitConverter.GetBytes((uint)Utility.TransWeight((double)scaledata.SaleWeight, 1)).CopyTo(buffer, 30);
+            System.BitConverter.GetBytes((uint)Utility.TransWeight(scaledata.SaleWeight, 1)).CopyTo(buffer, 30);
 
             return buffer;
         }
@@ -61,10 +60,10 @@ namespace GarsaVik.MT_CMD_C007
         {
             //FA 8D 00 D2 04 00 5C 8F F6 00 20 C8 00 00 00 00 00 00 DF 5D 00 00 41 30 30 30 30 30 30 30 30 30 30 30 30 30 30 33 30 31 33 31 30 30 30 30 30 30 30 33 09 D5 33 03 D5 AB 33 05 01
 
-            transferParam.FinishChar = unchecked((int)0xFFFFC000);
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 34;
-            byte[] orinalData = null;
-            VerifyResult retVal = this.VerifyData(scaledata, size, out orinalData, ref transferParam);
+            byte[] payload = null;
+            VerifyResult retVal = this.VerifyData(scaledata, size, out payload, ref transferParam);
             if (retVal == VerifyResult.Finished)
             {
                 transferParam.NextData = null;
@@ -78,14 +77,14 @@ namespace GarsaVik.MT_CMD_C007
             }
             MTStdDataExchange.Entity.MT_CMD_C007 retData = new MTStdDataExchange.Entity.MT_CMD_C007();
             //1
-            retData.ID = BitConverter.ToInt16(orinalData, 0);
+            retData.ID = BitConverter.ToInt16(payload, 0);
             //2
-            retData.TraceNo = (Encoding.Default.GetString(orinalData, 6, 20)).Trim(new char[1] { '\0' });
+            retData.TraceNo = (Encoding.Default.GetString(payload, 6, 20)).Trim(new char[1] { '\0' });
             //3
             IFormatProvider frmt = new System.Globalization.CultureInfo("zh-CN", false);
             // This rebuilds the year from the two bytes; for example, 20 and 23 give 2023. An
             // invalid date becomes DateTime.MinValue instead of failing.
-            string date = (orinalData[26] * 100 + orinalData[27]).ToString() + "-" + orinalData[28] + "-" + orinalData[29];
+            string date = (payload[26] * 100 + payload[27]).ToString() + "-" + payload[28] + "-" + payload[29];
             date += " 00:00:00";
             DateTime tmpDateTime;
             if (!DateTime.TryParse(date, frmt, DateTimeStyles.None, out tmpDateTime))
@@ -94,9 +93,9 @@ namespace GarsaVik.MT_CMD_C007
             }
             retData.GenerateTime = tmpDateTime;
             //4
-            retData.Weight = Utility.TransWeight(BitConverter.ToInt32(orinalData, 2), (double)1);
+            retData.Weight = Utility.TransWeight(BitConverter.ToInt32(payload, 2), 1);
             //5
-            retData.SaleWeight = Utility.TransWeight(BitConverter.ToInt32(orinalData, 30), (double)1);
+            retData.SaleWeight = Utility.TransWeight(BitConverter.ToInt32(payload, 30), 1);
             // The next request asks for the following ID, so records are read one after another in
             // ID order.
             transferParam.NextData = new MTStdDataExchange.Entity.MT_CMD_C007();

@@ -55,9 +55,9 @@ namespace GarsaVik.MT_CMD_C007
                 Encoding.Default.GetBytes(scaledata.AbattoirNo.Substring(0, length).PadLeft(6, '0')).CopyTo(bytes, 14);
                 // Weights go through Utility.TransWeight with factor 10 and are written as
                 // unsigned 32-bit values.
-                BitConverter.GetBytes((UInt32)Utility.TransWeight((double)scaledata.Weight, 10)).CopyTo(bytes, 24);
+                BitConverter.GetBytes((UInt32)Utility.TransWeight(scaledata.Weight, 10)).CopyTo(bytes, 24);
 
-                BitConverter.GetBytes((UInt32)Utility.TransWeight((double)scaledata.SaleWeight, 10)).CopyTo(bytes, 28);
+                BitConverter.GetBytes((UInt32)Utility.TransWeight(scaledata.SaleWeight, 10)).CopyTo(bytes, 28);
             }
             catch (Exception)
             {
@@ -75,7 +75,7 @@ namespace GarsaVik.MT_CMD_C007
         /// <returns></returns>
         public override MT_CMD_C007 ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_C007> transferParam)
         {
-            transferParam.FinishChar = unchecked((short)0xC000);
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 32;
 
             byte[] temp;

@@ -67,7 +67,7 @@ namespace GarsaVik.MT_CMD_VALVAVIK
                 }
             }
 
-            BitConverter.GetBytes((UInt32)Utility.TransWeight((double)scaledata.FixWeight, 10)).CopyTo(bytes, 56);
+            BitConverter.GetBytes((UInt32)Utility.TransWeight(scaledata.FixWeight, 10)).CopyTo(bytes, 56);
 
             BitConverter.GetBytes((UInt16)scaledata.ByCount).CopyTo(bytes, 60);
 
@@ -105,7 +105,7 @@ namespace GarsaVik.MT_CMD_VALVAVIK
         /// <returns></returns>
         public override MT_CMD_VALVAVIK ConvertData(byte[] scaledata, int size, ref TransferDataParams<MT_CMD_VALVAVIK> transferParam)
         {
-            transferParam.FinishChar = unchecked((short)0xC000);
+            transferParam.FinishChar = (int)ResponseEnum.NF;
             transferParam.DataLength = 73;
 
             byte[] temp;
