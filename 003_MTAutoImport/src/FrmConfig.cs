@@ -316,7 +316,7 @@ namespace MTAutoImport
             }
             if (lvVersion.Items[12].Checked)
             {
-                SaveA001Settings();
+                SaveVALVAVIKSettings();
             }
             else
             {
@@ -1256,9 +1256,9 @@ namespace MTAutoImport
         }
 
         /// <summary>
-        /// A001的设置
+        /// VALVAVIK的设置
         /// </summary>
-        private void SaveA001Settings()
+        private void SaveVALVAVIKSettings()
         {
             // This writes section "VALVAVIK" (item 12) with output MTOutputFennoVel_VALVAVIK and parse
             // assembly MTParseFileForVALVAVIK. SaveBrimeNexSettings writes the same output strings.
@@ -1319,7 +1319,7 @@ namespace MTAutoImport
         /// </summary>
         private void SaveBrimeNexSettings()
         {
-            // The OutputAssembly and OutputMethod strings are the same as in SaveA001Settings.
+            // The OutputAssembly and OutputMethod strings are the same as in SaveVALVAVIKSettings.
             // This section differs from VALVAVIK only in ParseAssembly and SectionName.
             try
             {
