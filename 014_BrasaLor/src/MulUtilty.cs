@@ -24,12 +24,12 @@ namespace BrasaLor
         /// <summary>
         /// 资源管理器
         /// </summary>
-        private static readonly ResourceManager rm = new ResourceManager("BrasaLor.MulPrompt", Assembly.GetExecutingAssembly());
+        private static readonly ResourceManager resourceManager = new ResourceManager("BrasaLor.MulPrompt", Assembly.GetExecutingAssembly());
 
         /// <summary>
         /// 系统支持的默认语种
         /// </summary>
-        private static string SDefault_Culture = "en_US";
+        private static string defaultCulture = "en_US";
         /// <summary>
         /// 获取当前系统的语种
         /// </summary>
@@ -37,20 +37,20 @@ namespace BrasaLor
         {
             // IETF tags use hyphens and enum names use underscores, so "pl-PL" becomes "pl_PL"
             // before matching against SupportMul.
-            string CultureName = Thread.CurrentThread.CurrentCulture.IetfLanguageTag.Replace('-', '_');
+            string cultureName = Thread.CurrentThread.CurrentCulture.IetfLanguageTag.Replace('-', '_');
 
             // Any culture not listed in SupportMul makes Enum.Parse throw, and the catch maps it
-            // to SDefault_Culture ("en_US").
+            // to defaultCulture ("en_US").
             try
             {
                 //parse from string
-                SupportMul supportmul = (SupportMul)Enum.Parse(typeof(SupportMul), CultureName);
-                return supportmul.ToString();
+                SupportMul culture = (SupportMul)Enum.Parse(typeof(SupportMul), cultureName);
+                return culture.ToString();
             }
             catch
             {
                 //parse error
-                return SDefault_Culture;
+                return defaultCulture;
             }
 
         }
@@ -58,9 +58,9 @@ namespace BrasaLor
         /// <summary>
         /// 根据语种获取提示内容
         /// </summary>
-        public static string GetPrompt(string as_sign)
+        public static string GetPrompt(string key)
         {
-            return rm.GetString(as_sign, Thread.CurrentThread.CurrentCulture);
+            return resourceManager.GetString(key, Thread.CurrentThread.CurrentCulture);
         }
     }
 }
