@@ -75,15 +75,15 @@ namespace PRIRONOR.RTPO.Contract
 
         public string GetValue(string section, string key)
         {
-            string str = null;
+            string value = null;
             // This lookup changes currentSection as a side effect, which the single-argument
             // GetValue and ParseString then use.
             this.currentSection = this.GetSection(section);
             if (this.currentSection != null)
             {
-                str = (string) this.currentSection[key];
+                value = (string) this.currentSection[key];
             }
-            return str;
+            return value;
         }
 
         /// <summary>
@@ -113,10 +113,10 @@ namespace PRIRONOR.RTPO.Contract
                 // order wins.
                 for (int i = 0; i < this.arrayList.Count; i++)
                 {
-                    Section section2 = (Section) this.arrayList[i];
-                    if (section2.Name.Equals(sectionName))
+                    Section candidate = (Section) this.arrayList[i];
+                    if (candidate.Name.Equals(sectionName))
                     {
-                        section = section2;
+                        section = candidate;
                         break;
                     }
                 }
@@ -136,28 +136,28 @@ namespace PRIRONOR.RTPO.Contract
 
         private bool IsComment(string line)
         {
-            bool flag = false;
+            bool isComment = false;
             for (int i = 0; i < COMMEMT_HEAD.Length; i++)
             {
                 // Only the start of the line is checked, so a # or ; later in a line stays part of
                 // the value.
                 if (line.StartsWith(COMMEMT_HEAD[i]))
                 {
-                    flag = true;
+                    isComment = true;
                     break;
                 }
             }
-            return flag;
+            return isComment;
         }
 
         private bool IsSection(string line)
         {
-            bool flag = false;
+            bool isSection = false;
             if (line.StartsWith("[") && line.EndsWith("]"))
             {
-                flag = true;
+                isSection = true;
             }
-            return flag;
+            return isSection;
         }
 
         private void LoadStream(TextReader reader)
@@ -166,26 +166,26 @@ namespace PRIRONOR.RTPO.Contract
             {
                 // With trim off, indented headers and comment markers are not recognised, because
                 // the prefix checks see the leading spaces.
-                string str = reader.ReadLine();
-                if (str == null)
+                string line = reader.ReadLine();
+                if (line == null)
                 {
                     reader.Close();
                     return;
                 }
-                str = this.trim ? str.Trim() : str;
-                if (this.IsSection(str))
+                line = this.trim ? line.Trim() : line;
+                if (this.IsSection(line))
                 {
                     // The brackets are removed. For example, "[Weight]" gives the section name
                     // "Weight".
-                    string sectionName = str.Substring(1, str.Length - 2);
+                    string sectionName = line.Substring(1, line.Length - 2);
                     // A repeated header creates a second section. Lookups only ever reach the
                     // first one.
                     this.currentSection = new Section(sectionName);
                     this.arrayList.Add(this.currentSection);
                 }
-                else if (!this.IsComment(str))
+                else if (!this.IsComment(line))
                 {
-                    this.ParseString(str);
+                    this.ParseString(line);
                 }
             }
         }
@@ -241,11 +241,11 @@ namespace PRIRONOR.RTPO.Contract
 
         public string Remove(string section, string key)
         {
-            string str = null;
+            string value = null;
             this.currentSection = this.GetSection(section);
             if (this.currentSection != null)
             {
-                str = (string) this.currentSection[key];
+                value = (string) this.currentSection[key];
                 this.currentSection.Remove(key);
                 // A section left empty is removed entirely, so saving the file will not write its
                 // header.
@@ -255,7 +255,7 @@ namespace PRIRONOR.RTPO.Contract
                     this.currentSection = null;
                 }
             }
-            return str;
+            return value;
         }
 
         public void ReloadStream(TextReader reader)
