@@ -1,8 +1,6 @@
 using PRIRONOR.RTPO.Contract;
 using System;
 using System.Data;
-using System.Data.Odbc;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -107,7 +105,7 @@ namespace TraceAdapter_Albetec
                                     cmd.Parameters.AddWithValue("TraceNo", int.Parse(strContent[1]).ToString());
                                     cmd.Parameters.AddWithValue("PLUNo", int.Parse(strContent[0]).ToString());
 
-                                    int Update = cmd.ExecuteNonQuery();
+                                    cmd.ExecuteNonQuery();
 
                                 } //using (OleDbCommand cmd = new OleDbCommand())
                             }
@@ -137,7 +135,7 @@ namespace TraceAdapter_Albetec
                                     cmd.Parameters.AddWithValue("TraceInfo", strContent[2]);
                                     cmd.Parameters.AddWithValue("PLUNo", int.Parse(strContent[0]).ToString());
 
-                                    int insert = cmd.ExecuteNonQuery();
+                                    cmd.ExecuteNonQuery();
 
                                 } //using (OleDbCommand cmd = new OleDbCommand())
                             }
