@@ -68,10 +68,10 @@ namespace TraceManager
                 // break would not reload as the same entry.
                 writer.WriteLine("[" + name + "]");
 
-                IDictionaryEnumerator enu = this.GetEnumerator();
-                while(enu.MoveNext())
+                IDictionaryEnumerator enumerator = this.GetEnumerator();
+                while(enumerator.MoveNext())
                 {
-                    writer.WriteLine(enu.Key + "=" + enu.Value);
+                    writer.WriteLine(enumerator.Key + "=" + enumerator.Value);
                 }
             }
         }
@@ -292,12 +292,12 @@ namespace TraceManager
             {
                 for (int i = 0; i < arrayList.Count; i++)
                 {
-                    Section section1 = (Section)arrayList[i];
+                    Section candidate = (Section)arrayList[i];
                     // Name matching is case-sensitive and returns the first section with that
                     // name.
-                    if (section1.Name.Equals(sectionName))
+                    if (candidate.Name.Equals(sectionName))
                     {
-                        section = section1;
+                        section = candidate;
                         break;
                     }
                 }
@@ -396,10 +396,10 @@ namespace TraceManager
         /// <returns></returns>
         private bool IsSection(string line)
         {
-            bool flag = false;
+            bool isSection = false;
             if (line.StartsWith("[") && line.EndsWith("]"))
-                flag = true;
-            return flag;
+                isSection = true;
+            return isSection;
         }
 
         /// <summary>
@@ -409,16 +409,16 @@ namespace TraceManager
         /// <returns></returns>
         private bool IsComment(string line)
         {
-            bool flag = false;
+            bool isComment = false;
             for (int k = 0; k < COMMEMT_HEAD.Length; k++)
             {
                 if (line.StartsWith(COMMEMT_HEAD[k]))
                 {
-                    flag = true;
+                    isComment = true;
                     break;
                 }
             }
-            return flag;
+            return isComment;
         }
 
         /// <summary>
