@@ -24,18 +24,18 @@ namespace TraceManager
         /// </summary>
         static public bool ImportTrace(string strDBConnectString, string strTraceFilePath)
         {
-            if (!System.IO.File.Exists(strTraceFilePath))
+            if (!File.Exists(strTraceFilePath))
                 return false;
 
             // Plug-in importers are looked for in the folder of the running executable, not the
             // working directory.
-            var tempTraces = MTUtils.LoadComponents<AbstractTraceAdapter>(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location));
+            var adapters = MTUtils.LoadComponents<AbstractTraceAdapter>(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location));
 
             // When at least one plug-in is found, only the first one is used and the built-in
             // parser below never runs, so its result is returned as is.
-            if (tempTraces != null && tempTraces.Length > 0)
+            if (adapters != null && adapters.Length > 0)
             {
-                return tempTraces[0].ImportTraceInfo(strTraceFilePath);
+                return adapters[0].ImportTraceInfo(strTraceFilePath);
             }
 
             OleDbConnection objConnection = new OleDbConnection(strDBConnectString);
@@ -47,14 +47,14 @@ namespace TraceManager
                     // Blank lines are passed over without touching the database.
                     while (!sr.EndOfStream)
                     {
-                        string txt = sr.ReadLine();
-                        if (!string.IsNullOrEmpty(txt))
+                        string strLine = sr.ReadLine();
+                        if (!string.IsNullOrEmpty(strLine))
                         {
                             // Fields are trimmed, so stray spaces around a tab do not become part
                             // of the trace number or text; a line with fewer than two fields
                             // is skipped.
-                            string[] strArray = txt.Split('\t').Select(o => o.Trim()).ToArray();
-                            if (strArray.Length < 2)
+                            string[] strFields = strLine.Split('\t').Select(o => o.Trim()).ToArray();
+                            if (strFields.Length < 2)
                                 continue;
 
                             bool bTraceTempHave = false;
@@ -65,7 +65,7 @@ namespace TraceManager
                                 {
                                     objCommand.Connection = objConnection;
                                     objCommand.CommandText = "Select * from TraceInfo_Temp where TraceNo=:TraceNo";
-                                    objCommand.Parameters.AddWithValue("TraceNo", strArray[0]);
+                                    objCommand.Parameters.AddWithValue("TraceNo", strFields[0]);
 
                                     using (OleDbDataReader objDataReader = objCommand.ExecuteReader())
                                     {
@@ -103,7 +103,7 @@ namespace TraceManager
                                     {
                                         objCommand.Connection = objConnection;
                                         objCommand.CommandText = "Update TraceInfo_Temp Set TraceInfo=:TraceInfo,PurchaseDate=:PurchaseDate,PLUNo=:PLUNo,PLUName=:PLUName,CustomerNo=:CustomerNo,CustomerName=:CustomerName,Quantity=:Quantity,Weight=:Weight where TraceNo=:TraceNo";
-                                        objCommand.Parameters.AddWithValue("TraceInfo", strArray[1]);
+                                        objCommand.Parameters.AddWithValue("TraceInfo", strFields[1]);
                                         // Only the trace number and trace text come from the file;
                                         // the other columns are reset to empty or "0" each time a
                                         // row is updated.
@@ -114,7 +114,7 @@ namespace TraceManager
                                         objCommand.Parameters.AddWithValue("CustomerName", "");
                                         objCommand.Parameters.AddWithValue("Quantity", "0");
                                         objCommand.Parameters.AddWithValue("Weight", "0");
-                                        objCommand.Parameters.AddWithValue("TraceNo", strArray[0]);
+                                        objCommand.Parameters.AddWithValue("TraceNo", strFields[0]);
 
                                         // The result is not checked, so a row the update does not
                                         // touch is not reported as a failure.
@@ -144,11 +144,11 @@ namespace TraceManager
                                     {
                                         objCommand.Connection = objConnection;
                                         objCommand.CommandText = "Insert into TraceInfo_Temp (TraceNo,PurchaseDate,TraceInfo,PLUNo,PLUName,CustomerNo,CustomerName,Quantity,Weight) values (:TraceNo,:PurchaseDate,:TraceInfo,:PLUNo,:PLUName,:CustomerNo,:CustomerName,:Quantity,:Weight)";
-                                        objCommand.Parameters.AddWithValue("TraceNo", strArray[0]);
+                                        objCommand.Parameters.AddWithValue("TraceNo", strFields[0]);
                                         // New rows get the same empty and "0" defaults as updated
                                         // rows, so both paths leave identical column values.
                                         objCommand.Parameters.AddWithValue("PurchaseDate", "");
-                                        objCommand.Parameters.AddWithValue("TraceInfo", strArray[1]);
+                                        objCommand.Parameters.AddWithValue("TraceInfo", strFields[1]);
                                         objCommand.Parameters.AddWithValue("PLUNo", "0");
                                         objCommand.Parameters.AddWithValue("PLUName", "");
                                         objCommand.Parameters.AddWithValue("CustomerNo", "0");
@@ -195,16 +195,16 @@ namespace TraceManager
         /// </summary>
         static public bool ImportPLUTrace(string strDBConnectString, string strTraceFilePath)
         {
-            if (!System.IO.File.Exists(strTraceFilePath))
+            if (!File.Exists(strTraceFilePath))
                 return false;
 
             // Same plug-in rule as for trace files: the first PLU importer found takes over the
             // whole import.
-            var tempTraces = MTUtils.LoadComponents<AbstractPLUTraceAdapter>(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location));
+            var adapters = MTUtils.LoadComponents<AbstractPLUTraceAdapter>(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location));
 
-            if (tempTraces != null && tempTraces.Length > 0)
+            if (adapters != null && adapters.Length > 0)
             {
-                return tempTraces[0].ImportPLUTraceInfo(strTraceFilePath);
+                return adapters[0].ImportPLUTraceInfo(strTraceFilePath);
             }
 
             OleDbConnection objConnection = new OleDbConnection(strDBConnectString);
@@ -215,11 +215,11 @@ namespace TraceManager
                 {
                     while (!sr.EndOfStream)
                     {
-                        string txt = sr.ReadLine();
-                        if (!string.IsNullOrEmpty(txt))
+                        string strLine = sr.ReadLine();
+                        if (!string.IsNullOrEmpty(strLine))
                         {
-                            string[] strArray = txt.Split('\t').Select(o => o.Trim()).ToArray();
-                            if (strArray.Length < 3)
+                            string[] strFields = strLine.Split('\t').Select(o => o.Trim()).ToArray();
+                            if (strFields.Length < 3)
                                 continue;
 
                             bool bPLUTraceTempHave = false;
@@ -232,8 +232,8 @@ namespace TraceManager
                                     objCommand.CommandText = "Select * from PLUTraceInfo_Temp where TraceNo=:TraceNo and PLUNo=:PLUNo";
                                     // Index 1 is the trace number and index 0 the PLU number, in
                                     // that order, for every statement in this method.
-                                    objCommand.Parameters.AddWithValue("TraceNo", strArray[1]);
-                                    objCommand.Parameters.AddWithValue("PLUNo", strArray[0]);
+                                    objCommand.Parameters.AddWithValue("TraceNo", strFields[1]);
+                                    objCommand.Parameters.AddWithValue("PLUNo", strFields[0]);
 
                                     using (OleDbDataReader objDataReader = objCommand.ExecuteReader())
                                     {
@@ -265,9 +265,9 @@ namespace TraceManager
                                         // Only the trace text changes; the pair of keys identifies
                                         // the row.
                                         objCommand.CommandText = "Update PLUTraceInfo_Temp Set TraceInfo=:TraceInfo where TraceNo=:TraceNo and PLUNo=:PLUNo";
-                                        objCommand.Parameters.AddWithValue("TraceInfo", strArray[2]);
-                                        objCommand.Parameters.AddWithValue("TraceNo", strArray[1]);
-                                        objCommand.Parameters.AddWithValue("PLUNo", strArray[0]);
+                                        objCommand.Parameters.AddWithValue("TraceInfo", strFields[2]);
+                                        objCommand.Parameters.AddWithValue("TraceNo", strFields[1]);
+                                        objCommand.Parameters.AddWithValue("PLUNo", strFields[0]);
                                         objCommand.ExecuteNonQuery(); //不传递返回值时使用
                                     }
                                 }
@@ -294,9 +294,9 @@ namespace TraceManager
                                     {
                                         objCommand.Connection = objConnection;
                                         objCommand.CommandText = "Insert into PLUTraceInfo_Temp (TraceNo,TraceInfo,PLUNo) values (:TraceNo,:TraceInfo,:PLUNo)";
-                                        objCommand.Parameters.AddWithValue("TraceNo", strArray[1]);
-                                        objCommand.Parameters.AddWithValue("TraceInfo", strArray[2]);
-                                        objCommand.Parameters.AddWithValue("PLUNo", strArray[0]);
+                                        objCommand.Parameters.AddWithValue("TraceNo", strFields[1]);
+                                        objCommand.Parameters.AddWithValue("TraceInfo", strFields[2]);
+                                        objCommand.Parameters.AddWithValue("PLUNo", strFields[0]);
                                         objCommand.ExecuteNonQuery();
                                     }
                                 }
@@ -367,17 +367,17 @@ namespace TraceManager
                             bool bHaveTrace = false;
                             try
                             {
-                                using (OleDbCommand objCommand1 = new OleDbCommand())
+                                using (OleDbCommand objTraceCommand = new OleDbCommand())
                                 {
-                                    objCommand1.Connection = objConnection;
-                                    objCommand1.CommandText = "Select * from TraceInfo where TraceNo=:TraceNo";
+                                    objTraceCommand.Connection = objConnection;
+                                    objTraceCommand.CommandText = "Select * from TraceInfo where TraceNo=:TraceNo";
                                     // The lookup reads the key through DataAdaptor.GetAString,
                                     // while the update and insert below read it with GetString,
                                     // which throws on a null column.
-                                    objCommand1.Parameters.AddWithValue("TraceNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("TraceNo")));
-                                    using (OleDbDataReader objDataReader1 = objCommand1.ExecuteReader())
+                                    objTraceCommand.Parameters.AddWithValue("TraceNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("TraceNo")));
+                                    using (OleDbDataReader objTraceReader = objTraceCommand.ExecuteReader())
                                     {
-                                        bHaveTrace = objDataReader1.HasRows;
+                                        bHaveTrace = objTraceReader.HasRows;
                                     }
                                 }
 
@@ -399,24 +399,24 @@ namespace TraceManager
                             {
                                 try
                                 {
-                                    using (OleDbCommand objCommand1 = new OleDbCommand())
+                                    using (OleDbCommand objTraceCommand = new OleDbCommand())
                                     {
-                                        objCommand1.Connection = objConnection;
-                                        objCommand1.CommandText = "Update TraceInfo Set TraceInfo=:TraceInfo,PurchaseDate=:PurchaseDate,PLUNo=:PLUNo,PLUName=:PLUName,CustomerNo=:CustomerNo,CustomerName=:CustomerName,Quantity=:Quantity,Weight=:Weight where TraceNo=:TraceNo";
+                                        objTraceCommand.Connection = objConnection;
+                                        objTraceCommand.CommandText = "Update TraceInfo Set TraceInfo=:TraceInfo,PurchaseDate=:PurchaseDate,PLUNo=:PLUNo,PLUName=:PLUName,CustomerNo=:CustomerNo,CustomerName=:CustomerName,Quantity=:Quantity,Weight=:Weight where TraceNo=:TraceNo";
 
-                                        objCommand1.Parameters.AddWithValue("TraceInfo", objDataReader.GetString(objDataReader.GetOrdinal("TraceInfo")));
-                                        objCommand1.Parameters.AddWithValue("PurchaseDate", objDataReader.GetString(objDataReader.GetOrdinal("PurchaseDate")));
-                                        objCommand1.Parameters.AddWithValue("PLUNo", objDataReader.GetString(objDataReader.GetOrdinal("PLUNo")));
-                                        objCommand1.Parameters.AddWithValue("PLUName", objDataReader.GetString(objDataReader.GetOrdinal("PLUName")));
-                                        objCommand1.Parameters.AddWithValue("CustomerNo", objDataReader.GetString(objDataReader.GetOrdinal("CustomerNo")));
-                                        objCommand1.Parameters.AddWithValue("CustomerName", objDataReader.GetString(objDataReader.GetOrdinal("CustomerName")));
+                                        objTraceCommand.Parameters.AddWithValue("TraceInfo", objDataReader.GetString(objDataReader.GetOrdinal("TraceInfo")));
+                                        objTraceCommand.Parameters.AddWithValue("PurchaseDate", objDataReader.GetString(objDataReader.GetOrdinal("PurchaseDate")));
+                                        objTraceCommand.Parameters.AddWithValue("PLUNo", objDataReader.GetString(objDataReader.GetOrdinal("PLUNo")));
+                                        objTraceCommand.Parameters.AddWithValue("PLUName", objDataReader.GetString(objDataReader.GetOrdinal("PLUName")));
+                                        objTraceCommand.Parameters.AddWithValue("CustomerNo", objDataReader.GetString(objDataReader.GetOrdinal("CustomerNo")));
+                                        objTraceCommand.Parameters.AddWithValue("CustomerName", objDataReader.GetString(objDataReader.GetOrdinal("CustomerName")));
                                         // Quantity and weight are read as numbers and written back
                                         // as text through DataAdaptor.
-                                        objCommand1.Parameters.AddWithValue("Quantity", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Quantity"))));
-                                        objCommand1.Parameters.AddWithValue("Weight", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Weight"))));
-                                        objCommand1.Parameters.AddWithValue("TraceNo", objDataReader.GetString(objDataReader.GetOrdinal("TraceNo")));
+                                        objTraceCommand.Parameters.AddWithValue("Quantity", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Quantity"))));
+                                        objTraceCommand.Parameters.AddWithValue("Weight", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Weight"))));
+                                        objTraceCommand.Parameters.AddWithValue("TraceNo", objDataReader.GetString(objDataReader.GetOrdinal("TraceNo")));
 
-                                        objCommand1.ExecuteNonQuery(); //不传递返回值时使用
+                                        objTraceCommand.ExecuteNonQuery(); //不传递返回值时使用
                                     }
                                 }
                                 catch
@@ -432,21 +432,21 @@ namespace TraceManager
                             {
                                 try
                                 {
-                                    using (OleDbCommand objCommand1 = new OleDbCommand())
+                                    using (OleDbCommand objTraceCommand = new OleDbCommand())
                                     {
-                                        objCommand1.Connection = objConnection;
-                                        objCommand1.CommandText = "Insert into TraceInfo (TraceNo,PurchaseDate,TraceInfo,PLUNo,PLUName,CustomerNo,CustomerName,Quantity,Weight) values (:TraceNo,:PurchaseDate,:TraceInfo,:PLUNo,:PLUName,:CustomerNo,:CustomerName,:Quantity,:Weight)";
-                                        objCommand1.Parameters.AddWithValue("TraceNo", objDataReader.GetString(objDataReader.GetOrdinal("TraceNo")));
-                                        objCommand1.Parameters.AddWithValue("PurchaseDate", objDataReader.GetString(objDataReader.GetOrdinal("PurchaseDate")));
-                                        objCommand1.Parameters.AddWithValue("TraceInfo", objDataReader.GetString(objDataReader.GetOrdinal("TraceInfo")));
-                                        objCommand1.Parameters.AddWithValue("PLUNo", objDataReader.GetString(objDataReader.GetOrdinal("PLUNo")));
-                                        objCommand1.Parameters.AddWithValue("PLUName", objDataReader.GetString(objDataReader.GetOrdinal("PLUName")));
-                                        objCommand1.Parameters.AddWithValue("CustomerNo", objDataReader.GetString(objDataReader.GetOrdinal("CustomerNo")));
-                                        objCommand1.Parameters.AddWithValue("CustomerName", objDataReader.GetString(objDataReader.GetOrdinal("CustomerName")));
-                                        objCommand1.Parameters.AddWithValue("Quantity", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Quantity"))));
-                                        objCommand1.Parameters.AddWithValue("Weight", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Weight"))));
+                                        objTraceCommand.Connection = objConnection;
+                                        objTraceCommand.CommandText = "Insert into TraceInfo (TraceNo,PurchaseDate,TraceInfo,PLUNo,PLUName,CustomerNo,CustomerName,Quantity,Weight) values (:TraceNo,:PurchaseDate,:TraceInfo,:PLUNo,:PLUName,:CustomerNo,:CustomerName,:Quantity,:Weight)";
+                                        objTraceCommand.Parameters.AddWithValue("TraceNo", objDataReader.GetString(objDataReader.GetOrdinal("TraceNo")));
+                                        objTraceCommand.Parameters.AddWithValue("PurchaseDate", objDataReader.GetString(objDataReader.GetOrdinal("PurchaseDate")));
+                                        objTraceCommand.Parameters.AddWithValue("TraceInfo", objDataReader.GetString(objDataReader.GetOrdinal("TraceInfo")));
+                                        objTraceCommand.Parameters.AddWithValue("PLUNo", objDataReader.GetString(objDataReader.GetOrdinal("PLUNo")));
+                                        objTraceCommand.Parameters.AddWithValue("PLUName", objDataReader.GetString(objDataReader.GetOrdinal("PLUName")));
+                                        objTraceCommand.Parameters.AddWithValue("CustomerNo", objDataReader.GetString(objDataReader.GetOrdinal("CustomerNo")));
+                                        objTraceCommand.Parameters.AddWithValue("CustomerName", objDataReader.GetString(objDataReader.GetOrdinal("CustomerName")));
+                                        objTraceCommand.Parameters.AddWithValue("Quantity", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Quantity"))));
+                                        objTraceCommand.Parameters.AddWithValue("Weight", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Weight"))));
 
-                                        objCommand1.ExecuteNonQuery(); //不传递返回值时使用
+                                        objTraceCommand.ExecuteNonQuery(); //不传递返回值时使用
                                     }
                                 }
                                 catch
@@ -527,16 +527,16 @@ namespace TraceManager
                             bool bHavePLUTrace = false;
                             try
                             {
-                                using (OleDbCommand objCommand1 = new OleDbCommand())
+                                using (OleDbCommand objTraceCommand = new OleDbCommand())
                                 {
-                                    objCommand1.Connection = objConnection;
-                                    objCommand1.CommandText = "Select * from PLUTraceInfo where TraceNo=:TraceNo and PLUNo=:PLUNo";
-                                    objCommand1.Parameters.AddWithValue("TraceNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("TraceNo")));
-                                    objCommand1.Parameters.AddWithValue("PLUNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PLUNo")));
+                                    objTraceCommand.Connection = objConnection;
+                                    objTraceCommand.CommandText = "Select * from PLUTraceInfo where TraceNo=:TraceNo and PLUNo=:PLUNo";
+                                    objTraceCommand.Parameters.AddWithValue("TraceNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("TraceNo")));
+                                    objTraceCommand.Parameters.AddWithValue("PLUNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PLUNo")));
 
-                                    using (OleDbDataReader objDataReader1 = objCommand1.ExecuteReader())
+                                    using (OleDbDataReader objTraceReader = objTraceCommand.ExecuteReader())
                                     {
-                                        bHavePLUTrace = objDataReader1.HasRows;
+                                        bHavePLUTrace = objTraceReader.HasRows;
                                     }
                                 }
 
@@ -557,26 +557,26 @@ namespace TraceManager
                             {
                                 try
                                 {
-                                    using (OleDbCommand objCommand1 = new OleDbCommand())
+                                    using (OleDbCommand objTraceCommand = new OleDbCommand())
                                     {
-                                        objCommand1.Connection = objConnection;
+                                        objTraceCommand.Connection = objConnection;
                                         // PLUNo is not in the Set list because it is part of the
                                         // key used to find the row.
-                                        objCommand1.CommandText = "Update PLUTraceInfo Set TraceInfo=:TraceInfo,PurchaseDate=:PurchaseDate,PLUName=:PLUName,CustomerNo=:CustomerNo,CustomerName=:CustomerName,Quantity=:Quantity,Weight=:Weight where TraceNo=:TraceNo and PLUNo=:PLUNo";
+                                        objTraceCommand.CommandText = "Update PLUTraceInfo Set TraceInfo=:TraceInfo,PurchaseDate=:PurchaseDate,PLUName=:PLUName,CustomerNo=:CustomerNo,CustomerName=:CustomerName,Quantity=:Quantity,Weight=:Weight where TraceNo=:TraceNo and PLUNo=:PLUNo";
 
                                         // Every column is read through DataAdaptor here, unlike
                                         // the trace copy, which reads most columns with GetString.
-                                        objCommand1.Parameters.AddWithValue("TraceInfo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("TraceInfo")));
-                                        objCommand1.Parameters.AddWithValue("PurchaseDate", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PurchaseDate")));
-                                        objCommand1.Parameters.AddWithValue("PLUName", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PLUName")));
-                                        objCommand1.Parameters.AddWithValue("CustomerNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("CustomerNo")));
-                                        objCommand1.Parameters.AddWithValue("CustomerName", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("CustomerName")));
-                                        objCommand1.Parameters.AddWithValue("Quantity", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Quantity"))));
-                                        objCommand1.Parameters.AddWithValue("Weight", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Weight"))));
-                                        objCommand1.Parameters.AddWithValue("TraceNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("TraceNo")));
-                                        objCommand1.Parameters.AddWithValue("PLUNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PLUNo")));
+                                        objTraceCommand.Parameters.AddWithValue("TraceInfo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("TraceInfo")));
+                                        objTraceCommand.Parameters.AddWithValue("PurchaseDate", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PurchaseDate")));
+                                        objTraceCommand.Parameters.AddWithValue("PLUName", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PLUName")));
+                                        objTraceCommand.Parameters.AddWithValue("CustomerNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("CustomerNo")));
+                                        objTraceCommand.Parameters.AddWithValue("CustomerName", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("CustomerName")));
+                                        objTraceCommand.Parameters.AddWithValue("Quantity", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Quantity"))));
+                                        objTraceCommand.Parameters.AddWithValue("Weight", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Weight"))));
+                                        objTraceCommand.Parameters.AddWithValue("TraceNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("TraceNo")));
+                                        objTraceCommand.Parameters.AddWithValue("PLUNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PLUNo")));
 
-                                        objCommand1.ExecuteNonQuery(); //不传递返回值时使用
+                                        objTraceCommand.ExecuteNonQuery(); //不传递返回值时使用
                                     }
                                 }
                                 catch
@@ -592,21 +592,21 @@ namespace TraceManager
                             {
                                 try
                                 {
-                                    using (OleDbCommand objCommand1 = new OleDbCommand())
+                                    using (OleDbCommand objTraceCommand = new OleDbCommand())
                                     {
-                                        objCommand1.Connection = objConnection;
-                                        objCommand1.CommandText = "Insert into PLUTraceInfo (TraceNo,PurchaseDate,TraceInfo,PLUNo,PLUName,CustomerNo,CustomerName,Quantity,Weight) values (:TraceNo,:PurchaseDate,:TraceInfo,:PLUNo,:PLUName,:CustomerNo,:CustomerName,:Quantity,:Weight)";
-                                        objCommand1.Parameters.AddWithValue("TraceNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("TraceNo")));
-                                        objCommand1.Parameters.AddWithValue("PurchaseDate", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PurchaseDate")));
-                                        objCommand1.Parameters.AddWithValue("TraceInfo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("TraceInfo")));
-                                        objCommand1.Parameters.AddWithValue("PLUNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PLUNo")));
-                                        objCommand1.Parameters.AddWithValue("PLUName", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PLUName")));
-                                        objCommand1.Parameters.AddWithValue("CustomerNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("CustomerNo")));
-                                        objCommand1.Parameters.AddWithValue("CustomerName", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("CustomerName")));
-                                        objCommand1.Parameters.AddWithValue("Quantity", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Quantity"))));
-                                        objCommand1.Parameters.AddWithValue("Weight", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Weight"))));
+                                        objTraceCommand.Connection = objConnection;
+                                        objTraceCommand.CommandText = "Insert into PLUTraceInfo (TraceNo,PurchaseDate,TraceInfo,PLUNo,PLUName,CustomerNo,CustomerName,Quantity,Weight) values (:TraceNo,:PurchaseDate,:TraceInfo,:PLUNo,:PLUName,:CustomerNo,:CustomerName,:Quantity,:Weight)";
+                                        objTraceCommand.Parameters.AddWithValue("TraceNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("TraceNo")));
+                                        objTraceCommand.Parameters.AddWithValue("PurchaseDate", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PurchaseDate")));
+                                        objTraceCommand.Parameters.AddWithValue("TraceInfo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("TraceInfo")));
+                                        objTraceCommand.Parameters.AddWithValue("PLUNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PLUNo")));
+                                        objTraceCommand.Parameters.AddWithValue("PLUName", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("PLUName")));
+                                        objTraceCommand.Parameters.AddWithValue("CustomerNo", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("CustomerNo")));
+                                        objTraceCommand.Parameters.AddWithValue("CustomerName", DataAdaptor.GetAString(objDataReader, objDataReader.GetOrdinal("CustomerName")));
+                                        objTraceCommand.Parameters.AddWithValue("Quantity", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Quantity"))));
+                                        objTraceCommand.Parameters.AddWithValue("Weight", DataAdaptor.ToAString(DataAdaptor.GetADouble(objDataReader, objDataReader.GetOrdinal("Weight"))));
 
-                                        objCommand1.ExecuteNonQuery(); //不传递返回值时使用
+                                        objTraceCommand.ExecuteNonQuery(); //不传递返回值时使用
                                     }
                                 }
                                 catch

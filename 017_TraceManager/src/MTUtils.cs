@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MTStdDataExchange.Entity;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -66,23 +65,23 @@ namespace TraceManager
         /// <param name="strLogMessage"></param>
         public static void WriteLog(int nLogType, string strLogMessage)
         {
-            string str = string.Empty;
+            string strLogFolder = string.Empty;
             // Only the Trace and PLUTrace types have a folder; any other type leaves the path
             // empty.
             if (nLogType == (int)LogType.Trace)
-                str = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + @"\Log\Trace";
+                strLogFolder = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + @"\Log\Trace";
 
             if (nLogType == (int)LogType.PLUTrace)
-                str = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + @"\Log\PLUTrace";
+                strLogFolder = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + @"\Log\PLUTrace";
 
-            if (!Directory.Exists(str))
-                Directory.CreateDirectory(str);
+            if (!Directory.Exists(strLogFolder))
+                Directory.CreateDirectory(strLogFolder);
 
             DateTime dt = DateTime.Now;
 
             // One file per day, named year-month-day without zero padding, for example
             // 2024-3-7.log.
-            string filepath = string.Format("{0}\\{1}-{2}-{3}.log", str, dt.Date.Year, dt.Date.Month, dt.Date.Day);
+            string filepath = string.Format("{0}\\{1}-{2}-{3}.log", strLogFolder, dt.Date.Year, dt.Date.Month, dt.Date.Day);
 
             try
             {

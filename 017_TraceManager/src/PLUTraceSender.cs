@@ -137,8 +137,8 @@ namespace TraceManager
             // a complete set.
             MTCommonDataExport.ScaleInfoExport(m_strInputPath + m_strScaleList, m_ScaleInfoList.ToArray());
 
-            ScaleAgentRunner ApplicationRunner = new ScaleAgentRunner(m_strInputPath + m_strScaleList, m_strOutputPath + m_strScaleList, m_ScaleInfoList, (int)LogType.PLUTrace);
-            ApplicationRunner.Run();
+            ScaleAgentRunner runner = new ScaleAgentRunner(m_strInputPath + m_strScaleList, m_strOutputPath + m_strScaleList, m_ScaleInfoList, (int)LogType.PLUTrace);
+            runner.Run();
 
             return true;
         }

@@ -1,4 +1,3 @@
-using MTStdDataExchange.Entity;
 using System;
 using System.Windows.Forms;
 

@@ -71,7 +71,7 @@ namespace TraceManager
                                       + "Data Source=" + m_strDBConnectString;
             // This replaces the adapter's built-in connection, so it reads the same file the
             // hand-written commands use.
-            this.scaleInfoTableAdapter.Connection = new System.Data.OleDb.OleDbConnection(m_strDBConnectString);
+            this.scaleInfoTableAdapter.Connection = new OleDbConnection(m_strDBConnectString);
             this.scaleInfoTableAdapter.Fill(this.scaleInfoDataSet.ScaleInfo);
 
             m_strConfigINIPath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\config\\TraceManager.ini";
@@ -99,8 +99,7 @@ namespace TraceManager
             }
             catch
             {
-                string strMsg = string.Format("保存电子秤信息失败!");
-                MessageBox.Show(strMsg);
+                MessageBox.Show("保存电子秤信息失败!");
                 return;
             }
 
@@ -494,13 +493,13 @@ namespace TraceManager
             //2. 下发电子秤追溯
             if (0 == m_nTraceType)
             {// 下发商品信息
-                TraceSender ts = new TraceSender(m_ScaleInfoList);
-                ts.SendTraceInfo();
+                TraceSender traceSender = new TraceSender(m_ScaleInfoList);
+                traceSender.SendTraceInfo();
             }
             else
             {// 下发PLU信息
-                PLUTraceSender pt = new PLUTraceSender(m_ScaleInfoList);
-                pt.SendTraceInfo();
+                PLUTraceSender pluTraceSender = new PLUTraceSender(m_ScaleInfoList);
+                pluTraceSender.SendTraceInfo();
             }
 
             this.Close();

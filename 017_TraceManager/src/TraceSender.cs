@@ -111,8 +111,8 @@ namespace TraceManager
             }
             MTCommonDataExport.ScaleInfoExport(m_strInputPath + m_strScaleList, m_ScaleInfoList.ToArray());
 
-            ScaleAgentRunner ApplicationRunner = new ScaleAgentRunner(m_strInputPath + m_strScaleList, m_strOutputPath + m_strScaleList, m_ScaleInfoList, (int)LogType.Trace);
-            ApplicationRunner.Run();
+            ScaleAgentRunner runner = new ScaleAgentRunner(m_strInputPath + m_strScaleList, m_strOutputPath + m_strScaleList, m_ScaleInfoList, (int)LogType.Trace);
+            runner.Run();
 
             return true;
         }
